@@ -44,6 +44,11 @@ namespace Common
         }
         
 
+        public static string GetMsg(int Key)
+        {
+            return GetMsg(Key.ToString());
+        }
+
         private static Dictionary<string, string> ZH_CN;
         private static Dictionary<string, string> EN_US;
         private static Dictionary<string, string> ZH_HK;

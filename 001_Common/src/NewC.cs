@@ -19,7 +19,7 @@ namespace Common
     {
         #region HTTP
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GET_HTTP(string url, string Cookie, bool retError)
+        public static string GET_HTTP(string url, string Cookie = "", bool retError = false)
         {
             try
             {
@@ -34,7 +34,7 @@ namespace Common
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string POST_HTTP(string url, string PostData, string Cookie, bool retError)
+        public static string POST_HTTP(string url, string PostData, string Cookie = "", bool retError = false)
         {
             try
             {
@@ -109,7 +109,7 @@ namespace Common
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetString(string shuju, string tou, string wei, bool pd, int weiyi = 0)//用于从字串shuju中，通过头尾获取内容
+        public static string GetString(string shuju, string tou, string wei, bool pd = false, int weiyi = 0)//用于从字串shuju中，通过头尾获取内容
         {
             try
             {
@@ -216,7 +216,7 @@ namespace Common
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string Get_MD5(string str, bool code)
+        public static string Get_MD5(string str, bool code = false)
         {
             if (code)
             {

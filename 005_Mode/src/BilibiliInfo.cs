@@ -82,6 +82,12 @@ namespace Mode
         /// </summary>
         public int Quality { get; set; } = -1;
 
+        /// <summary>The quality under the name the Dal and the batch form use.</summary>
+        public int Qu { get { return Quality; } set { Quality = value; } }
+
+        /// <summary>Part number (page) of the video.</summary>
+        public double P { get; set; }
+
         public string PName { get; set; }
 
         public string Name { get; set; }

@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+namespace QuavaZa.Tests
+{
+    /// <summary>
+    /// Starts the site stand-in (stubs/site/server.py) once and sends every request of the
+    /// process, and of the programs it starts, to it through the proxy setting.
+    /// </summary>
+    public sealed class Site : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly string Proxy;
+        private readonly Process server;
+
+        public Site()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Proxy = "http://127.0.0.1:" + port;
+            server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(Root, "stubs", "site", "server.py")}\" {port}")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            server.StandardOutput.ReadLine();
+            Environment.SetEnvironmentVariable("http_proxy", Proxy);
+            WebRequest.DefaultWebProxy = new WebProxy(Proxy);
+            string home = NewDir();
+            Common.PubliConfig.ConfigDir = home + "Config" + Path.DirectorySeparatorChar;
+            Common.PubliConfig.TempDir = home + "Temp" + Path.DirectorySeparatorChar;
+            Common.PubliConfig.DownloadDir = home + "Download";
+            Common.PubliConfig.OrderExeDir = home + "bin" + Path.DirectorySeparatorChar;
+            Common.PubliConfig.LanguageDir = home + "Language";
+            foreach (var dir in new[] { Common.PubliConfig.ConfigDir, Common.PubliConfig.TempDir, Common.PubliConfig.DownloadDir, Common.PubliConfig.OrderExeDir })
+                Directory.CreateDirectory(dir);
+            File.Copy("/usr/bin/curl", Common.PubliConfig.CurlPath);
+            File.Copy("/usr/bin/ffmpeg", Common.PubliConfig.FFMPEGFilePath);
+        }
+
+        public void Dispose()
+        {
+            try { server.Kill(); } catch { }
+        }
+
+        private static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "stubs", "site", "server.py"))) dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        /// <summary>A new empty folder for one test.</summary>
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "quavaza-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir + Path.DirectorySeparatorChar;
+        }
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<Site> { }
+}
