@@ -43,9 +43,9 @@ namespace QuavaZa.Tests
         public void Curl_fetches_a_byte_range_into_its_block()
         {
             string block = Site.NewDir() + "block";
-            Assert.True(Curl.DownFile("http://cn-media.example/media/sample.flv", block, new long[] { 10, 19 }, 1, 1, 0, out string finish, ""));
+            Assert.True(Curl.DownFile("http://cn-media.example/media/2002.flv", block, new long[] { 10, 19 }, 1, 1, 0, out string finish, ""));
             Assert.Equal(block, finish);
-            byte[] whole = File.ReadAllBytes(Path.Combine(Site.Root, "stubs", "site", "media", "sample.flv"));
+            byte[] whole = File.ReadAllBytes(Path.Combine(Site.Root, "stubs", "site", "media", "2002.flv"));
             Assert.Equal(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.Skip(whole, 10), 10)), File.ReadAllBytes(block));
             Assert.False(Curl.DownFile("http://cn-media.example/media/missing.flv", block + "2", new long[] { 0, 9 }, 1, 1, 0, out finish, ""));
         }

@@ -11,7 +11,7 @@ namespace Common
         /// </summary>
         public static bool DownFile(string url, string file, bool overwrite)
         {
-            return Run(string.Format("-s -f -L {0}-o \"{1}\" \"{2}\"", overwrite ? "" : "-C - ", file, url)) == 0;
+            return Run(string.Format("-s -f -L {0}-o \"{1}\" \"{2}\"", overwrite ? "" : "-C - ", Native(file), url)) == 0;
         }
 
         /// <summary>
@@ -21,11 +21,17 @@ namespace Common
         public static bool DownFile(string url, string blockFile, long[] range, int av, double p, int type, out string finishPath, string tempFile)
         {
             finishPath = blockFile;
-            int code = Run(string.Format("-s -f -L -r {0}-{1} -o \"{2}\" \"{3}\"", range[0], range[1], blockFile, url));
+            int code = Run(string.Format("-s -f -L -r {0}-{1} -o \"{2}\" \"{3}\"", range[0], range[1], Native(blockFile), url));
             FileInfo block = new FileInfo(blockFile);
             bool ok = code == 0 && block.Exists && block.Length == range[1] - range[0] + 1;
             NewC.SetLog(av, p, type, string.Format("curl {0}-{1}: {2}", range[0], range[1], ok ? "ok" : "exit " + code));
             return ok;
+        }
+
+        /// <summary>The path with the separators of this system, for the program outside.</summary>
+        private static string Native(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         private static int Run(string arguments)

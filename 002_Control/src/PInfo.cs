@@ -127,7 +127,7 @@ namespace Control
         private void QMp3File(object sender, bool mp4, int TP, Image b)
         {
             // Type 2 is reported as 1, and every other type as 0.
-            JJ.analysisClick((((sender as DSkinLabel).Parent.Tag) as BilibiliPInfo).Cid, TP == 2 ? 1 : 0);
+            MediaApi.analysisClick((((sender as DSkinLabel).Parent.Tag) as BilibiliPInfo).Cid, TP == 2 ? 1 : 0);
             var label = sender as DSkinLabel;
             if (!CurlIsReady())
             {
@@ -387,7 +387,7 @@ namespace Control
             }
             // The audio URL is fetched on the worker thread and stored on the Tag before queueing,
             // so the Download entry receives it through the copy in QMp3File.
-            ReturnData mp3 = JJ.GetMp3Url((this.Tag as BilibiliPInfo).Cid);
+            ReturnData mp3 = MediaApi.GetMp3Url((this.Tag as BilibiliPInfo).Cid);
             (this.Tag as BilibiliPInfo).Mp3Url = mp3.Data.ToString();
             var i3 = new _DS(E.InvokeMp4Download);
             this.Invoke(i3);

@@ -20,22 +20,47 @@ def load(name):
         return json.load(f)
 
 
+SITE = load("site.json")
+RECORDED = []  # what the program reported: clicks and visits
+
+
 def make_media():
-    """Small real media for every stream the data names: ffmpeg test pictures and tones."""
+    """Small real media for every stream and picture the data names: ffmpeg test pictures and tones."""
     os.makedirs(MEDIA, exist_ok=True)
-    for name, seconds in load("media.json").items():
+    names = [n for s in SITE["streams"].values() for n in s["flv"] + s["mp4"] + [s["mp3"]]]
+    names += [v["cover"] for v in list(SITE["videos"].values()) + list(SITE["seasons"].values())]
+    names += [u["face"] for u in SITE["users"].values()]
+    for name in names:
         path = os.path.join(MEDIA, name)
         if os.path.exists(path):
             continue
         ext = os.path.splitext(name)[1]
+        tone = "sine=frequency=%d:duration=2" % (200 + sum(map(ord, name)) % 800)
         if ext == ".mp3":
-            args = ["-f", "lavfi", "-i", "sine=frequency=440:duration=%d" % seconds, "-c:a", "libmp3lame"]
+            args = ["-f", "lavfi", "-i", tone, "-c:a", "libmp3lame"]
+        elif ext == ".jpg":
+            args = ["-f", "lavfi", "-i", "testsrc=size=160x100", "-frames:v", "1"]
         else:
-            args = ["-f", "lavfi", "-i", "testsrc=duration=%d:size=160x120:rate=10" % seconds,
-                    "-f", "lavfi", "-i", "sine=frequency=660:duration=%d" % seconds, "-shortest"]
-            args += ["-c:v", "flv1", "-c:a", "mp3"] if ext == ".flv" else ["-c:v", "mpeg4", "-c:a", "aac"]
+            args = ["-f", "lavfi", "-i", "testsrc=duration=2:size=160x120:rate=10", "-f", "lavfi", "-i", tone, "-shortest"]
+            args += ["-c:v", "flv1", "-c:a", "libmp3lame", "-ar", "44100"] if ext == ".flv" else ["-c:v", "mpeg4", "-c:a", "aac"]
         subprocess.run(["ffmpeg", "-y", "-loglevel", "error", *args, path + ext], check=True)
         os.replace(path + ext, path)
+
+
+def md5(text):
+    return hashlib.md5(text.encode("utf-8")).hexdigest()
+
+
+def jdump(obj):
+    return json.dumps(obj, ensure_ascii=False, separators=(",", ":"))
+
+
+def one(q, key, default=""):
+    return q.get(key, [default])[0]
+
+
+def media_url(name):
+    return SITE["media_host"] + name
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -108,16 +133,169 @@ class Handler(BaseHTTPRequestHandler):
 
 
 def media(h, m, q, form, raw):
-    h.send_file(os.path.join(MEDIA, os.path.basename(m.group(1))))
+    h.send_file(os.path.join(MEDIA, os.path.basename(m.group(1))),
+                "image/jpeg" if m.group(1).endswith(".jpg") else "application/octet-stream")
+
+
+def api_view(h, m, q, form, raw):
+    """Video info; the sign is the MD5 of the query before &sign and the app secret."""
+    query = raw.split("&sign=")[0]
+    if md5(query + SITE["app_secret"]) != one(q, "sign"):
+        return h.send(jdump({"code": -3, "message": "API校验密匙错误"}), ctype="application/json")
+    v = SITE["videos"].get(one(q, "id"))
+    if v is None:
+        return h.send(jdump({"code": -404, "message": "视频不见了"}), ctype="application/json")
+    if not v["api"]:
+        return h.send(jdump({"code": 403, "message": "no access"}), ctype="application/json")
+    user = SITE["users"][str(v["mid"])]
+    h.send(jdump({"title": v["title"], "desc": v["desc"], "name": user["name"], "create": v["create"],
+                  "face": media_url(user["face"]), "mid": v["mid"], "cover": media_url(v["cover"]),
+                  "subtitle": v["subtitle"], "pages": len(v["parts"])}), ctype="application/json")
+
+
+def video_page(h, m, q, form, raw):
+    v = SITE["videos"].get(m.group(1))
+    if v is None:
+        return h.send('<div class="error-body notFoundPage">404</div>', 404)
+    user = SITE["users"][str(v["mid"])]
+    page = ['<html><head><meta itemprop="image" content="//i0.hdslb.com/media/%s" /></head><body>' % v["cover"],
+            '<script>window.__INITIAL_STATE__={"title":"%s_哔哩哔哩 (゜-゜)つロ 干杯~-bilibili","description":"%s","area_id":0}</script>' % (v["title"], v["desc"]),
+            '<a target="_blank" href="//www.bilibili.com/video/bangumi-home" class="v-crumbs-item">主页</a>',
+            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (v["sort"], v["sort"]),
+            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (v["subtitle"], v["subtitle"]),
+            '<div class="up-info"><a target="_blank" href="//space.bilibili.com/%d" class="name">%s</a></div>' % (v["mid"], user["name"]),
+            '<span class="time">%s</span>' % v["create"]]
+    if "episode" in v:
+        page.append('<a href="//www.bilibili.com/bangumi/play/ep%d" report-scm="season">' % v["episode"])
+    if len(v["parts"]) > 1:
+        page += ['<li class="list-item clearfix multi-page"><a href="/bangumi/play/ep%d" title="%s">%s</a></li>' % (p["cid"], p["name"], p["name"]) for p in v["parts"]]
+    page.append('<a href="/playlist?cid=%d&amp;id=playlist&amp;player=1">' % v["parts"][0]["cid"])
+    h.send("\n".join(page) + "</body></html>")
+
+
+def archive_stat(h, m, q, form, raw):
+    v = SITE["videos"].get(one(q, "aid"))
+    if v is None:
+        return h.send(jdump({"code": -404, "message": "啥都木有"}), ctype="application/json")
+    if one(q, "callback") == "GetCID":
+        return h.send("", 302, headers=[("Location", "http://api.bilibili.com/archive_stat/stat?callback=?&aid=" + one(q, "aid"))])
+    h.send(jdump({"code": 0, "data": {"info": {"title": v["parts"][0]["name"]}}}), ctype="application/json")
+
+
+def page_list(h, m, q, form, raw):
+    v = SITE["videos"].get(one(form, "aid"))
+    if v is None:
+        return h.send(jdump({"code": -404, "data": None}), ctype="application/json")
+    h.send(jdump({"code": 0, "data": {"cid": v["parts"][0]["cid"], "page": 1, "part": v["parts"][0]["name"]}}), ctype="application/json")
+
+
+def member_info(h, m, q, form, raw):
+    user = SITE["users"].get(one(form, "mid"))
+    if user is None:
+        return h.send(jdump({"status": False, "data": "用户不存在"}), ctype="application/json")
+    h.send(jdump({"status": True, "data": {"mid": one(form, "mid"), "name": user["name"], "face": media_url(user["face"])}}), ctype="application/json")
+
+
+def playurl(h, m, q, form, raw):
+    """Stream addresses of a cid; the sign is the MD5 of the query before &sign and the secret."""
+    query = raw.split("&sign=")[0]
+    stream = SITE["streams"].get(one(q, "cid"))
+    if md5(query + SITE["playurl_secret"]) != one(q, "sign") or stream is None:
+        return h.send('<?xml version="1.0" encoding="UTF-8"?>\n<video><result>error</result></video>', ctype="text/xml")
+    kind = "mp4" if one(q, "quality") == "2" else "flv"
+    lines = ['<?xml version="1.0" encoding="UTF-8"?>', "<video><result>suee</result><format>%s</format>" % kind]
+    for order, name in enumerate(stream[kind], 1):
+        size = os.path.getsize(os.path.join(MEDIA, name))
+        lines.append("<durl><order>%d</order><length>2000</length><size>%d</size><url><![CDATA[%s]]></url>"
+                     "<backup_url><url><![CDATA[%s]]></url></backup_url></durl>"
+                     % (order, size, media_url(name), media_url(name).replace("cn-media.", "cn-media-bak.")))
+    h.send("\n".join(lines + ["</video>"]), ctype="text/xml")
+
+
+def season_of(key):
+    if key in SITE["seasons"]:
+        return SITE["seasons"][key]
+    return next((s for s in SITE["seasons"].values() if any(str(e["episode_id"]) == key for e in s["episodes"])), None)
+
+
+def season_info(h, m, q, form, raw):
+    season = season_of(m.group(1))
+    if "_" not in q:  # the plain form: the episode list itself
+        return h.send(jdump({"code": 0, "result": season["episodes"] if season else None}), ctype="application/json")
+    if season is None:
+        body = {"code": -404, "message": "番剧不存在"}
+    else:
+        body = {"code": 0, "result": dict(season, cover=media_url(season["cover"]), seasons=[],
+                                          episodes=[dict(e, cover=media_url(e["cover"])) for e in season["episodes"]])}
+    h.send("seasonListCallback(" + jdump(body).replace("/", "\\/") + ");", ctype="application/javascript")
+
+
+def movie_page(h, m, q, form, raw):
+    av = SITE["movies"].get(m.group(1))
+    if av is None:
+        return h.send('<div class="error-body notFoundPage">404</div>', 404)
+    h.send('<script>var info = "{&quot;vid&quot;:&quot;av%d&quot;,&quot;pic&quot;:&quot;&quot;}"</script>' % av)
+
+
+def music_parse(h, m, q, form, raw):
+    music = SITE["music"]
+    text = "appid=%s&id=%s&time=%s%s" % (one(q, "appid"), one(q, "id"), one(q, "time"), music["sk"])
+    if one(q, "appid") != music["appid"] or md5(text).upper() != one(q, "sign"):
+        return h.send(jdump({"code": -1, "msg": "sign error", "data": ""}), ctype="application/json")
+    stream = SITE["streams"].get(one(q, "id"))
+    if stream is None:
+        return h.send(jdump({"code": 0, "msg": "not found", "data": ""}), ctype="application/json")
+    h.send(jdump({"code": 1, "msg": "ok", "data": media_url(stream["mp3"])}), ctype="application/json")
+
+
+def record(kind):
+    def handler(h, m, q, form, raw):
+        with LOCK:
+            RECORDED.append({"kind": kind, "query": {k: v[0] for k, v in list(q.items()) + list(form.items())}})
+        h.send(jdump({"code": 1}), ctype="application/json")
+    return handler
+
+
+def bgm(h, m, q, form, raw):
+    stream = SITE["streams"].get(one(q, "sid"))
+    if stream is None:
+        return h.send("not found", 404)
+    h.send_file(os.path.join(MEDIA, stream["mp3"]), "audio/mpeg")
+
+
+def recorded(h, m, q, form, raw):
+    with LOCK:
+        h.send(jdump(RECORDED), ctype="application/json")
 
 
 ROUTES = [
     (r"[^/]*/media/(.+)", media),
+    (r"api\.bilibili\.com/view", api_view),
+    (r"www\.bilibili\.com/video/av(\d+)/?", video_page),
+    (r"api\.bilibili\.com/archive_stat/stat", archive_stat),
+    (r"www\.bilibili\.com/widget/getPageList", page_list),
+    (r"space\.bilibili\.com/ajax/member/GetInfo", member_info),
+    (r"interface\.bilibili\.com/playurl", playurl),
+    (r"bangumi\.bilibili\.com/jsonp/seasoninfo/(\d+)\.ver", season_info),
+    (r"www\.bilibili\.com/movie/(\d+)\.html", movie_page),
+    (r"www\.fenbevio\.com/api/music/parse", music_parse),
+    (r"www\.fenbevio\.com/api/music/stat", record("click")),
+    (r"bgm\.bilibili\.com/playurl", bgm),
+    (r"stub\.local/recorded", recorded),
 ]
+
+
+class Server(ThreadingHTTPServer):
+    daemon_threads = True
+
+    def handle_error(self, request, client_address):
+        if not isinstance(sys.exc_info()[1], (ConnectionError, BrokenPipeError)):
+            super().handle_error(request, client_address)
+
 
 if __name__ == "__main__":
     make_media()
     port = int(sys.argv[1]) if len(sys.argv) > 1 else 18080
-    server = ThreadingHTTPServer(("127.0.0.1", port), Handler)
+    server = Server(("127.0.0.1", port), Handler)
     print("listening on 127.0.0.1:%d" % port, flush=True)
     server.serve_forever()

@@ -50,7 +50,7 @@ namespace Dal
             if (result.Contains("\"code\":2")||result.Contains("\"code\":4")|| result.Contains("\"code\":403")||result==""||result.Contains("è®¿é—®æƒé™")||result.Contains("æ²¡æ‰¾åˆ°")|| result.Contains("notFoundPage"))
             {
                 isVip = false;
-                result = NewC.GET_HTTP(string.Format("{0}/video/av{1}", PubliConfig.HttpProt,Av), PubliConfig.BilibiliCookie, PubliConfig.Debug);
+                result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt,Av), PubliConfig.BilibiliCookie, PubliConfig.Debug);
                 if (PubliConfig.Debug)
                 {
                     try { File.WriteAllText(PubliConfig.TempDir + "api_ViewHTML.txt", result); }
@@ -68,7 +68,7 @@ namespace Dal
                     throw new Exception("获取视频信息失败");
                 }
                 Av = av;
-                result = NewC.GET_HTTP(string.Format("{0}/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
+                result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
             }
             // If parsing the API answer fails, a second attempt reads the HTML page. If the text
             // was already HTML (isVip is false), the failure is swallowed and the empty
@@ -83,7 +83,7 @@ namespace Dal
                 {
                     //尝试第二次HTML获取
                     isVip = false;
-                    result = NewC.GET_HTTP(string.Format("{0}/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
+                    result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
                     // This is the same dead-video redirect as above. It is repeated because this
                     // path fetches the page fresh.
                     if (result.Contains("该视频已失效"))//失效而存在新的AV
@@ -95,7 +95,7 @@ namespace Dal
                             throw new Exception("获取视频信息失败");
                         }
                         Av = av;
-                        result = NewC.GET_HTTP(string.Format("{0}/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
+                        result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
                     }
                     video = Data.ParseData(result, Av, isVip);
                 }
@@ -206,9 +206,9 @@ namespace Dal
             }
             else
             {
-                // This strips the JSONP prefix and turns escaped "\/" back into "/" before the
-                // JSON is parsed.
-                result = result.Replace("seasonListCallback(", "").Replace("\\/", "/");
+                // This strips the JSONP prefix and its closing ");" and turns escaped "\/" back
+                // into "/" before the JSON is parsed.
+                result = result.Replace("seasonListCallback(", "").Replace("\\/", "/").TrimEnd(' ', '\r', '\n', ';', ')');
                 return Common.JsonToDictionary.ToDictionaryForJavaScriptSerializer(result)["result"] as Dictionary<string, Object>;
             }
         }
@@ -259,7 +259,7 @@ namespace Dal
             int bs;
             try
             {
-                result = NewC.GET_HTTP(string.Format("{0}/movie/{1}.html", PubliConfig.HttpProt, MovieID), "", false);
+                result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/movie/{1}.html", PubliConfig.HttpProt, MovieID), "", false);
                 // The number sits inside HTML-escaped JSON, between these two markers. Any
                 // failure, including a missing marker or non-numeric text, yields 0 rather than an
                 // exception.
@@ -412,7 +412,7 @@ namespace Dal
         {
             try
             {
-                string url = string.Format("{0}/video/av{1}", PubliConfig.HttpProt, Av);
+                string url = string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av);
                 string html = NewC.GET_HTTP(url, PubliConfig.BilibiliCookie, false);
 
                 html = html.Replace("404 Not Found", "");
@@ -425,7 +425,7 @@ namespace Dal
                     eid = Convert.ToInt32(AnimeEid);
                 else
                     return 0;
-                url = string.Format("http://bangumi.bilibili.com/jsonp/seasoninfo/{0}.ver?callback=seasonListCallback&jsonp=jsonp&_={1}", PubliConfig.HttpProt, eid, NewC.ConvertDateTimeInt(DateTime.Now));
+                url = string.Format("http://bangumi.bilibili.com/jsonp/seasoninfo/{0}.ver?callback=seasonListCallback&jsonp=jsonp&_={1}", eid, NewC.ConvertDateTimeInt(DateTime.Now));
                 html = NewC.GET_HTTP(url, PubliConfig.BilibiliCookie, false);
                 // This keeps only the JSON between the callback name and its closing ");".
                 html = NewC.GetString(html, "seasonListCallback(", ");");

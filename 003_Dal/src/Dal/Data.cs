@@ -243,7 +243,7 @@ namespace Dal
             #region 新版番剧信息修改
             // The part list is tried in three markup layouts, newest first; the first layout that
             // yields any match wins and the others are skipped.
-            MatchCollection ms = Regex.Matches(HtmlCode, "<li class=\"list-item clearfix multi-page\">[<a href=\"/bangumi/play/ep([0-9]+)\">[.*?]*<a href=\"/bangumi/play/ep[.*?]*title=\"(.*?)\">");
+            MatchCollection ms = Regex.Matches(HtmlCode, "<li class=\"list-item clearfix multi-page\"><a href=\"/bangumi/play/ep([0-9]+)\".*?title=\"(.*?)\">");
             if (ms.Count > 0)
             {
                 int i = 1;
@@ -251,7 +251,7 @@ namespace Dal
                 {
                     // Each part is numbered from 1 in match order, so P follows the order parts
                     // appear in the markup, not any id in it.
-                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = Convert.ToInt32(m.Groups[2].Value), PName = HttpUtility.HtmlDecode(m.Groups[1].Value), Name = v.Title, P = i++ });
+                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = Convert.ToInt32(m.Groups[1].Value), PName = HttpUtility.HtmlDecode(m.Groups[2].Value), Name = v.Title, P = i++ });
                 }
                 return s;
             }

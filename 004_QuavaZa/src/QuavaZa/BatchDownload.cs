@@ -358,7 +358,7 @@ namespace QuavaZa
         private void Gui(Mode.BilibiliPInfo pInfor, bool isMp4, int Type, int qn)
         {
             // The second argument is 1 only for type 2.
-            Dal.JJ.analysisClick(pInfor.Cid,Type==2?1:0);
+            Dal.MediaApi.analysisClick(pInfor.Cid,Type==2?1:0);
             string filename = pInfor.Name;
             try
             {
