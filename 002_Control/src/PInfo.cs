@@ -124,7 +124,7 @@ namespace Control
             Thread mp3Start = new Thread(Mp3StartHander);
             mp3Start.Start(new List<object>() { sender, false, 2, Properties.Resources.IconFile_160000 });
         }
-        private void QMp3File(object sender, bool mp4, int TP, Image b)
+        private void QMp3File(object sender, bool mp4, int TP, System.Drawing.Image b)
         {
             // Type 2 is reported as 1, and every other type as 0.
             MediaApi.analysisClick((((sender as DSkinLabel).Parent.Tag) as BilibiliPInfo).Cid, TP == 2 ? 1 : 0);
@@ -270,7 +270,7 @@ namespace Control
                 E.sender = ((List<object>)e)[0];
                 E.isMp4 = (bool)((List<object>)e)[1];
                 E.Type = (int)((List<object>)e)[2];
-                E.Image = (Image)((List<object>)e)[3];
+                E.Image = (System.Drawing.Image)((List<object>)e)[3];
                 int P = 0;
                 // Tag holds either a BilibiliPInfo or a dictionary with "Page", "ID" and "name"
                 // keys. The first click resolves the dictionary into a BilibiliPInfo and replaces
@@ -349,7 +349,7 @@ namespace Control
             E.owner = this;
             E.sender = ((List<object>)e)[0];
             E.Type = (int)((List<object>)e)[2];
-            E.Image = (Image)((List<object>)e)[3];
+            E.Image = (System.Drawing.Image)((List<object>)e)[3];
             int P = 0;
             if (this.Tag.GetType() != typeof(BilibiliPInfo))
             {
@@ -491,7 +491,7 @@ namespace Control
             public object sender;
             public bool isMp4;
             public int Type;
-            public Image Image;
+            public System.Drawing.Image Image;
             public PInfo owner;
 
             internal void ShowBusyText()
@@ -512,7 +512,7 @@ namespace Control
         {
             public object sender;
             public int Type;
-            public Image Image;
+            public System.Drawing.Image Image;
             public PInfo owner;
 
             internal void ShowBusyText()

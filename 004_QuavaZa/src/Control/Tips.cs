@@ -259,7 +259,7 @@ namespace Control
 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.BackgroundImage = ((Image)(resources.GetObject("$this.BackgroundImage")));
+            this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.ClientSize = new Size(300, 170);
             this.Controls.Add(this.openButton);
             this.Controls.Add(this.locateButton);

@@ -395,12 +395,12 @@ namespace QuavaZa
                         }
                     }
                     Control.Download com = new Control.Download();
-                    // Thumbnail and FileName are looked up by name inside Control.Download.
+                    // Image and Title are looked up by name inside Control.Download.
                     // Indexing [0] throws if either is absent.
                     com.Size = new Size(1053, 100);
-                    ((com.Controls.Find("Thumbnail", true)[0]) as DSkinPictureBox).Image =
+                    ((com.Controls.Find("Image", true)[0]) as DSkinPictureBox).Image =
                     (Type == 0 ? QuavaZa.Properties.Resources.BitmapResource02() : (Type == 1 || Type == 3 ? QuavaZa.Properties.Resources.BitmapResource12() : QuavaZa.Properties.Resources.BitmapResource13()));
-                    com.Controls.Find("FileName", true)[0].Text = Common.NewC.GetFileName(PInfo);
+                    com.Controls.Find("Title", true)[0].Text = Common.NewC.GetFileName(PInfo);
                     com.Tag = PInfo;
                     Home.Access.Download_Downloading.Controls.Add(com);
                     com.Start();

@@ -1,0 +1,268 @@
+// STAND-IN for the DSkin skin library, which no registry serves: each type the program names,
+// built on its Windows Forms counterpart, with only the members the program uses. Skin settings
+// are plain properties that draw nothing; what the program reads back behaves.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Text;
+using System.Windows.Forms;
+using DSkin.Common;
+using DSkin.DirectUI;
+
+namespace DSkin
+{
+    /// <summary>The library's root namespace, named by the program's usings.</summary>
+    public static class SkinLibrary { }
+}
+
+namespace DSkin.Common
+{
+    public enum RoundStyle { None, All, Left, Right, Top, Bottom }
+}
+
+namespace DSkin.Forms
+{
+    public class FormAnimation
+    {
+        public object Effect { get; set; }
+    }
+
+    public class ControlBoxColors
+    {
+        public Color NormalColor { get; set; }
+    }
+
+    public class DSkinForm : Form
+    {
+        public FormAnimation Animation { get; } = new FormAnimation();
+        public bool CanResize { get; set; }
+        public bool DoubleClickMaximized { get; set; }
+        public bool EnableAnimation { get; set; }
+        public bool ShowShadow { get; set; }
+        public Font CaptionFont { get; set; }
+        public int CaptionHeight { get; set; } = 24;
+        public Point CaptionOffset { get; set; }
+        public ControlBoxColors CloseBox { get; } = new ControlBoxColors();
+        public ControlBoxColors MinBox { get; } = new ControlBoxColors();
+    }
+}
+
+namespace DSkin.Controls
+{
+    public enum ePageImagePosition { Left, Right, Top, Bottom }
+    public enum SelectionModes { None, One, Multiple }
+
+    public class Borders
+    {
+        public Color AllColor { get; set; }
+        public Color TopColor { get; set; }
+        public Color BottomColor { get; set; }
+        public Color LeftColor { get; set; }
+        public Color RightColor { get; set; }
+        public int AllWidth { get; set; }
+        public int TopWidth { get; set; }
+        public int BottomWidth { get; set; }
+        public int LeftWidth { get; set; }
+        public int RightWidth { get; set; }
+    }
+
+    public class DSkinPanel : Panel
+    {
+        public Borders Borders { get; } = new Borders();
+        public Image RightBottom { get; set; }
+    }
+
+    public class DSkinFlowLayoutPanel : FlowLayoutPanel
+    {
+        public bool BitmapCache { get; set; }
+        public Image RightBottom { get; set; }
+    }
+
+    public class DSkinPictureBox : PictureBox
+    {
+        public Image[] Images { get; set; }
+    }
+
+    public class DSkinLabel : Label { }
+
+    public class DSkinButton : Button
+    {
+        public bool AdaptImage { get; set; }
+        public bool IsPureColor { get; set; }
+        public bool ShowButtonBorder { get; set; }
+        public Color BaseColor { get; set; }
+        public Color ButtonBorderColor { get; set; }
+        public Color EffectColor { get; set; }
+        public Color HoverColor { get; set; }
+        public Color PressColor { get; set; }
+        public int ButtonBorderWidth { get; set; }
+        public int EffectValue { get; set; }
+        public int Radius { get; set; }
+        public int TextPadding { get; set; }
+        public Image HoverImage { get; set; }
+        public Image NormalImage { get; set; }
+        public Image PressedImage { get; set; }
+        public Borders Borders { get; } = new Borders();
+    }
+
+    public class DSkinCheckBox : CheckBox
+    {
+        public Color CheckFlagColor { get; set; }
+        public Color CheckFlagColorDisabled { get; set; }
+        public Color CheckRectBackColorDisabled { get; set; }
+        public Color CheckRectBackColorHighLight { get; set; }
+        public Color CheckRectBackColorNormal { get; set; }
+        public Color CheckRectBackColorPressed { get; set; }
+        public Color CheckRectColor { get; set; }
+        public Color CheckRectColorDisabled { get; set; }
+        public Color TextColorDisabled { get; set; }
+        public int CheckRectWidth { get; set; }
+        public int InnerPaddingWidth { get; set; }
+        public int InnerRectInflate { get; set; }
+        public int SpaceBetweenCheckMarkAndText { get; set; }
+        public TextRenderingHint TextRenderingHint { get; set; }
+    }
+
+    public class DSkinTextBox : TextBox
+    {
+        public bool BitmapCache { get; set; }
+        public Borders Borders { get; } = new Borders();
+        public Color TransparencyKey { get; set; }
+        public Color WaterColor { get; set; }
+        public Font WaterFont { get; set; }
+        /// <summary>The hint shown while the box is empty.</summary>
+        public string WaterText { get; set; }
+        public Point WaterTextOffset { get; set; }
+    }
+
+    public class DSkinTabControl : TabControl
+    {
+        public bool BitmapCache { get; set; }
+        public bool EnabledCloseButton { get; set; }
+        public bool IcoStateSwitch { get; set; }
+        public Color[] HoverBackColors { get; set; }
+        public Color[] NormalBackColors { get; set; }
+        public Color[] SelectedBackColors { get; set; }
+        public Image ItemBackgroundImage { get; set; }
+        public Image ItemBackgroundImageHover { get; set; }
+        public Image ItemBackgroundImageSelected { get; set; }
+        public Color PageHoverTxtColor { get; set; }
+        public Color PageNormlTxtColor { get; set; }
+        public Color UpdownBtnArrowNormalColor { get; set; }
+        public Color UpdownBtnArrowPressColor { get; set; }
+        public Color UpdownBtnBackColor { get; set; }
+        public Color UpdownBtnBorderColor { get; set; }
+        public ePageImagePosition PageImagePosition { get; set; }
+    }
+
+    public class DSkinTabPage : TabPage
+    {
+        /// <summary>Whether the page may be closed from its tab.</summary>
+        public bool CloseButtonVisble { get; set; }
+        public Image TabItemImage { get; set; }
+    }
+
+    /// <summary>A list of DuiLabel items, one under the other.</summary>
+    public class DSkinListBox : FlowLayoutPanel, ISupportInitialize
+    {
+        public DSkinListBox()
+        {
+            FlowDirection = FlowDirection.TopDown;
+            WrapContents = false;
+            AutoScroll = true;
+            Items = new DuiItems(this);
+        }
+
+        public DuiItems Items { get; }
+        public int ScrollBarWidth { get; set; }
+        public SelectionModes SelectionMode { get; set; }
+        public Type Template { get; set; }
+        public double Value { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    public class DuiItems : IEnumerable
+    {
+        private readonly System.Windows.Forms.Control owner;
+        internal DuiItems(System.Windows.Forms.Control owner) { this.owner = owner; }
+        public void Add(DuiLabel item) { owner.Controls.Add(item); }
+        public void Clear() { owner.Controls.Clear(); }
+        public int Count { get { return owner.Controls.Count; } }
+        public DuiLabel this[int index] { get { return (DuiLabel)owner.Controls[index]; } }
+        public IEnumerator GetEnumerator() { return owner.Controls.GetEnumerator(); }
+    }
+
+    public class DSkinListItemTemplate { }
+
+    public class DSkinContextMenuStrip : ContextMenuStrip
+    {
+        public Color Arrow { get; set; }
+        public Color Back { get; set; }
+        public Color Base { get; set; }
+        public Color DropDownImageSeparator { get; set; }
+        public Color Fore { get; set; }
+        public Color HoverFore { get; set; }
+        public Color ItemBorder { get; set; }
+        public Color ItemHover { get; set; }
+        public Color ItemPressed { get; set; }
+        public Color ItemSplitter { get; set; }
+        public Color TitleColor { get; set; }
+        public int BackRadius { get; set; }
+        public int ItemRadius { get; set; }
+        public int TitleRadius { get; set; }
+        public bool ItemAnamorphosis { get; set; }
+        public bool ItemBorderShow { get; set; }
+        public bool SkinAllColor { get; set; }
+        public bool TitleAnamorphosis { get; set; }
+        public RoundStyle ItemRadiusStyle { get; set; }
+        public RoundStyle RadiusStyle { get; set; }
+        public RoundStyle TitleRadiusStyle { get; set; }
+        public DSkinContextMenuStrip() { }
+        public DSkinContextMenuStrip(IContainer container) : base(container) { }
+    }
+
+    public class DSkinPen : Component
+    {
+        public DSkinPen() { }
+        public DSkinPen(IContainer container) { container.Add(this); }
+        public float[] CompoundArray { get; set; }
+        public float[] DashPattern { get; set; }
+        public LineCap EndCap { get; set; }
+    }
+}
+
+namespace DSkin.DirectUI
+{
+    public class DuiMouseEventArgs : EventArgs
+    {
+        public DuiMouseEventArgs(MouseEventArgs e) { Button = e.Button; Location = e.Location; }
+        public MouseButtons Button { get; }
+        public Point Location { get; }
+    }
+
+    /// <summary>A text item of a DSkinListBox; a click raises MouseClick.</summary>
+    public class DuiLabel : Label
+    {
+        public new bool CanFocus { get; set; }
+        public bool DesignModeCanResize { get; set; }
+        public bool IsMoveParentPaint { get; set; }
+        public Color EffectColor { get; set; }
+        public Padding TextInnerPadding { get; set; }
+        public new event EventHandler<DuiMouseEventArgs> MouseClick;
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            MouseClick?.Invoke(this, new DuiMouseEventArgs(e));
+        }
+    }
+
+    public class DuiCheckBox : DSkin.Controls.DSkinCheckBox
+    {
+        public DuiCheckBox() { AutoSize = true; }
+    }
+}
