@@ -58,5 +58,13 @@ namespace QuavaZa.Tests
             Assert.NotEqual(cookie, saved);
             Assert.Equal(cookie, Aes.Decrypt_AES(saved));
         }
+
+        [Fact]
+        public void GetMsg_reads_the_shipped_language_file_by_key_and_number()
+        {
+            Assert.Equal("下载中", Language.GetMsg("Downing"));
+            Assert.Equal("FLV 高清", Language.GetMsg(227));
+            Assert.Equal("", Language.GetMsg("no such key"));
+        }
     }
 }

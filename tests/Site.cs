@@ -40,6 +40,8 @@ namespace QuavaZa.Tests
             Common.PubliConfig.LanguageDir = home + "Language";
             foreach (var dir in new[] { Common.PubliConfig.ConfigDir, Common.PubliConfig.TempDir, Common.PubliConfig.DownloadDir, Common.PubliConfig.OrderExeDir })
                 Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Common.PubliConfig.LanguageDir);
+            File.Copy(Path.Combine(Root, "004_QuavaZa", "Language", "zh-cn.json"), Path.Combine(Common.PubliConfig.LanguageDir, "zh-cn.json"));
             File.Copy("/usr/bin/curl", Common.PubliConfig.CurlPath);
             File.Copy("/usr/bin/ffmpeg", Common.PubliConfig.FFMPEGFilePath);
         }

@@ -264,5 +264,6 @@ namespace DSkin.DirectUI
     public class DuiCheckBox : DSkin.Controls.DSkinCheckBox
     {
         public DuiCheckBox() { AutoSize = true; }
+        public bool DesignModeCanResize { get; set; }
     }
 }

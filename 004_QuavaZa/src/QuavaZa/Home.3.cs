@@ -92,7 +92,7 @@ namespace QuavaZa
                     // happen before the user is told of the failure.
                     if (num > 5)
                     {
-                        Notif(Language.GetMsg("FFMPEGErrorMessage"), Language.GetMsg("Error"), true);
+                        ShowMessageBox(Language.GetMsg("FFMPEGErrorMessage"), Language.GetMsg("Error"), true);
                         return;
                     }
                     num++;
@@ -124,8 +124,8 @@ namespace QuavaZa
                     // The image is copied into a new Bitmap and the original is disposed. This
                     // releases the lock Image.FromFile keeps on the file, so the custom background
                     // can later be replaced or deleted.
-                    Image image = Image.FromFile(PubliConfig.DIYBgPath);
-                    Image backgroundImage = new Bitmap(image);
+                    System.Drawing.Image image = System.Drawing.Image.FromFile(PubliConfig.DIYBgPath);
+                    System.Drawing.Image backgroundImage = new Bitmap(image);
                     image.Dispose();
                     BackgroundImage = backgroundImage;
                 }
@@ -472,7 +472,7 @@ namespace QuavaZa
         private void OnCompletedListChanged(object O, ControlEventArgs E)
         {
             int num = 0;
-            foreach (object control in Fxmep92jLc.Controls)
+            foreach (object control in completedPanel.Controls)
             {
                 if (control.GetType() == typeof(Download))
                     num++;

@@ -254,7 +254,7 @@ namespace QuavaZa
             }
             catch (System.Exception ex)
             {
-                MessBoxError(ex.Message.ToString(), Language.GetMsg("base21"), true);
+                ShowMessageBox(ex.Message.ToString(), Language.GetMsg("base21"), true);
             }
         }
 
@@ -418,15 +418,15 @@ namespace QuavaZa
         {
             if (Tab_DownloadMain.SelectedIndex == 0)
             {
-                this.I2recH3DAs.Show();
-                this.RibesFpfAF.Show();
+                this.resumeAllLabel.Show();
+                this.pauseAllLabel.Show();
                 this.Download_Downloading.Focus();
             }
             else
             {
-                this.I2recH3DAs.Hide();
-                this.RibesFpfAF.Hide();
-                this.Fxmep92jLc.Focus();
+                this.resumeAllLabel.Hide();
+                this.pauseAllLabel.Hide();
+                this.completedPanel.Focus();
             }
         }
 
@@ -451,7 +451,7 @@ namespace QuavaZa
                 {
                     return;
                 }
-                foreach (object item in Fxmep92jLc.Controls)
+                foreach (object item in completedPanel.Controls)
                 {
                     if (item.GetType() != typeof(Control.Download)) continue;
                     Control.Download DLC = item as Control.Download;
@@ -459,7 +459,7 @@ namespace QuavaZa
                     // removes any non-download controls in it.
                     DLC.Del(false);
                 }
-                Fxmep92jLc.Controls.Clear();
+                completedPanel.Controls.Clear();
             }
             else
             {
@@ -538,23 +538,23 @@ namespace QuavaZa
         {
             try
             {
-                if (QISetaRi1s.Tag.ToString().StartsWith("http"))
+                if (noticeLinkLabel.Tag.ToString().StartsWith("http"))
                 {
                     try
                     {
-                        Process.Start(QISetaRi1s.Tag.ToString());
+                        Process.Start(noticeLinkLabel.Tag.ToString());
                     }
                     catch
                     {
                         // When opening the Tag as given fails, a second attempt uses it with a
                         // prefix added.
-                        Process.Start(string.Format("http:\\{0}", QISetaRi1s.Tag.ToString()));
+                        Process.Start(string.Format("http:\\{0}", noticeLinkLabel.Tag.ToString()));
                     }
                 }
                 else
                 {
                     // A Tag without an http prefix is shown as a message instead of being opened.
-                    MessBoxError(QISetaRi1s.Tag.ToString(), Language.GetMsg("base78"), false);
+                    ShowMessageBox(noticeLinkLabel.Tag.ToString(), Language.GetMsg("base78"), false);
                 }
             }
             catch { }
@@ -613,7 +613,7 @@ namespace QuavaZa
                 //仅在tabcontol
                 if (!(e.Y > Tab_Main.TabPages[0].Height))
                 {
-                    this.onUeHjNsye.Show(Tab_Main, new System.Drawing.Point(e.X, e.Y));
+                    this.trayMenu.Show(Tab_Main, new System.Drawing.Point(e.X, e.Y));
                 }
             }
         }
@@ -644,7 +644,7 @@ namespace QuavaZa
                 // shows once.
                 maxSpeedCheckBox.Checked = !maxSpeedCheckBox.Checked;
                 (sender as System.Windows.Forms.Control).Tag = null;
-                MessBoxError(Language.GetMsg("base89"),Language.GetMsg("base79"), true);
+                ShowMessageBox(Language.GetMsg("base89"),Language.GetMsg("base79"), true);
             }
         }
 
@@ -666,7 +666,7 @@ namespace QuavaZa
             }
             catch
             {
-                MessBoxError(Language.GetMsg("base89"), Language.GetMsg("base79"), true);
+                ShowMessageBox(Language.GetMsg("base89"), Language.GetMsg("base79"), true);
             }
         }
         

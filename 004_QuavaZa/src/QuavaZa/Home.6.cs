@@ -24,8 +24,6 @@ namespace QuavaZa
 			base.BackgroundImage = Image.FromFile(PubliConfig.BgImagePath);
 		}
 
-		public static Home Access = null;
-
 		private sealed class TabIndexContext {
 			public int TabIndex;
 			public Home Host;
@@ -48,7 +46,7 @@ namespace QuavaZa
 					Context.Host.SetControlValue(dskinTabPage, "p2", null, "Line");
 					Context.Host.Tab_Main.Invalidate();
 					if (VideoInfo.DownLoadData == null) {
-						Context.Host.ShowMessage(Language.GetMsg("GetDownInfoError"), Language.GetMsg("InfoText"), true);
+						Context.Host.ShowMessageBox(Language.GetMsg("GetDownInfoError"), Language.GetMsg("InfoText"), true);
 						return;
 					}
 					if (VideoInfo.DownLoadData.Count <= 500000) {
@@ -66,7 +64,7 @@ namespace QuavaZa
 						}
 					}
 				} catch (Exception ex) {
-					Context.Host.ShowMessage(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
+					Context.Host.ShowMessageBox(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
 				}
 			}
 		}
@@ -102,7 +100,7 @@ namespace QuavaZa
 					}
 					Context.Host.SetControlValue(dskinTabPage, "ISSP", list, "SP");
 				} catch (Exception ex) {
-					Context.Host.ShowMessage(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
+					Context.Host.ShowMessageBox(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
 				}
 			}
 		}
@@ -192,10 +190,10 @@ namespace QuavaZa
 			public Home Host;
 
 			internal void ApplyNoticeLabel() {
-				Host.noticeLabel.Text = Title;
-				Host.noticeLabel.Tag = Msg;
-				Host.noticeLabel.ForeColor = C;
-				Host.noticeLabel.Left = Host.Width - Host.noticeLabel.Width - 6;
+				Host.noticeLinkLabel.Text = Title;
+				Host.noticeLinkLabel.Tag = Msg;
+				Host.noticeLinkLabel.ForeColor = C;
+				Host.noticeLinkLabel.Left = Host.Width - Host.noticeLinkLabel.Width - 6;
 			}
 		}
 

@@ -69,22 +69,22 @@ namespace QuavaZa
         private DSkinCheckBox darkThemeCheckBox;
         private System.Windows.Forms.Timer progressTimer;
         public DSkinFlowLayoutPanel Download_Downloading;
-        private DSkinLabel tipsMaxSpeedLabel;
-        private DSkinLabel tipsMaxDLCountLabel;
+        private DSkinLabel pauseAllLabel;
+        private DSkinLabel resumeAllLabel;
         private DSkinLabel sizeLabel;
-        private DSkinLabel Typelabel;
+        private DSkinLabel noticeLinkLabel;
         private DSkinCheckBox clipboardCheckBox;
         private DSkinContextMenuStrip trayMenu;
         private ToolStripMenuItem exitMenuItem;
         private DSkinPanel settingsPanel;
-        private DSkinLabel movielabel;
+        private DSkinLabel generalTitleLabel;
         private DSkinLabel sizeTitleLabel;
         private DSkinLabel timeLabel;
         private DSkinLabel speedLabel;
         private DSkinLabel limitLabel;
         private DSkinLabel threadLabel;
         private DSkinLabel progressLabel;
-        private DSkinLabel tipsFFMpegLabel;
+        private DSkinLabel proxyTitleLabel;
         private DSkinLabel fileLabel;
         private DSkinLabel thirdPartyLabel;
         private DSkinCheckBox maxSpeedCheckBox;
@@ -97,6 +97,9 @@ namespace QuavaZa
         {
             Access = this;
             InitializeComponent();
+            // The names the part items look the two download lists up by.
+            Download_Downloading.Name = "DowntabpageIng";
+            completedPanel.Name = "DowntabpageEd";
             LoadSettings();
             ApplyBackground();
         }
@@ -155,7 +158,7 @@ namespace QuavaZa
             }
             catch (Exception ex)
             {
-                showTrayMsg(Common.Language.GetMsg(StringResolver.GetStr(4150)) + ex.Message.ToString(), StringResolver.GetStr(4184), true);
+                ShowMessageBox(Common.Language.GetMsg(StringResolver.GetStr(4150)) + ex.Message.ToString(), StringResolver.GetStr(4184), true);
             }
         }
         private void ApplyLocalizedTexts()
@@ -180,15 +183,15 @@ namespace QuavaZa
             extractAudioCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(5018));
             clipboardCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(5066));
             speedLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5124));
-            movielabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5166));
+            generalTitleLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5166));
             threadLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5210));
-            tipsFFMpegLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5256));
+            proxyTitleLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5256));
             thirdPartyLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5300));
             primaryButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5338));
             openFolderButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5386));
             downloadDirLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5432));
-            tipsMaxDLCountLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5488));
-            tipsMaxSpeedLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5540));
+            resumeAllLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5488));
+            pauseAllLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5540));
             sizeLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5592));
         }
         private bool CheckFipsCompliance()
@@ -283,7 +286,7 @@ namespace QuavaZa
             userNameLabel.Left = loginLabel.Left - userNameLabel.Width - 3;
             historyHintLabel.Top = historyListBox.Top;
             historyHintLabel.Left = historyListBox.Left + historyListBox.Width + 10;
-            Typelabel.Left = this.Width - Typelabel.Width - 6;
+            noticeLinkLabel.Left = this.Width - noticeLinkLabel.Width - 6;
         }
         //设置开机启动
         private void ToggleStartup(bool auto)

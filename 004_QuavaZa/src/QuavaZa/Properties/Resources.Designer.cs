@@ -125,5 +125,10 @@ namespace QuavaZa.Properties {
             object obj = ResourceManager.GetObject(StringResolver.Resolve(15192), resourceCulture);
             return (System.Drawing.Bitmap)obj;
         }
+        /// <summary>Placeholder of the sign-in form's QR panel: blank, the art is not in the project.</summary>
+        internal static System.Drawing.Bitmap MirlAAuTPs()
+        {
+            return new System.Drawing.Bitmap(171, 171);
+        }
     }
 }
