@@ -44,6 +44,13 @@ namespace QuavaZa.Tests
             File.Copy(Path.Combine(Root, "004_QuavaZa", "Language", "zh-cn.json"), Path.Combine(Common.PubliConfig.LanguageDir, "zh-cn.json"));
             File.Copy("/usr/bin/curl", Common.PubliConfig.CurlPath);
             File.Copy("/usr/bin/ffmpeg", Common.PubliConfig.FFMPEGFilePath);
+            // The helper programs the stand-in serves are this machine's own.
+            Common.PubliConfig.FFMPEGFileMD5 = Common.NewC.GetMD5HashFromFile("/usr/bin/ffmpeg");
+            Common.PubliConfig.CurlMd5 = Common.NewC.GetMD5HashFromFile("/usr/bin/curl").ToUpper();
+            Common.PubliConfig.CurlSSLMd5 = Common.NewC.GetMD5HashFromFile("/etc/ssl/certs/ca-certificates.crt").ToUpper();
+            Common.PubliConfig.MonitorClip = false;
+            // The update check holds off for 600 s after this stamp.
+            File.WriteAllText(System.Windows.Forms.Application.StartupPath + "/dlaskdowndate", Common.NewC.ConvertDateTimeInt(DateTime.Now).ToString());
         }
 
         public void Dispose()

@@ -20,7 +20,7 @@ namespace Control
             MouseLeave += _MouseLeave;
             MouseDown += _MouseDown;
             MouseUp += _MouseUp;
-            Controls.Add(_CreateLabel("title", "", 0.1, true, 10));
+            Controls.Add(_CreateLabel("title", "", 0.2, true, 10));
         }
 
         protected DSkinLabel _CreateLabel(string name, string text, double zoomTop, bool center, int fontSize, Cursor cursor = null)

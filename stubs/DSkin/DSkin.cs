@@ -161,7 +161,7 @@ namespace DSkin.Controls
     public class DSkinTabPage : TabPage
     {
         /// <summary>Whether the page may be closed from its tab.</summary>
-        public bool CloseButtonVisble { get; set; }
+        public bool CloseButtonVisble { get; set; } = true;
         public Image TabItemImage { get; set; }
     }
 

@@ -29,7 +29,7 @@ def make_media():
     os.makedirs(MEDIA, exist_ok=True)
     names = [n for s in SITE["streams"].values() for n in s["flv"] + s["mp4"] + [s["mp3"]]]
     names += [v["cover"] for v in list(SITE["videos"].values()) + list(SITE["seasons"].values())]
-    names += [u["face"] for u in SITE["users"].values()]
+    names += [u["face"] for u in SITE["users"].values()] + [SITE["program"]["background"]["image"]]
     for name in names:
         path = os.path.join(MEDIA, name)
         if os.path.exists(path):
@@ -218,6 +218,13 @@ def season_of(key):
     return next((s for s in SITE["seasons"].values() if any(str(e["episode_id"]) == key for e in s["episodes"])), None)
 
 
+def episode(sid, e):
+    """An episode under the several names the program's readers use."""
+    return dict(e, cover=media_url(e["cover"]), EPID=e["episode_id"], epid=e["episode_id"], Title=e["index_title"],
+                title=e["index_title"], name=e["index_title"], part=e["index_title"], Index=e["index"],
+                aid=e["av_id"], ID=e["av_id"], Page=1, sid=int(sid), ssid=e["cid"])
+
+
 def season_info(h, m, q, form, raw):
     season = season_of(m.group(1))
     if "_" not in q:  # the plain form: the episode list itself
@@ -225,8 +232,9 @@ def season_info(h, m, q, form, raw):
     if season is None:
         body = {"code": -404, "message": "番剧不存在"}
     else:
+        sid = next(k for k, v in SITE["seasons"].items() if v is season)
         body = {"code": 0, "result": dict(season, cover=media_url(season["cover"]), seasons=[],
-                                          episodes=[dict(e, cover=media_url(e["cover"])) for e in season["episodes"]])}
+                                          episodes=[episode(sid, e) for e in season["episodes"]])}
     h.send("seasonListCallback(" + jdump(body).replace("/", "\\/") + ");", ctype="application/javascript")
 
 
@@ -263,6 +271,37 @@ def bgm(h, m, q, form, raw):
     h.send_file(os.path.join(MEDIA, stream["mp3"]), "audio/mpeg")
 
 
+def update_list(h, m, q, form, raw):
+    h.send(jdump(SITE["program"]["update"]["files"]), ctype="application/json")
+
+
+def update_text(h, m, q, form, raw):
+    h.send(SITE["program"]["update"]["text"], ctype="text/plain; charset=utf-8")
+
+
+def background(h, m, q, form, raw):
+    bg = SITE["program"]["background"]
+    h.send("%s,%s" % (media_url(bg["image"]), bg["tag"]), ctype="text/plain; charset=utf-8")
+
+
+def news(h, m, q, form, raw):
+    h.send("\r\n".join(SITE["program"]["news"]), ctype="text/plain; charset=utf-8")
+
+
+def tool(h, m, q, form, raw):
+    """The program's helper programs: this machine's own."""
+    path = SITE["program"]["tools"].get(m.group(1))
+    if path is None:
+        return h.send("not found", 404)
+    h.send_file(path)
+
+
+def visit(h, m, q, form, raw):
+    with LOCK:
+        RECORDED.append({"kind": "visit", "query": {"url": h.path}})
+    h.send("<html><body>ok</body></html>")
+
+
 def recorded(h, m, q, form, raw):
     with LOCK:
         h.send(jdump(RECORDED), ctype="application/json")
@@ -282,6 +321,13 @@ ROUTES = [
     (r"www\.fenbevio\.com/api/music/stat", record("click")),
     (r"bgm\.bilibili\.com/playurl", bgm),
     (r"stub\.local/recorded", recorded),
+    (r"download\.quavaza\.com/update\.json", update_list),
+    (r"download\.quavaza\.com/update\.txt", update_text),
+    (r"download\.quavaza\.com/bg\.txt", background),
+    (r"download\.quavaza\.com/news\.txt.*", news),
+    (r"download\.quavaza\.com/([^/]+\.(?:exe|crt))", tool),
+    (r"download\.quavaza\.com/stat", visit),
+    (r"www\.bilibili\.com/", visit),
 ]
 
 

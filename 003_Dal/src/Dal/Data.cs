@@ -167,7 +167,7 @@ namespace Dal
                 // ran into unrelated markup, so the other layout is tried.
                 if (TougaoTime == string.Empty || TougaoTime.Length > 100)
                     TougaoTime = Common.NewC.GetString(HtmlCode, "<span class=\"a-crumbs\">投稿：<span class=\"time\">", "\",\"area_id\":");
-                res.Up = Common.NewC.GetString(HtmlCode, "<a target=\"_blank\" href=\"//space.bilibili.com/", "\" class=\"name\">");
+                res.Up = Common.NewC.GetString(HtmlCode, "\" class=\"name\">", "</a>");
                 try
                 {
                     res.UPID = Convert.ToInt32(Common.NewC.GetString(HtmlCode, "//space.bilibili.com/", "\" class=\"name\">"));

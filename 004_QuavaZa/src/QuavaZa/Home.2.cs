@@ -58,6 +58,20 @@ namespace QuavaZa
         {
             try
             {
+                // "Main" rows are labels of the tab's info panel, "Line" rows its separators,
+                // which draw nothing here, and "SP" is a season's batch list.
+                if (type == "Line") return;
+                if (type == "Main")
+                {
+                    p = p.Controls.Find("p1", true)[0];
+                    name = new Dictionary<string, string> { { "视频名", "title" }, { "简介", "state" }, { "分类", "buyText" }, { "UP", "buyName" } }[name];
+                    type = "Text";
+                }
+                if (type == "SP")
+                {
+                    name = "p1";
+                    type = "batchList";
+                }
                 // Find(...)[0] throws when no control of that name exists, and a null parent
                 // throws as well. Both errors are rethrown to the caller.
                 p = p.Controls.Find(name, true)[0];
@@ -67,7 +81,7 @@ namespace QuavaZa
                         p.Text = value.ToString();
                         break;
                     case "Image":
-                        ((DSkinPictureBox)p).Image = Image.FromFile(value.ToString());
+                        ((DSkinPictureBox)(p is Control.Image ? p.Controls.Find("pic", false)[0] : p)).Image = System.Drawing.Image.FromFile(value.ToString());
                         break;
                     case "Visible":
                         // The value is compared with "True", which is what bool.ToString()
@@ -75,10 +89,14 @@ namespace QuavaZa
                         p.Visible = (value.ToString() == "True");
                         break;
                     // The list is assigned only when the found control is exactly Control.Panel. A
-                    // subclass or another control type is left unchanged.
+                    // subclass or another control type is left unchanged. Its "link" label, which
+                    // hands the list on, shows once there is one.
                     case "batchList":
                         if (p.GetType() == typeof(Control.Panel))
-                            (p as Control.Panel).batchList=value as List<object>;
+                        {
+                            (p as Control.Panel).batchList = value as List<object>;
+                            p.Controls.Find("link", false)[0].Visible = true;
+                        }
                         break;
                     // Any type not listed here, including "ext", does nothing.
                     default:
@@ -357,11 +375,11 @@ namespace QuavaZa
 
                 #endregion
 
-                // The error box only appears for input typed into the window. Other callers go on
-                // with an empty match collection.
-                if (ms.Count == 0 && fromWindowInput)
+                // Input without an id is dropped; the error box only appears for input typed into
+                // the window.
+                if (ms.Count == 0 || ms[0].Groups[1].Value == "")
                 {
-                    ShowMessageBox(Common.Language.GetMsg("t106"), Common.Language.GetMsg("t107"), true);
+                    if (fromWindowInput) ShowMessageBox(Common.Language.GetMsg("t106"), Common.Language.GetMsg("t107"), true);
                     return;
                 }
                 //av转化
@@ -564,18 +582,14 @@ namespace QuavaZa
                 ts.Start(new List<object>() { Av, VideoInfo });
 
                 // Controls may only be changed on the UI thread, so all updates are marshalled
-                // there through Invoke. The tab is looked up again at that point because it may
-                // have been closed in the meantime.
+                // there through Invoke. The fill looks the tab up again at that point because it
+                // may have been closed in the meantime; the parts go to the batch list too.
+                VideoInfo.batchList = new List<object>(VideoInfo.DownLoadData);
+                VideoLoadState state = new VideoLoadState { VideoInfo = VideoInfo, Context = new TabIndexContext { TabIndex = Av, Host = this } };
                 RefreshCallback mi = delegate
                 {
-                    SetControlValue(FindVideoTab(Av), "title", VideoInfo.Title);
-                    SetControlValue(FindVideoTab(Av), "label_activity", VideoInfo.Activity);
-                    SetControlValue(FindVideoTab(Av), "msg", VideoInfo.Author);
-                    SetControlValue(FindVideoTab(Av), "hint", Av.ToString());
-                    SetControlValue(FindVideoTab(Av), "label_msg", VideoInfo.UpInfo);
-                    SetControlValue(FindVideoTab(Av) == null ? null : ((DSkinTabPage)FindVideoTab(Av)), "fp", VideoInfo.Download, "ext");
-                    SetControlValue(FindVideoTab(Av) == null ? null : ((DSkinTabPage)FindVideoTab(Av)), "fp", VideoInfo.batchList, "batchList");
-                    SetControlValue(FindVideoTab(Av), "image", VideoInfo.Cover, "Image");
+                    state.FillVideoTab();
+                    SetControlValue(FindVideoTab(Av), "p1", VideoInfo.batchList, "batchList");
                 };
                 // Invoke blocks this worker until the UI thread has run the updates.
                 this.Invoke(mi);
@@ -612,19 +626,8 @@ namespace QuavaZa
                     trys++;
                 }
 
-                RefreshCallback mi = delegate
-                {
-                    SetControlValue(FindVideoTab(sp), "title", SPInfo.Title);
-                    SetControlValue(FindVideoTab(sp), "label_activity", SPInfo.Activity);
-                    SetControlValue(FindVideoTab(sp), "msg", SPInfo.Author);
-                    // The number is passed as an int, and SetControlValue turns it into text with
-                    // ToString().
-                    SetControlValue(FindVideoTab(sp), "hint", sp);
-                    SetControlValue(FindVideoTab(sp), "label_msg", SPInfo.UpInfo);
-                    SetControlValue(FindVideoTab(sp) == null ? null : ((DSkinTabPage)FindVideoTab(sp)), "fp", SPInfo.Download, "ext");
-                    SetControlValue(FindVideoTab(sp) == null ? null : ((DSkinTabPage)FindVideoTab(sp)), "fp", SPInfo.batchList, "batchList");
-                    SetControlValue(FindVideoTab(sp), "image", SPInfo.Cover, "Image");
-                };
+                AnimeLoadState state = new AnimeLoadState { SPInfo = SPInfo, Context = new AnimeLoadRequest { AnimeID = sp, Host = this } };
+                RefreshCallback mi = state.FillSeasonTab;
                 this.Invoke(mi);
             }
             catch (Exception e)

@@ -307,21 +307,21 @@ namespace QuavaZa
         {
             int num = int.MaxValue;
             DSkinFlowLayoutPanel dSkinFlowLayoutPanel = new DSkinFlowLayoutPanel();
-            // The Tag of Download_Downloading must hold a panel-to-count dictionary. The new item
+            // The Tag of the tab's "fp" panel must hold a panel-to-count dictionary. The new item
             // goes into the panel with the lowest count, and that count is raised by one, which
             // spreads items evenly across panels. With an empty dictionary, num stays
             // int.MaxValue, and the item lands in a fresh panel that is never shown.
-            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)
+            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)
             {
                 if (item.Value < num)
                     num = item.Value;
             }
-            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item2 in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)
+            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item2 in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)
             {
                 if (item2.Value == num)
                 {
                     dSkinFlowLayoutPanel = item2.Key;
-                    ((Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)[item2.Key]++;
+                    ((Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)[item2.Key]++;
                     break;
                 }
             }
@@ -361,17 +361,17 @@ namespace QuavaZa
             // Uses the same least-loaded panel choice as AddPanelItem.
             int num = int.MaxValue;
             DSkinFlowLayoutPanel dSkinFlowLayoutPanel = new DSkinFlowLayoutPanel();
-            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)
+            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)
             {
                 if (item.Value < num)
                     num = item.Value;
             }
-            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item2 in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)
+            foreach (KeyValuePair<DSkinFlowLayoutPanel, int> item2 in (Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)
             {
                 if (item2.Value == num)
                 {
                     dSkinFlowLayoutPanel = item2.Key;
-                    ((Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("Download_Downloading", true)[0].Tag)[item2.Key]++;
+                    ((Dictionary<DSkinFlowLayoutPanel, int>)control.Controls.Find("fp", true)[0].Tag)[item2.Key]++;
                     break;
                 }
             }

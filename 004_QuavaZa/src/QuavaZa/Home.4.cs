@@ -587,7 +587,7 @@ namespace QuavaZa
         {
             try
             {
-                foreach (DSkinTabPage item in Tab_Main.TabPages)
+                foreach (DSkinTabPage item in new System.Collections.ArrayList(Tab_Main.TabPages))
                 {
                     try
                     {

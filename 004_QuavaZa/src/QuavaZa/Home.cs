@@ -379,6 +379,7 @@ namespace QuavaZa
                     {
                         DuiLabel lab = new DuiLabel();
                         lab.Text = keystr[i] + ((historyItems[keystr[i]] != "") ? StringResolver.GetStr(6344) + historyItems[keystr[i]] : "");
+                        lab.Tag = keystr[i];
                         lab.AutoSize = true;
                         lab.CanFocus = true;
                         lab.MouseClick += new EventHandler<DuiMouseEventArgs>(OnHistoryItemClick);
@@ -420,7 +421,8 @@ namespace QuavaZa
         }
         private void OnHistoryItemClick(object sender, DuiMouseEventArgs e)
         {
-            HandleUrlInput(((DuiLabel)sender).Text,true);
+            // The key, not the shown text with its title, is what reopens the item.
+            HandleUrlInput(((DuiLabel)sender).Tag.ToString(), true);
         }
     }
 }

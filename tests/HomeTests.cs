@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Common;
+using DSkin.Controls;
+using DSkin.DirectUI;
+using Xunit;
+
+namespace QuavaZa.Tests
+{
+    [Collection("site")]
+    public class HomeTests
+    {
+        private readonly Site site;
+        public HomeTests(Site site) { this.site = site; }
+
+        /// <summary>The main window, shown and through its start-up.</summary>
+        public static Home Open()
+        {
+            DownListInfo.Start = false;
+            var home = new Home();
+            home.Show();
+            Assert.True(Ui.Pump(() => DownListInfo.Start));
+            return home;
+        }
+
+        /// <summary>Waits until every opened tab has been filled by its loader.</summary>
+        public static void Filled(Home home)
+        {
+            var tabs = Ui.Get<DSkinTabControl>(home, "Tab_Main");
+            Assert.True(Ui.Pump(() => tabs.TabPages.Cast<TabPage>().Skip(3).All(t => !System.Text.RegularExpressions.Regex.IsMatch(t.Text, "^(AV|SP|EP)[0-9]+"))));
+        }
+
+        [Fact]
+        public void Start_runs_the_startup_sequence_to_its_end()
+        {
+            using (var home = Open())
+            {
+                Assert.Equal("s5962", home.Text);
+                Assert.True(Directory.Exists(PubliConfig.TempDir));
+                Assert.Equal(home.Width - Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Width - 6, Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Left);
+            }
+        }
+
+        [Fact]
+        public void Settings_are_saved_and_restored_at_the_next_start()
+        {
+            using (var home = Open())
+            {
+                Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = true;
+                Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text = "256";
+            }
+            PubliConfig.TaskBlank = true;
+            using (var home = Open())
+            {
+                Assert.True(Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked);
+                Assert.False(PubliConfig.TaskBlank);
+                Assert.Equal("256", Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text);
+                Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = false;
+            }
+        }
+
+        [Fact]
+        public void History_records_lists_reopens_and_clears()
+        {
+            using (var home = Open())
+            {
+                var tabs = Ui.Get<DSkinTabControl>(home, "Tab_Main");
+                var url = Ui.Get<DSkinTextBox>(home, "UrlTextBox");
+                url.Text = "av1001";
+                Ui.Call(home, "OnUrlKeyDown", url, new KeyEventArgs(Keys.Return));
+                var list = Ui.Get<DSkinListBox>(home, "historyListBox");
+                Assert.True(Ui.Pump(() => list.Items.Cast<DuiLabel>().Any(l => l.Text.Contains("Sample clip"))));
+                Filled(home);
+                int pages = tabs.TabPages.Count;
+                tabs.SelectedIndex = 0;
+                var item = list.Items.Cast<DuiLabel>().First(l => l.Text.Contains("Sample clip"));
+                Ui.Call(item, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                Assert.Equal(pages, tabs.TabPages.Count);
+                Assert.Equal(pages - 1, tabs.SelectedIndex);
+                Assert.True(File.ReadAllText(PubliConfig.HistoryPath).Contains("av1001"));
+
+                Ui.Answer(DialogResult.OK);
+                Ui.Call(home, "ClearHistory", null, EventArgs.Empty);
+                Assert.Empty(list.Items.Cast<DuiLabel>());
+                Assert.False(File.Exists(PubliConfig.HistoryPath));
+            }
+        }
+
+        [Fact]
+        public void Url_box_clears_and_the_clipboard_opens_a_video()
+        {
+            using (var home = Open())
+            {
+                var url = Ui.Get<DSkinTextBox>(home, "UrlTextBox");
+                url.Text = "something";
+                Ui.Call(home, "OnClearUrlClick", null, EventArgs.Empty);
+                Assert.Equal("", url.Text);
+
+                var tabs = Ui.Get<DSkinTabControl>(home, "Tab_Main");
+                int pages = tabs.TabPages.Count;
+                PubliConfig.MonitorClip = PubliConfig.MonitorClip_AutoOpen = true;
+                try
+                {
+                    Clipboard.SetText("av1002");
+                    Assert.True(Ui.Pump(() => tabs.TabPages.Count == pages + 1));
+                    Assert.Equal("av1002", url.Text);
+                    Filled(home);
+                }
+                finally
+                {
+                    PubliConfig.MonitorClip = PubliConfig.MonitorClip_AutoOpen = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void Tray_click_brings_the_hidden_window_back()
+        {
+            using (var home = Open())
+            {
+                home.Hide();
+                Ui.Call(home, "OnMouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                Assert.True(home.Visible);
+                Assert.Equal(FormWindowState.Normal, home.WindowState);
+            }
+        }
+
+        [Fact]
+        public void Closing_with_a_download_asks_and_minimises()
+        {
+            using (var home = Open())
+            {
+                var downloading = Ui.Get<FlowLayoutPanel>(home, "Download_Downloading");
+                var item = new Control.Download { Tag = new Mode.BilibiliPInfo { Av = 1, Cid = 1, Name = "x", PName = "y" } };
+                downloading.Controls.Add(item);
+                string asked = null;
+                Ui.Answer(b => b.Name == "btnMin", form => asked = form.Controls.Find("btnMin", true)[0].Text);
+                home.Close();
+                Assert.Equal("最小化", asked);
+                Assert.False(home.IsDisposed);
+                downloading.Controls.Remove(item);
+            }
+        }
+
+        [Fact]
+        public void Tab_menu_closes_every_closable_tab_and_a_double_click_one()
+        {
+            using (var home = Open())
+            {
+                var tabs = Ui.Get<DSkinTabControl>(home, "Tab_Main");
+                int fixedPages = tabs.TabPages.Count;
+                Ui.Call(home, "OpenVideoTab", 1001);
+                Ui.Call(home, "OpenVideoTab", 1002);
+                Ui.Call(home, "OpenVideoTab", 1003);
+                Assert.Equal(fixedPages + 3, tabs.TabPages.Count);
+                Filled(home);
+                tabs.SelectedIndex = fixedPages;
+                Ui.Call(home, "OnTabMouseUp", null, null);
+                Assert.Equal(fixedPages + 2, tabs.TabPages.Count);
+                Ui.Call(home, "CloseAllClosableTabs", null, EventArgs.Empty);
+                Assert.Equal(fixedPages, tabs.TabPages.Count);
+            }
+        }
+
+        [Fact]
+        public void Startup_option_writes_the_run_key_and_low_profile_is_kept()
+        {
+            using (var home = Open())
+            {
+                Ui.Answer(DialogResult.Yes);
+                Ui.Answer(DialogResult.OK);
+                Ui.Call(home, "ToggleStartup", true);
+                using (var run = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(StringResolver.GetStr(6064)))
+                    Assert.Equal("", run.GetValue(Application.ExecutablePath));
+
+                Ui.Answer(DialogResult.OK);
+                Ui.Get<DSkinCheckBox>(home, "rememberPathCheckBox").Checked = true;
+                Assert.True(PubliConfig.LowProfile);
+                Assert.Contains("true", File.ReadAllText(PubliConfig.ConfigFilePath));
+                Ui.Answer(DialogResult.OK);
+                Ui.Get<DSkinCheckBox>(home, "rememberPathCheckBox").Checked = false;
+            }
+        }
+    }
+}
