@@ -108,13 +108,15 @@ namespace QuavaZa.Tests
             Assert.EndsWith("/media/2002.mp3", mp3.Data);
             Assert.Equal(0, MediaApi.GetMp3Url(1).Code);
             MediaApi.analysisClick(2003, 1);
-            MediaApi.analysisClick(2003, 1);
             string log = "";
-            for (int i = 0; i < 50 && !log.Contains("2003"); i++)
+            for (int i = 0; i < 50 && !log.Contains("\"2003\""); i++)
             {
                 Thread.Sleep(100);
-                log = new WebClient().DownloadString("http://stub.local/recorded");
+                log = Site.Recorded();
             }
+            MediaApi.analysisClick(2003, 1);
+            Thread.Sleep(500);
+            log = Site.Recorded();
             Assert.Single(JsonToDictionary.JSONToObject<List<Dictionary<string, object>>>(log),
                 r => r["kind"].Equals("click") && ((Dictionary<string, object>)r["query"])["id"].Equals("2003") && ((Dictionary<string, object>)r["query"])["state"].Equals("1"));
         }

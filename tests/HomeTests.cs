@@ -38,6 +38,7 @@ namespace QuavaZa.Tests
         {
             using (var home = Open())
             {
+                Assert.True(Ui.Pump(() => Site.Recorded().Contains("\"http://www.bilibili.com/\"")));
                 Assert.Equal("s5962", home.Text);
                 Assert.True(Directory.Exists(PubliConfig.TempDir));
                 Assert.Equal(home.Width - Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Width - 6, Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Left);

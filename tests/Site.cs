@@ -48,7 +48,7 @@ namespace QuavaZa.Tests
             Common.PubliConfig.FFMPEGFileMD5 = Common.NewC.GetMD5HashFromFile("/usr/bin/ffmpeg");
             Common.PubliConfig.CurlMd5 = Common.NewC.GetMD5HashFromFile("/usr/bin/curl").ToUpper();
             Common.PubliConfig.CurlSSLMd5 = Common.NewC.GetMD5HashFromFile("/etc/ssl/certs/ca-certificates.crt").ToUpper();
-            Common.PubliConfig.MonitorClip = false;
+            Common.PubliConfig.MonitorClip = Common.PubliConfig.PlayDownedSound = false;
             // The update check holds off for 600 s after this stamp.
             File.WriteAllText(System.Windows.Forms.Application.StartupPath + "/dlaskdowndate", Common.NewC.ConvertDateTimeInt(DateTime.Now).ToString());
         }
@@ -63,6 +63,18 @@ namespace QuavaZa.Tests
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "stubs", "site", "server.py"))) dir = dir.Parent;
             return dir.FullName;
+        }
+
+        /// <summary>Changes the stand-in's data at a dotted path to a JSON value.</summary>
+        public static void Set(string path, string json)
+        {
+            new WebClient().DownloadString("http://stub.local/set?path=" + Uri.EscapeDataString(path) + "&value=" + Uri.EscapeDataString(json));
+        }
+
+        /// <summary>What the program reported to the stand-in.</summary>
+        public static string Recorded()
+        {
+            return new WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString("http://stub.local/recorded");
         }
 
         /// <summary>A new empty folder for one test.</summary>

@@ -49,8 +49,10 @@ namespace QuavaZa.Tests
         public static void Answer(Func<Button, bool> button, Action<Form> seen = null)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            var watch = Stopwatch.StartNew();
             timer.Tick += (s, e) =>
             {
+                if (watch.Elapsed.TotalSeconds > 60) timer.Stop();
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
                     var target = form.Controls.OfType<Button>().FirstOrDefault(button);

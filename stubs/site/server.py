@@ -42,7 +42,7 @@ def make_media():
             args = ["-f", "lavfi", "-i", "testsrc=size=160x100", "-frames:v", "1"]
         else:
             args = ["-f", "lavfi", "-i", "testsrc=duration=2:size=160x120:rate=10", "-f", "lavfi", "-i", tone, "-shortest"]
-            args += ["-c:v", "flv1", "-c:a", "libmp3lame", "-ar", "44100"] if ext == ".flv" else ["-c:v", "mpeg4", "-c:a", "aac"]
+            args += ["-c:v", "libx264", "-preset", "ultrafast", "-pix_fmt", "yuv420p", "-c:a", "aac"]
         subprocess.run(["ffmpeg", "-y", "-loglevel", "error", *args, path + ext], check=True)
         os.replace(path + ext, path)
 
@@ -302,6 +302,17 @@ def visit(h, m, q, form, raw):
     h.send("<html><body>ok</body></html>")
 
 
+def set_data(h, m, q, form, raw):
+    """Changes the data as a test or a person would: path=a.b.c&value=JSON."""
+    keys = one(q, "path").split(".")
+    with LOCK:
+        node = SITE
+        for key in keys[:-1]:
+            node = node.setdefault(key, {})
+        node[keys[-1]] = json.loads(one(q, "value"))
+    h.send(jdump({"code": 0}), ctype="application/json")
+
+
 def recorded(h, m, q, form, raw):
     with LOCK:
         h.send(jdump(RECORDED), ctype="application/json")
@@ -321,6 +332,7 @@ ROUTES = [
     (r"www\.fenbevio\.com/api/music/stat", record("click")),
     (r"bgm\.bilibili\.com/playurl", bgm),
     (r"stub\.local/recorded", recorded),
+    (r"stub\.local/set", set_data),
     (r"download\.quavaza\.com/update\.json", update_list),
     (r"download\.quavaza\.com/update\.txt", update_text),
     (r"download\.quavaza\.com/bg\.txt", background),

@@ -485,9 +485,6 @@ namespace QuavaZa
             {
                 var ssl = new FileInfo(Common.PubliConfig.CurlSSLPath);
                 var md5 = Common.NewC.GetMD5HashFromFile(ssl.FullName).ToUpper();
-                // An empty hash ends the whole check, so the curl file below is not examined
-                // either.
-                if (md5 == "") return;
                 if (!ssl.Exists || md5 != Common.PubliConfig.CurlSSLMd5)
                 {
                     while (true)
@@ -516,7 +513,6 @@ namespace QuavaZa
                 times = 0;
                 ssl = new FileInfo(Common.PubliConfig.CurlPath);
                 md5 = Common.NewC.GetMD5HashFromFile(ssl.FullName).ToUpper();
-                if (md5 == "") return;
                 if (!ssl.Exists || md5 != Common.PubliConfig.CurlMd5)
                 {
                     while (true)
