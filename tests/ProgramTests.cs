@@ -40,6 +40,8 @@ namespace QuavaZa.Tests
             {
                 try
                 {
+                    // Update checks of windows opened before start 5 s after them and find the stamp.
+                    Ui.Pump(() => false, 6);
                     File.Delete(Stamp);
                     string asked = null;
                     Ui.Answer(DialogResult.No, form => asked = form.Text);

@@ -84,13 +84,10 @@ namespace Control
             // programmatic clicks go on, and only real right clicks are ignored.
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
-            // Clicks are ignored while the item is downloading. A "Downed" label keeps its text so
-            // QMp3File switches to the finished list instead of queueing again.
+            // Clicks are ignored while the item is downloading. The label keeps its text until
+            // QMp3File, which reads it as the state: it queues the part, or switches to the list
+            // that holds it.
             if ((sender as DSkinLabel).Text.Contains(Language.GetMsg("Downing"))) return;
-            if (!(sender as DSkinLabel).Text.Contains(Language.GetMsg("Downed")))
-            {
-                (sender as DSkinLabel).Text = Language.GetMsg("Downing");
-            }
             // Start reads this list by position: sender, isMp4, type, icon. Changing the order
             // breaks its casts.
             System.Collections.Generic.List<object> _pp = new List<object>() { sender, false, 0, Properties.Resources.IconFile_180000 };
@@ -103,10 +100,6 @@ namespace Control
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
             if ((sender as DSkinLabel).Text.Contains(Language.GetMsg("Downing"))) return;
-            if (!(sender as DSkinLabel).Text.Contains(Language.GetMsg("Downed")))
-            {
-                (sender as DSkinLabel).Text = Language.GetMsg("Downing");
-            }
             System.Collections.Generic.List<object> _pp = new List<object>() { sender, true, 1, Properties.Resources.IconFile_190000 };
             Thread _p = new Thread(new ParameterizedThreadStart(Start));
             _p.Start(_pp);
@@ -116,11 +109,6 @@ namespace Control
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
             if ((sender as DSkinLabel).Text.Contains(Language.GetMsg("Downing"))) return;
-            // The label always ends up showing "Downing" before the worker starts.
-            if ((sender as DSkinLabel).Text != Common.Language.GetMsg("Downing"))
-            {
-                (sender as DSkinLabel).Text = Common.Language.GetMsg("Downing");
-            }
             Thread mp3Start = new Thread(Mp3StartHander);
             mp3Start.Start(new List<object>() { sender, false, 2, Properties.Resources.IconFile_160000 });
         }

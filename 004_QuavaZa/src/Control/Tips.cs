@@ -52,8 +52,8 @@ namespace Control
             nameLabel.Font = new Font("微软雅黑", 12);
 
             titleLabel.Text = Common.Language.GetMsg("KEY_DOWNLOAD_COMPLETE");
-            locateButton.Text = Common.Language.GetMsg("KEY_OPENFLIE");
-            openButton.Text = Common.Language.GetMsg("KEY_OPENFOLDER");
+            locateButton.Text = Common.Language.GetMsg("KEY_OPENFOLDER");
+            openButton.Text = Common.Language.GetMsg("KEY_OPENFLIE");
             // The format string holds no placeholders, so both arguments go unused and the key
             // text itself is shown.
             timeLabel.Text = string.Format("KEY_OPERATORTIME", Common.Language.GetMsg("KEY_TAKE"), ConvertTime(Time));

@@ -463,7 +463,8 @@ namespace QuavaZa
             }
             else
             {
-                foreach (object item in Download_Downloading.Controls)
+                // A copy: deleting takes the items off the list being walked.
+                foreach (object item in new System.Collections.ArrayList(Download_Downloading.Controls))
                 {
                     if (item.GetType() != typeof(Control.Download)) continue;
                     Control.Download DLC = item as Control.Download;
