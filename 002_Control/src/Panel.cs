@@ -110,12 +110,12 @@ namespace Control
         }
         private delegate void LabelAction();
         /// <summary>
-        /// Runs on a worker thread but reads the buf label's Text from it; batchList is shared by
-        /// reference, not copied.
+        /// Runs on a worker thread but reads the buf label's Text from it; batchList is handed on
+        /// as a copy, since the batch window's opener clears what it is given.
         /// </summary>
         private void OutBatch(object loop) {
             Common.Dump.batchTitle = this.Controls.Find("buf", true)[0].Text;
-            Common.Dump.batchList = batchList;
+            Common.Dump.batchList = new List<object>(batchList);
         }
         private void labelEventHandler2(object sender, System.EventArgs e)
         {

@@ -221,7 +221,7 @@ def season_of(key):
 def episode(sid, e):
     """An episode under the several names the program's readers use."""
     return dict(e, cover=media_url(e["cover"]), EPID=e["episode_id"], epid=e["episode_id"], Title=e["index_title"],
-                title=e["index_title"], name=e["index_title"], part=e["index_title"], Index=e["index"],
+                title=e["index_title"], name=e["index_title"], part=1, Index=e["index"],
                 aid=e["av_id"], ID=e["av_id"], Page=1, sid=int(sid), ssid=e["cid"])
 
 
