@@ -135,10 +135,10 @@ namespace QuavaZa.Tests
         {
             string dir = Site.NewDir();
             File.Copy(Path.Combine(Site.Root, "stubs", "site", "media", "2002.flv"), dir + "clip.flv");
-            Main(dir + "clip.flv");
-            Assert.True(Ui.Pump(() => File.Exists(dir + "clip.mp4") && new FileInfo(dir + "clip.mp4").Length > 1000, 20));
             Main(dir + "missing.flv");
             Assert.False(File.Exists(dir + "missing.mp4"));
+            Main(dir + "clip.flv");
+            Assert.True(Ui.Pump(() => File.Exists(dir + "clip.mp4") && new FileInfo(dir + "clip.mp4").Length > 1000, 20));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ def make_media():
     os.makedirs(MEDIA, exist_ok=True)
     names = [n for s in SITE["streams"].values() for n in s["flv"] + s["mp4"] + [s["mp3"]]]
     names += [v["cover"] for v in list(SITE["videos"].values()) + list(SITE["seasons"].values())]
-    names += [u["face"] for u in SITE["users"].values()] + [SITE["program"]["background"]["image"]]
+    names += [u["face"] for u in SITE["users"].values()] + [SITE["program"]["background"]["image"], "captcha.jpg"]
     for name in names:
         path = os.path.join(MEDIA, name)
         if os.path.exists(path):
@@ -313,6 +313,87 @@ def set_data(h, m, q, form, raw):
     h.send(jdump({"code": 0}), ctype="application/json")
 
 
+# The sign-in service: a plain stand-in with the data's test accounts. The password comes RSA
+# encrypted with the login page's key after the page's hash; sessions live while the server runs.
+KEY = None
+HASHES, SESSIONS = set(), {}
+
+
+def rsa_key():
+    global KEY
+    if KEY is None:
+        from cryptography.hazmat.primitives.asymmetric import rsa
+        KEY = rsa.generate_private_key(public_exponent=65537, key_size=1024)
+    return KEY
+
+
+def signed_in(h, mid):
+    """Headers of a new session, as separate Set-Cookie headers."""
+    token = hashlib.md5(os.urandom(16)).hexdigest()
+    SESSIONS[token] = mid
+    return [("Set-Cookie", "DedeUserID=%d; Path=/; Domain=.bilibili.com" % mid),
+            ("Set-Cookie", "DedeUserID__ckMd5=%s; Path=/" % md5(str(mid))[:16]),
+            ("Set-Cookie", "SESSDATA=%s; Path=/; HttpOnly" % token)]
+
+
+def captcha(h, m, q, form, raw):
+    h.send_file(os.path.join(MEDIA, "captcha.jpg"), "image/jpeg")
+
+
+def login_page(h, m, q, form, raw):
+    from cryptography.hazmat.primitives import serialization
+    pem = rsa_key().public_key().public_bytes(serialization.Encoding.PEM, serialization.PublicFormat.SubjectPublicKeyInfo).decode()
+    token = os.urandom(8).hex()
+    HASHES.add(token)
+    h.send(jdump({"code": 0, "data": {"token": pem, "rsa": "1", "oauthKey": token}, "area": "cn"}), ctype="application/json")
+
+
+def login(h, m, q, form, raw):
+    import base64
+    from cryptography.hazmat.primitives.asymmetric import padding
+    passport = SITE["passport"]
+    try:
+        text = rsa_key().decrypt(base64.b64decode(one(form, "pwd")), padding.PKCS1v15()).decode()
+    except Exception:
+        text = ""
+    account = passport["accounts"].get(one(form, "userid"))
+    if one(form, "captcha").lower() != passport["captcha"]:
+        return h.send(jdump({"code": -105, "message": "验证码错误", "ts": int(time.time())}), ctype="application/json")
+    if account is None or not any(text == t + account["password"] for t in HASHES):
+        return h.send(jdump({"code": -629, "message": "账号或者密码错误", "ts": int(time.time())}), ctype="application/json")
+    h.send(jdump({"code": 0, "data": {"redirectUrl": "https://www.bilibili.com/"}}), ctype="application/json",
+           headers=signed_in(h, account["mid"]))
+
+
+def qr_url(h, m, q, form, raw):
+    key = os.urandom(16).hex()
+    with LOCK:
+        SITE["passport"]["qr"][key] = "new"
+    h.send(jdump({"code": 0, "data": {"url": "https://passport.bilibili.com/qrcode/h5/login?oauthKey=" + key, "oauthKey": key}}),
+           ctype="application/json")
+
+
+def qr_info(h, m, q, form, raw):
+    """new: 86101 not scanned; scanned: 86090 waiting for the phone; confirmed: signed in."""
+    state = SITE["passport"]["qr"].get(one(form, "oauthKey"))
+    if state in (None, "new", "scanned"):
+        return h.send(jdump({"code": -4, "data": {None: 86038, "new": 86101, "scanned": 86090}[state]}), ctype="application/json")
+    mid = list(SITE["passport"]["accounts"].values())[0]["mid"]
+    h.send(jdump({"code": 0, "status": True, "data": {"url": "https://www.bilibili.com/"}}), ctype="application/json",
+           headers=signed_in(h, mid))
+
+
+def nav(h, m, q, form, raw):
+    cookies = dict(c.strip().split("=", 1) for c in h.headers.get("Cookie", "").split(";") if "=" in c)
+    mid = SESSIONS.get(cookies.get("SESSDATA", ""))
+    if mid is None:
+        return h.send(jdump({"code": -101, "message": "账号未登录", "data": {"isLogin": False}}), ctype="application/json")
+    user = SITE["users"][str(mid)]
+    h.send(jdump({"code": 0, "data": {"isLogin": True, "mid": mid, "uname": user["name"], "face": media_url(user["face"]),
+                                      "bcoins": 0, "coins": 12, "vipType": 0, "vipStatus": 0, "authenticationStatus": 0,
+                                      "nameplate_current": "", "userStatus": ""}}), ctype="application/json")
+
+
 def recorded(h, m, q, form, raw):
     with LOCK:
         h.send(jdump(RECORDED), ctype="application/json")
@@ -333,6 +414,12 @@ ROUTES = [
     (r"bgm\.bilibili\.com/playurl", bgm),
     (r"stub\.local/recorded", recorded),
     (r"stub\.local/set", set_data),
+    (r"passport\.bilibili\.com/captcha", captcha),
+    (r"passport\.bilibili\.com/web/login/index", login_page),
+    (r"passport\.bilibili\.com/web/login/v2", login),
+    (r"passport\.bilibili\.com/qrcode/getLoginUrl", qr_url),
+    (r"passport\.bilibili\.com/qrcode/getLoginInfo", qr_info),
+    (r"api\.bilibili\.com/x/web-interface/nav", nav),
     (r"download\.quavaza\.com/update\.json", update_list),
     (r"download\.quavaza\.com/update\.txt", update_text),
     (r"download\.quavaza\.com/bg\.txt", background),

@@ -172,7 +172,7 @@ namespace QuavaZa
 			public Home Host;
 
 			internal void UpdateUserInfo() {
-				if (UInfo.uName == "点击头像登陆") {
+				if (UInfo.uName == "未登录") {
 					Host.userNameLabel.Text = Language.GetMsg("LoadBSLogin");
 					Host.loginLabel.Text = Language.GetMsg("AppZorllBili");
 				} else {

@@ -128,9 +128,6 @@ namespace QuavaZa
                         // wide and a label 200 wide give Left = 118.
                         lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
                         pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource09();
-                        // Setting this stops further polling in Heart_Tick and lets a click on the
-                        // overlay fetch a new QR image.
-                        isRefreshCodeImage = true;
                         // False keeps the overlay's hover handlers from replacing the status
                         // image.
                         istLogin = false;
@@ -316,7 +313,6 @@ namespace QuavaZa
 
                     istLogin = true;
                     isLoginPage = false;
-                    new Thread(gainQrImage).Start();
                 }
                 pnlSwitch.BackgroundImage = Properties.Resources.BitmapResource05();
                 isLoginOut = false;

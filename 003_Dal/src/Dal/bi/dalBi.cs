@@ -31,7 +31,7 @@ namespace Dal.bi
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetVerCodeImageHack()
         {
-            HttpWebRequest req = (HttpWebRequest)System.Net.WebRequest.Create("https://passport.bilibili.com/captcha?r=" + new Random().NextDouble().ToString());
+            HttpWebRequest req = (HttpWebRequest)System.Net.WebRequest.Create(string.Format("{0}://passport.bilibili.com/captcha?r=", PubliConfig.HttpProt) + new Random().NextDouble().ToString());
             req.Headers.Add("Cookie", BilibiliCookie);
             using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
             {
@@ -80,7 +80,7 @@ namespace Dal.bi
         {
 
 
-            HttpWebRequest req = (HttpWebRequest)System.Net.WebRequest.Create("https://passport.bilibili.com/web/login/index?r=" + new Random().NextDouble().ToString());
+            HttpWebRequest req = (HttpWebRequest)System.Net.WebRequest.Create(string.Format("{0}://passport.bilibili.com/web/login/index?r=", PubliConfig.HttpProt) + new Random().NextDouble().ToString());
             req.Headers.Add("Cookie", BilibiliCookie);
             using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
             {
@@ -207,9 +207,10 @@ namespace Dal.bi
                     // Code -4 is handed back as its data, before any cookie parsing. The caller
                     // keeps polling on it.
                     if (retData["code"].ToString() == "-4") return retData["data"].ToString();
-                    // Set-Cookie is flattened by removing "HttpOnly," and splitting on ';'.
-                    // Segments without '=' throw on kv[1] and are skipped by the empty catch.
-                    var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';' });
+                    // Set-Cookie is flattened by removing "HttpOnly," and splitting on ';' and on the
+                    // ',' that joins several Set-Cookie headers. Segments without '=' throw on
+                    // kv[1] and are skipped by the empty catch.
+                    var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';', ',' });
                     foreach (var item in CooKies)
                     {
                         try
@@ -300,7 +301,7 @@ namespace Dal.bi
                         return retData["message"].ToString();
                     }
                 }
-                var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';' });
+                var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';', ',' });
                 foreach (var item in CooKies)
                 {
                     try
@@ -345,10 +346,12 @@ namespace Dal.bi
         {
             IsLogin = false;
             // The user counts as logged in only if the file exists and decrypts to a non-empty
-            // string. The cookie is not checked against the server here.
+            // string; a file that does not decrypt counts as none. The cookie is not checked
+            // against the server here.
             if (File.Exists(PubliConfig.BilibiliCookieFilePath))
             {
-                Common.PubliConfig.BilibiliCookie = Common.Aes.Decrypt_AES(File.ReadAllText(Common.PubliConfig.BilibiliCookieFilePath));
+                try { Common.PubliConfig.BilibiliCookie = Common.Aes.Decrypt_AES(File.ReadAllText(Common.PubliConfig.BilibiliCookieFilePath)); }
+                catch { Common.PubliConfig.BilibiliCookie = ""; }
                 IsLogin = PubliConfig.BilibiliCookie == "" ? false : true;
             }
         }
