@@ -289,11 +289,11 @@ def news(h, m, q, form, raw):
 
 
 def tool(h, m, q, form, raw):
-    """The program's helper programs: this machine's own."""
+    """The program's helper programs: this machine's own, and the repair program's stand-in."""
     path = SITE["program"]["tools"].get(m.group(1))
     if path is None:
         return h.send("not found", 404)
-    h.send_file(path)
+    h.send_file(os.path.join(HERE, path))
 
 
 def visit(h, m, q, form, raw):
