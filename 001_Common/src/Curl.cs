@@ -28,8 +28,8 @@ namespace Common
             return ok;
         }
 
-        /// <summary>The path with the separators of this system, for the program outside.</summary>
-        private static string Native(string path)
+        /// <summary>The path with the separators of this system, for a program outside (curl, ffmpeg).</summary>
+        public static string Native(string path)
         {
             return path.Replace('\\', Path.DirectorySeparatorChar);
         }

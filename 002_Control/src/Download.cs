@@ -67,7 +67,7 @@ namespace Control
             get
             {
                 string extension = !string.IsNullOrEmpty(Part.Mp3Url) ? "mp3" : Part.IsMp4 ? "mp4" : "flv";
-                return Native(NewC.GetFilePath(Part.P, Part.Name, Part.PName, Part.Av, extension, Part.dirPath));
+                return Curl.Native(NewC.GetFilePath(Part.P, Part.Name, Part.PName, Part.Av, extension, Part.dirPath));
             }
         }
 
@@ -149,7 +149,7 @@ namespace Control
             try
             {
                 var segments = new List<string>();
-                string temp = Native(PubliConfig.TempDir) + Path.DirectorySeparatorChar + string.Format("{0}_{1}_{2}", part.Cid, part.Type, part.IsMp4 ? "mp4" : "flv");
+                string temp = Curl.Native(PubliConfig.TempDir) + Path.DirectorySeparatorChar + string.Format("{0}_{1}_{2}", part.Cid, part.Type, part.IsMp4 ? "mp4" : "flv");
                 if (!string.IsNullOrEmpty(part.Mp3Url))
                 {
                     segments.Add(Fetch(new[] { part.Mp3Url }, temp + ".mp3", 1, 0));
@@ -226,7 +226,7 @@ namespace Control
                 File.WriteAllLines(list, segments.Select(s => "file '" + s.Replace("'", "'\\''") + "'"));
                 input = list;
             }
-            var info = new ProcessStartInfo(Native(PubliConfig.FFMPEGFilePath),
+            var info = new ProcessStartInfo(Curl.Native(PubliConfig.FFMPEGFilePath),
                 string.Format("-y {0}-i \"{1}\" -c copy \"{2}\"", segments.Count > 1 ? "-f concat -safe 0 " : "", input, file))
             { UseShellExecute = false, CreateNoWindow = true, RedirectStandardError = true };
             using (Process ffmpeg = Process.Start(info))
@@ -272,12 +272,6 @@ namespace Control
             if (PubliConfig.ShowDownTips)
                 new Tips { FilePath = file, _Name = title.Text, Time = (int)(DateTime.Now - started).TotalSeconds, SpeedList = speedList }.Show();
             if (PubliConfig.PlayDownedSound) System.Media.SystemSounds.Asterisk.Play();
-        }
-
-        /// <summary>The path with the separators of this system, for ffmpeg.</summary>
-        private static string Native(string path)
-        {
-            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
     }
 }
