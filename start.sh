@@ -1,11 +1,24 @@
 #!/usr/bin/env bash
 # Starts the program with every request it sends going to the site stand-in on this machine
-# (started here when it is not running), under Xvfb when there is no display.
+# (started here when it is not running), under Xvfb when there is no display. Builds it first
+# when it is not built.
 cd "$(dirname "$0")"
 port=18080
 bin=004_QuavaZa/bin/Debug/net48
-curl -s -o /dev/null -x http://127.0.0.1:$port http://stub.local/recorded || { python3 stubs/site/server.py $port & sleep 3; }
-# The helper programs the stand-in serves are this machine's own, so their MD5 settings follow them.
+[ -f $bin/QuavaZa.exe ] || dotnet build QuavaZa.sln || exit 1
+standin() { curl -s -o /dev/null -x http://127.0.0.1:$port http://stub.local/recorded; }
+if ! standin; then
+  python3 stubs/site/server.py $port & server=$!
+  until standin; do kill -0 $server || exit 1; sleep 0.5; done
+fi
+# The helper programs an installation ships beside the program, which it moves into 插件 at
+# each start: this machine's ffmpeg, curl and CA bundle, and the extraction program's stand-in.
+cp /usr/bin/ffmpeg $bin/ffmpeg.exe
+cp /usr/bin/curl $bin/curl.exe
+cp /etc/ssl/certs/ca-certificates.crt $bin/curl-ca-bundle.crt
+mkdir -p $bin/插件
+cp stubs/ExtractAudio/bin/Debug/net48/ExtractAudio.exe $bin/插件/
+# The stand-in serves the same files, so their MD5 settings follow them.
 cat > $bin/local.config <<CONFIG
 <appSettings>
   <add key="FFMPEGFileMD5" value="$(md5sum < /usr/bin/ffmpeg | cut -c1-32)" />
