@@ -78,6 +78,7 @@ namespace QuavaZa.Tests
                 int pages = tabs.TabPages.Count;
                 tabs.SelectedIndex = 0;
                 var item = list.Items.Cast<DuiLabel>().First(l => l.Text.Contains("Sample clip"));
+                Assert.False(item.InvokeRequired);
                 Ui.Call(item, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Assert.Equal(pages, tabs.TabPages.Count);
                 Assert.Equal(pages - 1, tabs.SelectedIndex);
@@ -122,6 +123,7 @@ namespace QuavaZa.Tests
         {
             using (var home = Open())
             {
+                Assert.NotNull(Ui.Get<NotifyIcon>(home, "trayIcon").Icon);
                 home.Hide();
                 Ui.Call(home, "OnMouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Assert.True(home.Visible);

@@ -41,8 +41,8 @@ namespace Control
         {
             BackColor = Color.FromArgb(40, Color.White);
             image = new DSkinPictureBox { Name = "Image", Location = new Point(10, 10), Size = new Size(80, 80), SizeMode = PictureBoxSizeMode.Zoom };
-            title = new DSkinLabel { Name = "Title", Location = new Point(100, 15), AutoSize = true, ForeColor = Color.White, Font = new Font(Function.FontFamilyS, 11f) };
-            state = new DSkinLabel { Name = "State", Location = new Point(100, 55), AutoSize = true, ForeColor = Color.White };
+            title = new DSkinLabel { Name = "Title", Location = new Point(100, 15), ForeColor = Color.White, Font = new Font(Function.FontFamilyS, 11f) };
+            state = new DSkinLabel { Name = "State", Location = new Point(100, 55), ForeColor = Color.White };
             pauseButton = new DSkinButton { Name = "Pause", Size = new Size(70, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right, Text = Language.GetMsg("Pause") };
             deleteButton = new DSkinButton { Name = "Delete", Size = new Size(70, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right, Text = Language.GetMsg("Delete") };
             pauseButton.Click += PauseOrStart;

@@ -29,7 +29,6 @@ namespace Control
             {
                 Name = name,
                 Text = text,
-                AutoSize = true,
                 BackColor = Color.Transparent,
                 ForeColor = Color.White,
                 Font = new Font(Function.FontFamilyS, fontSize),

@@ -69,10 +69,48 @@ namespace DSkin.Controls
         public int RightWidth { get; set; }
     }
 
+    /// <summary>With a transparent back colour it shows its parent and the siblings beneath it.</summary>
     public class DSkinPanel : Panel
     {
         public Borders Borders { get; } = new Borders();
         public Image RightBottom { get; set; }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            if (BackColor.A == 255 || Parent == null) { base.OnPaintBackground(e); return; }
+            int own = Parent.Controls.GetChildIndex(this);
+            PaintBeneath(Parent, e, new Point(-Left, -Top));
+            for (int i = Parent.Controls.Count - 1; i > own; i--)
+            {
+                System.Windows.Forms.Control below = Parent.Controls[i];
+                if (below.Visible && below.Bounds.IntersectsWith(Bounds)) PaintBeneath(below, e, new Point(below.Left - Left, below.Top - Top));
+            }
+            // Its own picture on top: the base class paints only that while it takes the colour as plain.
+            SetStyle(ControlStyles.SupportsTransparentBackColor, false);
+            base.OnPaintBackground(e);
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
+        // A see-through panel above it is drawn again with it.
+        protected override void OnInvalidated(InvalidateEventArgs e)
+        {
+            base.OnInvalidated(e);
+            for (int i = Parent == null ? -1 : Parent.Controls.GetChildIndex(this) - 1; i >= 0; i--)
+            {
+                var above = Parent.Controls[i] as DSkinPanel;
+                if (above != null && above.BackColor.A < 255 && above.Bounds.IntersectsWith(Bounds)) above.Invalidate();
+            }
+        }
+
+        private void PaintBeneath(System.Windows.Forms.Control control, PaintEventArgs e, Point offset)
+        {
+            GraphicsState state = e.Graphics.Save();
+            e.Graphics.TranslateTransform(offset.X, offset.Y);
+            var args = new PaintEventArgs(e.Graphics, new Rectangle(-offset.X, -offset.Y, Width, Height));
+            InvokePaintBackground(control, args);
+            InvokePaint(control, args);
+            e.Graphics.Restore(state);
+        }
     }
 
     public class DSkinFlowLayoutPanel : FlowLayoutPanel
@@ -86,7 +124,18 @@ namespace DSkin.Controls
         public Image[] Images { get; set; }
     }
 
-    public class DSkinLabel : Label { }
+    /// <summary>Sizes itself to its text unless AutoSize is turned off.</summary>
+    public class DSkinLabel : Label
+    {
+        public DSkinLabel() { AutoSize = true; }
+
+        // With no text it keeps the size it was given, so it can still be clicked (and Mono
+        // lowers a window that has been sized to nothing).
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            return Text.Length == 0 ? Size : base.GetPreferredSize(proposedSize);
+        }
+    }
 
     public class DSkinButton : Button
     {
@@ -138,8 +187,11 @@ namespace DSkin.Controls
         public Point WaterTextOffset { get; set; }
     }
 
+    /// <summary>See-through over its parent.</summary>
     public class DSkinTabControl : TabControl
     {
+        public DSkinTabControl() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
+        public override Color BackColor { get { return Color.Transparent; } set { } }
         public bool BitmapCache { get; set; }
         public bool EnabledCloseButton { get; set; }
         public bool IcoStateSwitch { get; set; }
@@ -158,8 +210,10 @@ namespace DSkin.Controls
         public ePageImagePosition PageImagePosition { get; set; }
     }
 
+    /// <summary>See-through over its tab control.</summary>
     public class DSkinTabPage : TabPage
     {
+        public DSkinTabPage() { BackColor = Color.Transparent; }
         /// <summary>Whether the page may be closed from its tab.</summary>
         public bool CloseButtonVisble { get; set; } = true;
         public Image TabItemImage { get; set; }
@@ -189,8 +243,13 @@ namespace DSkin.Controls
     {
         private readonly System.Windows.Forms.Control owner;
         internal DuiItems(System.Windows.Forms.Control owner) { this.owner = owner; }
-        public void Add(DuiLabel item) { owner.Controls.Add(item); }
-        public void Clear() { owner.Controls.Clear(); }
+        // Items may be added and cleared from any thread: the list box's own thread does it.
+        public void Add(DuiLabel item) { OnOwnerThread(() => owner.Controls.Add(item)); }
+        public void Clear() { OnOwnerThread(owner.Controls.Clear); }
+        private void OnOwnerThread(Action action)
+        {
+            if (owner.InvokeRequired) owner.Invoke(action); else action();
+        }
         public int Count { get { return owner.Controls.Count; } }
         public DuiLabel this[int index] { get { return (DuiLabel)owner.Controls[index]; } }
         public IEnumerator GetEnumerator() { return owner.Controls.GetEnumerator(); }
