@@ -105,6 +105,57 @@ namespace QuavaZa.Tests
             }
         }
 
+        private static int Percent(Control.Download item)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(item.Controls.Find("State", false)[0].Text, @"(\d+)%");
+            return match.Success ? int.Parse(match.Groups[1].Value) : 0;
+        }
+
+        [Fact]
+        public void A_running_part_pauses_resumes_from_nothing_and_joins_its_segments()
+        {
+            PubliConfig.ShowDownTips = false;
+            using (var home = OpenVideo(1001))
+            {
+                var info = (BilibiliPInfo)Parts(home)[0].Tag;
+                // A read a second: each of the two segments takes some seconds.
+                PubliConfig.NewMaxSpeed = 1e-6f;
+                try
+                {
+                    Click(Parts(home)[0], "_Text", "l3_Evet");
+                    Control.Download item = null;
+                    Assert.True(Ui.Pump(() => (item = Items(home, "Download_Downloading").FirstOrDefault()) != null && Percent(item) > 0));
+                    item.PauseOrStart(null, null);
+                    Assert.True(Ui.Pump(() => PubliConfig.NowTask == 0));
+                    Ui.Pump(() => false, 1);
+                    Assert.Equal(Language.GetMsg("Paused"), item.Controls.Find("State", false)[0].Text);
+                    Assert.False(File.Exists(item.FilePath));
+                    Assert.Single(DownListInfo.downListInfo);
+
+                    // Resumed, it counts again from nothing: the first segment, kept on disk, is half.
+                    item.PauseOrStart(null, null);
+                    Assert.True(Ui.Pump(() => Percent(item) > 0));
+                    Assert.InRange(Percent(item), 1, 99);
+                    Assert.True(Ui.Pump(() => Items(home, "completedPanel").Contains(item), 60));
+                    Assert.InRange(Duration(item.FilePath), 3.5, 4.5);
+                }
+                finally
+                {
+                    PubliConfig.NewMaxSpeed = 0;
+                }
+                Ui.Answer(DialogResult.OK);
+                Ui.Call(home, "ApplyDownloadAction", 3);
+            }
+        }
+
+        private static double Duration(string file)
+        {
+            var probe = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffprobe", $"-v error -show_entries format=duration -of csv=p=0 \"{file}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string text = probe.StandardOutput.ReadToEnd();
+            probe.WaitForExit();
+            return double.Parse(text.Trim(), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         [Fact]
         public void Parts_beyond_MaxTask_wait_pause_resume_and_delete_all()
         {
@@ -166,6 +217,7 @@ namespace QuavaZa.Tests
                 {
                     var item = Assert.Single(Items(home, "Download_Downloading"));
                     Assert.Equal(2001, ((BilibiliPInfo)item.Tag).Cid);
+                    Assert.Equal("Sample clip - Sample clip", item.Controls.Find("Title", false)[0].Text);
                     Assert.True(item.isWait);
                     PubliConfig.MaxTask = max;
                     Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
@@ -187,12 +239,15 @@ namespace QuavaZa.Tests
             {
                 using (var home = OpenVideo(1001))
                 {
+                    Application.OpenForms.OfType<Control.Tips>().ToList().ForEach(t => t.Close());
                     Click(Parts(home)[0], "_Text2", "l2_Evet");
                     Assert.True(Ui.Pump(() => Application.OpenForms.OfType<Control.Tips>().Any()));
                     var tips = Application.OpenForms.OfType<Control.Tips>().First();
                     Assert.Equal(Language.GetMsg("KEY_OPENFOLDER"), Ui.Get<DSkinButton>(tips, "locateButton").Text);
                     Assert.Equal(Language.GetMsg("KEY_OPENFLIE"), Ui.Get<DSkinButton>(tips, "openButton").Text);
                     Assert.EndsWith("_V1001_1.mp4", tips.FilePath);
+                    Assert.StartsWith(Language.GetMsg("KEY_TAKE") + "：", Ui.Get<System.Windows.Forms.Control>(tips, "timeLabel").Text);
+                    Assert.StartsWith(Language.GetMsg("KEY_AVERAGESPEED") + "：", Ui.Get<System.Windows.Forms.Control>(tips, "speedLabel").Text);
                     tips.Close();
                     Ui.Answer(DialogResult.OK);
                     Ui.Call(home, "ApplyDownloadAction", 3);

@@ -54,13 +54,15 @@ namespace QuavaZa.Tests
                 Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text = "256";
             }
             PubliConfig.TaskBlank = true;
+            for (int start = 0; start < 2; start++)
+                using (var home = Open())
+                {
+                    Assert.True(Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked);
+                    Assert.False(PubliConfig.TaskBlank);
+                    Assert.Equal("256", Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text);
+                }
             using (var home = Open())
-            {
-                Assert.True(Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked);
-                Assert.False(PubliConfig.TaskBlank);
-                Assert.Equal("256", Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text);
                 Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = false;
-            }
         }
 
         [Fact]
@@ -88,6 +90,24 @@ namespace QuavaZa.Tests
                 Ui.Call(home, "ClearHistory", null, EventArgs.Empty);
                 Assert.Empty(list.Items.Cast<DuiLabel>());
                 Assert.False(File.Exists(PubliConfig.HistoryPath));
+            }
+        }
+
+        [Fact]
+        public void Cover_label_saves_the_cover_where_the_dialog_says()
+        {
+            using (var home = Open())
+            {
+                Ui.Call(home, "HandleUrlInput", "1002", true);
+                Filled(home);
+                var tab = Ui.Get<DSkinTabControl>(home, "Tab_Main").TabPages.Cast<TabPage>().Last();
+                var panel = (Control.Panel)tab.Controls.Find("p1", true)[0];
+                var label = panel.Controls.Find("url", false)[0];
+                Assert.True(label.Visible);
+                string file = Site.NewDir() + "cover.jpg";
+                Ui.Answer(b => b.Text == "Save", form => form.Controls.OfType<ComboBox>().First(c => c.Text == "Two part lesson").Text = file);
+                Ui.Call(panel, "labelEventHandler1", label, EventArgs.Empty);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(Site.Root, "stubs", "site", "media", "cover1002.jpg")), File.ReadAllBytes(file));
             }
         }
 

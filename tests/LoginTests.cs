@@ -25,12 +25,17 @@ namespace QuavaZa.Tests
             return form;
         }
 
-        private static void SignIn(Login form, string name, string password, string captcha)
+        private static void Submit(Login form, string name, string password, string captcha)
         {
             Ui.Get<DSkinTextBox>(form, "txtName").Text = name;
             Ui.Get<DSkinTextBox>(form, "txtPassword").Text = password;
             Ui.Get<DSkinTextBox>(form, "txtCaptcha").Text = captcha;
             Ui.Call(form, "btnLogin_Click", null, EventArgs.Empty);
+        }
+
+        private static void SignIn(Login form, string name, string password, string captcha)
+        {
+            Submit(form, name, password, captcha);
             Assert.True(Ui.Pump(() => form.IsDisposed || !form.Visible));
         }
 
@@ -39,10 +44,14 @@ namespace QuavaZa.Tests
         {
             SignIn(OpenLogin(), "tester", "wrong", "a2b4");
             Assert.Equal("", PubliConfig.BilibiliCookie);
-            SignIn(OpenLogin(), "tester", "secret", "zzzz");
+            var form = OpenLogin();
+            Submit(form, "tester", "secret", "zzzz");
+            Assert.True(Ui.Pump(() => Ui.Get<DSkinButton>(form, "btnLogin").Text == Language.GetMsg("CaptchaError")));
+            Assert.True(form.Visible);
+            Assert.Equal("", Ui.Get<DSkinTextBox>(form, "txtCaptcha").Text);
             Assert.Equal("", PubliConfig.BilibiliCookie);
 
-            SignIn(OpenLogin(), "tester", "secret", "a2b4");
+            SignIn(form, "tester", "secret", "a2b4");
             Assert.Contains("SESSDATA=", PubliConfig.BilibiliCookie);
             Assert.Contains("DedeUserID=501", PubliConfig.BilibiliCookie);
             using (var home = HomeTests.Open())

@@ -75,7 +75,7 @@ namespace Control
         public void Init()
         {
             Tag = DownInfo.PInfo;
-            title.Text = NewC.GetFileName(Part);
+            title.Text = string.Format(Language.GetMsg("XTitle4.3"), Part.Name, Part.PName);
             isWait = true;
             state.Text = Language.GetMsg("Pedding");
         }
@@ -120,6 +120,7 @@ namespace Control
             isPause = true;
             isWait = false;
             stop = true;
+            progressTimer.Stop();
             pauseButton.Text = Language.GetMsg("Resume");
             state.Text = Language.GetMsg("Paused");
         }
@@ -146,6 +147,7 @@ namespace Control
         {
             BilibiliPInfo part = Part;
             string file = FilePath;
+            doneBytes = lastBytes = 0;
             try
             {
                 var segments = new List<string>();

@@ -23,13 +23,7 @@ namespace Mode
         public int Addtime { get; set; }
         public int LastUpdateTime { get; set; }
         public List<BilibiliPInfo> DownLoadData { get; set; } = new List<BilibiliPInfo>();
-        public string Activity { get; set; }
-        public string Author { get; set; }
-        public string UpInfo { get; set; }
-        public object Download { get; set; }
         public List<object> batchList { get; set; }
-        /// <summary>Path of the cover image.</summary>
-        public string Cover { get; set; }
     }
 
     public class BilibiliSP
@@ -45,11 +39,6 @@ namespace Mode
         /// <summary>Arrays of Dictionary&lt;string, object&gt; as the season info gives them.</summary>
         public ArrayList Season { get; set; } = new ArrayList();
         public ArrayList Episodes { get; set; } = new ArrayList();
-        public string Activity { get; set; }
-        public string Author { get; set; }
-        public string UpInfo { get; set; }
-        public object Download { get; set; }
-        public List<object> batchList { get; set; }
     }
 
     public class BilibiliUserInfo

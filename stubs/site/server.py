@@ -328,11 +328,11 @@ def rsa_key():
 
 
 def signed_in(h, mid):
-    """Headers of a new session, as separate Set-Cookie headers."""
+    """Headers of a new session, as separate Set-Cookie headers, each ending in HttpOnly."""
     token = hashlib.md5(os.urandom(16)).hexdigest()
     SESSIONS[token] = mid
-    return [("Set-Cookie", "DedeUserID=%d; Path=/; Domain=.bilibili.com" % mid),
-            ("Set-Cookie", "DedeUserID__ckMd5=%s; Path=/" % md5(str(mid))[:16]),
+    return [("Set-Cookie", "DedeUserID=%d; Path=/; Domain=.bilibili.com; HttpOnly" % mid),
+            ("Set-Cookie", "DedeUserID__ckMd5=%s; Path=/; HttpOnly" % md5(str(mid))[:16]),
             ("Set-Cookie", "SESSDATA=%s; Path=/; HttpOnly" % token)]
 
 
@@ -357,10 +357,11 @@ def login(h, m, q, form, raw):
     except Exception:
         text = ""
     account = passport["accounts"].get(one(form, "userid"))
+    # A refusal carries the code that the sign-in form reads, in the field handed back to it.
     if one(form, "captcha").lower() != passport["captcha"]:
-        return h.send(jdump({"code": -105, "message": "验证码错误", "ts": int(time.time())}), ctype="application/json")
+        return h.send(jdump({"code": -105, "message": "86020", "ts": int(time.time())}), ctype="application/json")
     if account is None or not any(text == t + account["password"] for t in HASHES):
-        return h.send(jdump({"code": -629, "message": "账号或者密码错误", "ts": int(time.time())}), ctype="application/json")
+        return h.send(jdump({"code": -629, "message": "86202", "ts": int(time.time())}), ctype="application/json")
     h.send(jdump({"code": 0, "data": {"redirectUrl": "https://www.bilibili.com/"}}), ctype="application/json",
            headers=signed_in(h, account["mid"]))
 

@@ -54,10 +54,8 @@ namespace Control
             titleLabel.Text = Common.Language.GetMsg("KEY_DOWNLOAD_COMPLETE");
             locateButton.Text = Common.Language.GetMsg("KEY_OPENFOLDER");
             openButton.Text = Common.Language.GetMsg("KEY_OPENFLIE");
-            // The format string holds no placeholders, so both arguments go unused and the key
-            // text itself is shown.
-            timeLabel.Text = string.Format("KEY_OPERATORTIME", Common.Language.GetMsg("KEY_TAKE"), ConvertTime(Time));
-            speedLabel.Text = string.Format("KEY_OPERATORSPEED", Common.Language.GetMsg("KEY_AVERAGESPEED"), Common.NewC.FormatSize(GetAverageSpeed()));
+            timeLabel.Text = string.Format(Common.Language.GetMsg("KEY_OPERATORTIME"), Common.Language.GetMsg("KEY_TAKE"), ConvertTime(Time));
+            speedLabel.Text = string.Format(Common.Language.GetMsg("KEY_OPERATORSPEED"), Common.Language.GetMsg("KEY_AVERAGESPEED"), Common.NewC.FormatSize(GetAverageSpeed()));
 
             locateButton.Click += new EventHandler(locateButton_Click);
             openButton.Click += new EventHandler(openButton_Click);

@@ -92,12 +92,13 @@ namespace QuavaZa
                         break;
                     // The list is assigned only when the found control is exactly Control.Panel. A
                     // subclass or another control type is left unchanged. Its "link" label, which
-                    // hands the list on, shows once there is one.
+                    // hands the list on, and its cover label "url" show once there is one.
                     case "batchList":
                         if (p.GetType() == typeof(Control.Panel))
                         {
                             (p as Control.Panel).batchList = value as List<object>;
                             p.Controls.Find("link", false)[0].Visible = true;
+                            p.Controls.Find("url", false)[0].Visible = true;
                         }
                         break;
                     // Any type not listed here, including "ext", does nothing.

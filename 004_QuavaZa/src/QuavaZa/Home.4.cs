@@ -312,7 +312,11 @@ namespace QuavaZa
                             string name = tmp.Name;
                             if (name == maxSpeedBox.Name)
                             {
+                                // Its TextChanged handler saves through the checkbox unless the
+                                // checkbox's Tag marks the change as programmatic.
+                                maxSpeedCheckBox.Tag = false;
                                 maxSpeedBox.Text = item.Value.ToString();
+                                maxSpeedCheckBox.Tag = null;
                             }
                         }
                     }

@@ -207,10 +207,9 @@ namespace Dal.bi
                     // Code -4 is handed back as its data, before any cookie parsing. The caller
                     // keeps polling on it.
                     if (retData["code"].ToString() == "-4") return retData["data"].ToString();
-                    // Set-Cookie is flattened by removing "HttpOnly," and splitting on ';' and on the
-                    // ',' that joins several Set-Cookie headers. Segments without '=' throw on
-                    // kv[1] and are skipped by the empty catch.
-                    var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';', ',' });
+                    // Set-Cookie is flattened by removing "HttpOnly," and splitting on ';'.
+                    // Segments without '=' throw on kv[1] and are skipped by the empty catch.
+                    var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';' });
                     foreach (var item in CooKies)
                     {
                         try
@@ -301,7 +300,7 @@ namespace Dal.bi
                         return retData["message"].ToString();
                     }
                 }
-                var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';', ',' });
+                var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';' });
                 foreach (var item in CooKies)
                 {
                     try
