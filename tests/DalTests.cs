@@ -130,12 +130,15 @@ namespace QuavaZa.Tests
             try
             {
                 string target = Site.NewDir() + "out.flv";
+                string log = Path.Combine(System.Windows.Forms.Application.StartupPath, "Log", $"1002_{(curl ? 1 : 0)}_1.txt");
+                File.Delete(log);
                 var d = new MultiThreadDownload(0, new[] { "http://cn-media.example/media/2002.flv" }, target, 1002, 1, curl ? 1 : 0);
                 d.Start();
                 for (int i = 0; i < 300 && !d.IsComplete; i++) Thread.Sleep(100);
                 Assert.True(d.IsComplete);
                 Assert.False(d.Error);
                 Assert.Equal(File.ReadAllBytes(Media("2002.flv")), File.ReadAllBytes(target));
+                Assert.True(File.Exists(log));
             }
             finally
             {

@@ -138,6 +138,7 @@ namespace QuavaZa.Tests
                     Assert.InRange(Percent(item), 1, 99);
                     Assert.True(Ui.Pump(() => Items(home, "completedPanel").Contains(item), 60));
                     Assert.InRange(Duration(item.FilePath), 3.5, 4.5);
+                    Assert.Empty(DownListInfo.downListInfo);
                 }
                 finally
                 {
@@ -172,6 +173,12 @@ namespace QuavaZa.Tests
                     Assert.True(Ui.Pump(() => Items(home, "Download_Downloading").Length == 2));
                     Assert.All(Items(home, "Download_Downloading"), d => Assert.True(d.isWait));
                     Assert.Equal($"{Language.GetMsg("Downloading")}(2)", Ui.Get<DSkinTabPage>(home, "Tab_Downloading").Text);
+                    Ui.Get<DSkinTabControl>(home, "Tab_Main").SelectedIndex = 1;
+                    var lists = Ui.Get<DSkinTabControl>(home, "Tab_DownloadMain");
+                    lists.SelectedIndex = 1;
+                    Assert.False(Ui.Get<DSkinLabel>(home, "resumeAllLabel").Visible);
+                    lists.SelectedIndex = 0;
+                    Assert.True(Ui.Get<DSkinLabel>(home, "resumeAllLabel").Visible);
 
                     Ui.Call(home, "PauseAll", null, EventArgs.Empty);
                     Assert.All(Items(home, "Download_Downloading"), d => Assert.True(d.isPause));

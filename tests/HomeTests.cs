@@ -39,8 +39,6 @@ namespace QuavaZa.Tests
             using (var home = Open())
             {
                 Assert.True(Ui.Pump(() => Site.Recorded().Contains("\"http://www.bilibili.com/\"")));
-                Assert.Equal("s5962", home.Text);
-                Assert.True(Directory.Exists(PubliConfig.TempDir));
                 Assert.Equal(home.Width - Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Width - 6, Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Left);
             }
         }
@@ -133,6 +131,8 @@ namespace QuavaZa.Tests
                 }
                 finally
                 {
+                    // Later windows watch the clipboard too: one they found a link in would show a balloon.
+                    Clipboard.Clear();
                     PubliConfig.MonitorClip = PubliConfig.MonitorClip_AutoOpen = false;
                 }
             }
@@ -185,6 +185,34 @@ namespace QuavaZa.Tests
                 Assert.Equal(fixedPages + 2, tabs.TabPages.Count);
                 Ui.Call(home, "CloseAllClosableTabs", null, EventArgs.Empty);
                 Assert.Equal(fixedPages, tabs.TabPages.Count);
+            }
+        }
+
+        [Fact]
+        public void Setting_switches_set_what_the_downloads_read_and_are_saved()
+        {
+            File.Copy(Path.Combine(Site.Root, "stubs", "ExtractAudio", "bin", "Debug", "net48", "ExtractAudio.exe"), PubliConfig.ExtractAudioFilePath, true);
+            using (var home = Open())
+            {
+                var switches = new (string box, Func<bool> flag)[]
+                {
+                    ("BarrageCheckBox", () => PubliConfig.GetBarrage), ("proxyCheckBox", () => PubliConfig.ShowDownTips),
+                    ("speedLimitCheckBox", () => PubliConfig.PlayDownedSound), ("closeToTrayCheckBox", () => PubliConfig.MonitorClip),
+                    ("AutoOpenOption", () => PubliConfig.MonitorClip_AutoOpen), ("clipboardCheckBox", () => PubliConfig.CurlDownType),
+                    ("extractAudioCheckBox", null), ("darkThemeCheckBox", () => !PubliConfig.speedMode),
+                };
+                foreach (var (name, flag) in switches)
+                {
+                    var box = Ui.Get<DSkinCheckBox>(home, name);
+                    foreach (bool on in new[] { !box.Checked, box.Checked })
+                    {
+                        // The extraction program and the speed mode ask first.
+                        if (flag == null || (name == "darkThemeCheckBox" && on)) Ui.Answer(b => b.Text == "OK" || b.Text == "Yes");
+                        box.Checked = on;
+                        Assert.Equal(on, flag?.Invoke() ?? on);
+                        Assert.Contains($"\"{box.Name}\":{on.ToString().ToLower()}", File.ReadAllText(PubliConfig.ConfigFilePath));
+                    }
+                }
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -125,6 +126,22 @@ namespace QuavaZa.Tests
             }
         }
 
+        [Fact]
+        public void Custom_background_is_darkened_and_goes_when_reset()
+        {
+            using (var home = Bare())
+            {
+                string source = Path.Combine(Site.Root, "stubs", "site", "media", "bg1.jpg");
+                Ui.Answer(b => b.Text == "Open", form => form.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).Last().Text = source);
+                Ui.Call(home, "SetCustomBackground", null, EventArgs.Empty);
+                using (var chosen = new System.Drawing.Bitmap(source))
+                using (var saved = new System.Drawing.Bitmap(PubliConfig.DIYBgPath))
+                    Assert.Equal(chosen.GetPixel(80, 50).G / 2, saved.GetPixel(80, 50).G);
+                Ui.Call(home, "ResetBackground", null, EventArgs.Empty);
+                Assert.False(File.Exists(PubliConfig.DIYBgPath));
+            }
+        }
+
         private static void Main(params string[] args)
         {
             typeof(Home).Assembly.GetType("Launcher.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
@@ -145,10 +162,11 @@ namespace QuavaZa.Tests
         public void Crash_handler_shows_the_message()
         {
             string said = null;
-            Ui.Answer(DialogResult.OK, form => said = form.Text);
+            // The message box draws its text; Mono keeps it in the form's field msgbox_text.
+            Ui.Answer(DialogResult.OK, form => said = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
             var handler = typeof(Home).Assembly.GetType("Launcher.Program").GetMethod("OnThreadException", BindingFlags.NonPublic | BindingFlags.Static);
             handler.Invoke(null, new object[] { null, new ThreadExceptionEventArgs(new Exception("boom")) });
-            Assert.Equal("提示", said);
+            Assert.Equal("程序运行出错！ 错误信息：boom", said);
         }
     }
 }
