@@ -60,8 +60,7 @@ namespace QuavaZa.Tests
                 Assert.True(File.Exists(Path.Combine(folder, "Two part lesson.Part two_V1002_2.mp4")));
                 Assert.Equal(dir, File.ReadAllText(PubliConfig.ConfigDir + "batchfoldername"));
                 Assert.True(Ui.Pump(() => { form.Close(); return form.IsDisposed; }));
-                Ui.Answer(DialogResult.OK);
-                Ui.Call(home, "ApplyDownloadAction", 3);
+                DownloadTests.ClearFinished(home);
             }
         }
 
@@ -92,8 +91,7 @@ namespace QuavaZa.Tests
                 Assert.Equal(dir, Path.GetDirectoryName(Finished(home)[0].FilePath));
                 Assert.True(File.Exists(Finished(home)[0].FilePath));
                 Assert.True(Ui.Pump(() => { form.Close(); return form.IsDisposed; }));
-                Ui.Answer(DialogResult.OK);
-                Ui.Call(home, "ApplyDownloadAction", 3);
+                DownloadTests.ClearFinished(home);
             }
         }
     }

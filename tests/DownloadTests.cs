@@ -41,6 +41,13 @@ namespace QuavaZa.Tests
             return Ui.Get<FlowLayoutPanel>(home, list).Controls.OfType<Control.Download>().ToArray();
         }
 
+        /// <summary>Deletes the finished list, answering its question.</summary>
+        internal static void ClearFinished(Home home)
+        {
+            Ui.Answer(DialogResult.OK);
+            Ui.Call(home, "ApplyDownloadAction", 3);
+        }
+
         private static string FileOf(BilibiliPInfo p, string extension)
         {
             return NewC.GetFilePath(p.P, p.Name, p.PName, p.Av, extension, "");
@@ -77,8 +84,7 @@ namespace QuavaZa.Tests
                 {
                     PubliConfig.FFMPEGFileMD5 = good;
                 }
-                Ui.Answer(DialogResult.OK);
-                Ui.Call(home, "ApplyDownloadAction", 3);
+                ClearFinished(home);
                 Assert.Empty(Items(home, "completedPanel"));
             }
         }
@@ -100,8 +106,7 @@ namespace QuavaZa.Tests
                 Click(part, "_Text3", "l4_Evet");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
                 Assert.True(File.Exists(FileOf(info, "mp3")));
-                Ui.Answer(DialogResult.OK);
-                Ui.Call(home, "ApplyDownloadAction", 3);
+                ClearFinished(home);
             }
         }
 
@@ -144,8 +149,7 @@ namespace QuavaZa.Tests
                 {
                     PubliConfig.NewMaxSpeed = 0;
                 }
-                Ui.Answer(DialogResult.OK);
-                Ui.Call(home, "ApplyDownloadAction", 3);
+                ClearFinished(home);
             }
         }
 
@@ -198,8 +202,7 @@ namespace QuavaZa.Tests
                     Ui.Call(home, "ApplyDownloadAction", 2);
                     Assert.Empty(Items(home, "Download_Downloading"));
                     Assert.Empty(DownListInfo.downListInfo);
-                    Ui.Answer(DialogResult.OK);
-                    Ui.Call(home, "ApplyDownloadAction", 3);
+                    ClearFinished(home);
                 }
             }
             finally
@@ -228,8 +231,7 @@ namespace QuavaZa.Tests
                     Assert.True(item.isWait);
                     PubliConfig.MaxTask = max;
                     Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
-                    Ui.Answer(DialogResult.OK);
-                    Ui.Call(home, "ApplyDownloadAction", 3);
+                    ClearFinished(home);
                 }
             }
             finally
@@ -256,8 +258,7 @@ namespace QuavaZa.Tests
                     Assert.StartsWith(Language.GetMsg("KEY_TAKE") + "：", Ui.Get<System.Windows.Forms.Control>(tips, "timeLabel").Text);
                     Assert.StartsWith(Language.GetMsg("KEY_AVERAGESPEED") + "：", Ui.Get<System.Windows.Forms.Control>(tips, "speedLabel").Text);
                     tips.Close();
-                    Ui.Answer(DialogResult.OK);
-                    Ui.Call(home, "ApplyDownloadAction", 3);
+                    ClearFinished(home);
                 }
             }
             finally
