@@ -11,12 +11,12 @@ if ! standin; then
   python3 stubs/site/server.py $port & server=$!
   until standin; do kill -0 $server || exit 1; sleep 0.5; done
 fi
-# The helper programs an installation ships beside the program, which it moves into 插件 at
-# each start: this machine's ffmpeg, curl and CA bundle, and the extraction program's stand-in.
-cp /usr/bin/ffmpeg $bin/ffmpeg.exe
-cp /usr/bin/curl $bin/curl.exe
-cp /etc/ssl/certs/ca-certificates.crt $bin/curl-ca-bundle.crt
+# The helper programs in 插件, where an installation that has run holds them: this machine's
+# ffmpeg, curl and CA bundle, and the extraction program's stand-in.
 mkdir -p $bin/插件
+cp /usr/bin/ffmpeg $bin/插件/ffmpeg.exe
+cp /usr/bin/curl $bin/插件/curl.exe
+cp /etc/ssl/certs/ca-certificates.crt $bin/插件/curl-ca-bundle.crt
 cp stubs/ExtractAudio/bin/Debug/net48/ExtractAudio.exe $bin/插件/
 # The stand-in serves the same files, so their MD5 settings follow them.
 cat > $bin/local.config <<CONFIG
@@ -26,6 +26,6 @@ cat > $bin/local.config <<CONFIG
   <add key="CurlSSLMd5" value="$(md5sum < /etc/ssl/certs/ca-certificates.crt | cut -c1-32 | tr a-f A-F)" />
 </appSettings>
 CONFIG
-export http_proxy=http://127.0.0.1:$port MONO_IOMAP=all
+export http_proxy=http://127.0.0.1:$port MONO_IOMAP=all ALSA_CONFIG_PATH=$PWD/stubs/Sound/asound.conf
 if [ -n "$DISPLAY" ]; then exec mono $bin/QuavaZa.exe "$@"; fi
 exec xvfb-run -a mono $bin/QuavaZa.exe "$@"

@@ -181,7 +181,7 @@ namespace Control
             }
         }
 
-        /// <summary>One segment by the downloader the settings choose; false once stopped.</summary>
+        /// <summary>One segment by the downloader the settings choose: its path; throws once stopped.</summary>
         private string Fetch(string[] urls, string path, int order, long size)
         {
             Func<bool> complete, error;
@@ -262,6 +262,7 @@ namespace Control
         /// <summary>Moves the item to the finished list, with the pop-up and sound the settings ask for.</summary>
         private void Finished(string file)
         {
+            ShowProgress(this, EventArgs.Empty);
             progressTimer.Stop();
             state.Text = Language.GetMsg("Downed");
             pauseButton.Visible = false;

@@ -64,9 +64,9 @@ namespace Control
                 {
                     return _title;
                 }
-                // The title comes from the control named "Title" two levels up and is cached after
-                // the first read. The panel must already be parented when this is first used.
-                _title = base.Parent.Parent.Controls.Find("Title", true)[0].Text;
+                // The title comes from the info panel's heading "buf" two levels up and is cached
+                // after the first read. The panel must already be parented when this is first used.
+                _title = base.Parent.Parent.Controls.Find("buf", true)[0].Text;
                 return _title;
             }
         }

@@ -140,8 +140,6 @@ namespace Control
             {
                 total += speed;
             }
-            // With an empty SpeedList this divides 0.0 by 0, and the double result is NaN, not an
-            // exception.
             return total / SpeedList.Count;
         }
 

@@ -26,19 +26,15 @@ namespace Launcher
                     return;
                 }
                 int i = 0;
-                foreach(Process process in Process.GetProcesses())
+                foreach(Process process in Process.GetProcessesByName("QuavaZa_Update"))
                 {
-                    if (process.ProcessName.ToLower() == "QuavaZa_Update".ToLower())
+                    if(i++ > 0)
                     {
-                        if(i++ > 0)
+                        try
                         {
-                            try
-                            {
-                                File.WriteAllText(new FileInfo(process.MainModule.FileName).DirectoryName + "/我占用了.lk", "");
-                            }
-                            catch { }
+                            File.WriteAllText(new FileInfo(process.MainModule.FileName).DirectoryName + "/我占用了.lk", "");
                         }
-
+                        catch { }
                     }
                 }
                 if (i > 1) { return; }

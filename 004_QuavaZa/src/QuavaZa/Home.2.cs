@@ -64,9 +64,8 @@ namespace QuavaZa
                 if (type == "Main")
                 {
                     p = p.Controls.Find("p1", true)[0];
-                    // The title is also the heading the batch download names its folder by.
-                    if (name == "视频名") p.Controls.Find("buf", false)[0].Text = value.ToString();
-                    name = new Dictionary<string, string> { { "视频名", "title" }, { "简介", "state" }, { "分类", "buyText" }, { "UP", "buyName" } }[name];
+                    // The title goes to the heading the batch download names its folder by.
+                    name = new Dictionary<string, string> { { "视频名", "buf" }, { "简介", "state" }, { "分类", "buyText" }, { "UP", "buyName" } }[name];
                     type = "Text";
                 }
                 if (type == "SP")
@@ -101,7 +100,7 @@ namespace QuavaZa
                             p.Controls.Find("url", false)[0].Visible = true;
                         }
                         break;
-                    // Any type not listed here, including "ext", does nothing.
+                    // Any type not listed here does nothing.
                     default:
                         break;
                 }
