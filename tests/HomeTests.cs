@@ -183,6 +183,7 @@ namespace QuavaZa.Tests
                 tabs.SelectedIndex = fixedPages;
                 Ui.Call(home, "OnTabMouseUp", null, null);
                 Assert.Equal(fixedPages + 2, tabs.TabPages.Count);
+                Assert.True(tabs.SelectedTab.Visible);
                 Ui.Call(home, "CloseAllClosableTabs", null, EventArgs.Empty);
                 Assert.Equal(fixedPages, tabs.TabPages.Count);
             }

@@ -47,6 +47,22 @@ namespace DSkin.Forms
         public Point CaptionOffset { get; set; }
         public ControlBoxColors CloseBox { get; } = new ControlBoxColors();
         public ControlBoxColors MinBox { get; } = new ControlBoxColors();
+
+        // As on Windows, showing a minimised window raises no Resize (Mono's would tell of the
+        // minimised state, and a handler that hides a minimised window would hide it again).
+        private bool showingMinimized;
+
+        protected override void SetVisibleCore(bool value)
+        {
+            showingMinimized = value && WindowState == FormWindowState.Minimized;
+            base.SetVisibleCore(value);
+            showingMinimized = false;
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            if (!showingMinimized) base.OnResize(e);
+        }
     }
 }
 
@@ -106,6 +122,7 @@ namespace DSkin.Controls
         {
             GraphicsState state = e.Graphics.Save();
             e.Graphics.TranslateTransform(offset.X, offset.Y);
+            e.Graphics.IntersectClip(new Rectangle(Point.Empty, control.Size));
             var args = new PaintEventArgs(e.Graphics, new Rectangle(-offset.X, -offset.Y, Width, Height));
             InvokePaintBackground(control, args);
             InvokePaint(control, args);
@@ -137,12 +154,13 @@ namespace DSkin.Controls
         }
     }
 
+    /// <summary>Painted in its BaseColor.</summary>
     public class DSkinButton : Button
     {
         public bool AdaptImage { get; set; }
         public bool IsPureColor { get; set; }
         public bool ShowButtonBorder { get; set; }
-        public Color BaseColor { get; set; }
+        public Color BaseColor { get { return BackColor; } set { BackColor = value; } }
         public Color ButtonBorderColor { get; set; }
         public Color EffectColor { get; set; }
         public Color HoverColor { get; set; }
@@ -175,11 +193,23 @@ namespace DSkin.Controls
         public TextRenderingHint TextRenderingHint { get; set; }
     }
 
+    /// <summary>See-through where its TransparencyKey is its back colour.</summary>
     public class DSkinTextBox : TextBox
     {
+        private Color transparencyKey;
         public bool BitmapCache { get; set; }
         public Borders Borders { get; } = new Borders();
-        public Color TransparencyKey { get; set; }
+        public Color TransparencyKey
+        {
+            get { return transparencyKey; }
+            set
+            {
+                transparencyKey = value;
+                if (value != BackColor) return;
+                SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+                BackColor = Color.Transparent;
+            }
+        }
         public Color WaterColor { get; set; }
         public Font WaterFont { get; set; }
         /// <summary>The hint shown while the box is empty.</summary>
@@ -187,10 +217,25 @@ namespace DSkin.Controls
         public Point WaterTextOffset { get; set; }
     }
 
-    /// <summary>See-through over its parent.</summary>
+    /// <summary>See-through over its parent; after a page is removed it shows the selected one.</summary>
     public class DSkinTabControl : TabControl
     {
         public DSkinTabControl() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
+
+        protected override System.Windows.Forms.Control.ControlCollection CreateControlsInstance() { return new Pages(this); }
+
+        private class Pages : ControlCollection
+        {
+            public Pages(TabControl owner) : base(owner) { }
+
+            // Mono keeps the index of a removed selected page without showing the page now there.
+            public override void Remove(System.Windows.Forms.Control value)
+            {
+                base.Remove(value);
+                System.Windows.Forms.Control selected = ((TabControl)Owner).SelectedTab;
+                if (selected != null) selected.Visible = true;
+            }
+        }
         public override Color BackColor { get { return Color.Transparent; } set { } }
         public bool BitmapCache { get; set; }
         public bool EnabledCloseButton { get; set; }
