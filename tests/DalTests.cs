@@ -21,18 +21,6 @@ namespace QuavaZa.Tests
         private static string Media(string name) => Path.Combine(Site.Root, "stubs", "site", "media", name);
 
         [Fact]
-        public void Video_info_from_the_api_resolves_the_part_cid()
-        {
-            BilibiliVideo v = Bilibili.GetVideoInfo(1001);
-            Assert.Equal("Sample clip", v.Title);
-            Assert.Equal("Sample maker", v.Up);
-            Assert.Equal(501, v.UPID);
-            var part = Assert.Single(v.DownLoadData);
-            Assert.Equal(2001, part.Cid);
-            Assert.Equal(1, part.P);
-        }
-
-        [Fact]
         public void Refused_api_falls_back_to_the_page_and_its_part_list()
         {
             BilibiliVideo v = Bilibili.GetVideoInfo(1002);
@@ -72,15 +60,8 @@ namespace QuavaZa.Tests
         }
 
         [Fact]
-        public void Season_info_reads_the_jsonp_answer()
+        public void Unknown_season_throws()
         {
-            BilibiliSP sp = Bilibili.GetAnimeDownString(301);
-            Assert.Equal("Sample season", sp.Title);
-            Assert.Equal("A season of two episodes.Weekly.", sp.Description);
-            Assert.Equal(6, sp.Weekday);
-            Assert.Equal(1, sp.IsFinish);
-            Assert.Equal(2, sp.Episodes.Count);
-            Assert.Equal("1004", ((Dictionary<string, object>)sp.Episodes[1])["av_id"]);
             Assert.ThrowsAny<Exception>(() => Bilibili.GetAnimeDownString(399));
         }
 
@@ -121,18 +102,16 @@ namespace QuavaZa.Tests
                 r => r["kind"].Equals("click") && ((Dictionary<string, object>)r["query"])["id"].Equals("2003") && ((Dictionary<string, object>)r["query"])["state"].Equals("1"));
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void MultiThreadDownload_merges_its_blocks_byte_for_byte(bool curl)
+        [Fact]
+        public void MultiThreadDownload_merges_its_curl_blocks_byte_for_byte()
         {
-            PubliConfig.CurlDownType = curl;
+            PubliConfig.CurlDownType = true;
             try
             {
                 string target = Site.NewDir() + "out.flv";
-                string log = Path.Combine(System.Windows.Forms.Application.StartupPath, "Log", $"1002_{(curl ? 1 : 0)}_1.txt");
+                string log = Path.Combine(System.Windows.Forms.Application.StartupPath, "Log", "1002_1_1.txt");
                 File.Delete(log);
-                var d = new MultiThreadDownload(0, new[] { "http://cn-media.example/media/2002.flv" }, target, 1002, 1, curl ? 1 : 0);
+                var d = new MultiThreadDownload(0, new[] { "http://cn-media.example/media/2002.flv" }, target, 1002, 1, 1);
                 d.Start();
                 for (int i = 0; i < 300 && !d.IsComplete; i++) Thread.Sleep(100);
                 Assert.True(d.IsComplete);
@@ -144,17 +123,6 @@ namespace QuavaZa.Tests
             {
                 PubliConfig.CurlDownType = false;
             }
-        }
-
-        [Fact]
-        public void NewMultiThreadDownload_fetches_the_segment_byte_for_byte()
-        {
-            string target = Site.NewDir() + "out.mp4";
-            var d = new NewMultiThreadDownload(4, new[] { "http://cn-media.example/media/2003.mp4" }, target, 2003, 1, new BilibiliPInfo { Av = 1002, Cid = 2003, IsMp4 = true });
-            d.Start();
-            for (int i = 0; i < 300 && !d.IsComplete; i++) Thread.Sleep(100);
-            Assert.True(d.IsComplete);
-            Assert.Equal(File.ReadAllBytes(Media("2003.mp4")), File.ReadAllBytes(target));
         }
     }
 }

@@ -36,9 +36,11 @@ namespace QuavaZa.Tests
         [Fact]
         public void Start_runs_the_startup_sequence_to_its_end()
         {
+            Func<int> visits = () => System.Text.RegularExpressions.Regex.Matches(Site.Recorded(), "\"http://www.bilibili.com/\"").Count;
+            int before = visits();
             using (var home = Open())
             {
-                Assert.True(Ui.Pump(() => Site.Recorded().Contains("\"http://www.bilibili.com/\"")));
+                Assert.True(Ui.Pump(() => visits() > before));
                 Assert.Equal(home.Width - Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Width - 6, Ui.Get<DSkinLabel>(home, "noticeLinkLabel").Left);
             }
         }

@@ -12,15 +12,9 @@ using System.Windows.Forms;
 using DSkin.Common;
 using DSkin.DirectUI;
 
-namespace DSkin
-{
-    /// <summary>The library's root namespace, named by the program's usings.</summary>
-    public static class SkinLibrary { }
-}
-
 namespace DSkin.Common
 {
-    public enum RoundStyle { None, All, Left, Right, Top, Bottom }
+    public enum RoundStyle { All }
 }
 
 namespace DSkin.Forms
@@ -68,8 +62,8 @@ namespace DSkin.Forms
 
 namespace DSkin.Controls
 {
-    public enum ePageImagePosition { Left, Right, Top, Bottom }
-    public enum SelectionModes { None, One, Multiple }
+    public enum ePageImagePosition { Left }
+    public enum SelectionModes { One }
 
     public class Borders
     {
@@ -295,8 +289,6 @@ namespace DSkin.Controls
         {
             if (owner.InvokeRequired) owner.Invoke(action); else action();
         }
-        public int Count { get { return owner.Controls.Count; } }
-        public DuiLabel this[int index] { get { return (DuiLabel)owner.Controls[index]; } }
         public IEnumerator GetEnumerator() { return owner.Controls.GetEnumerator(); }
     }
 
@@ -325,13 +317,10 @@ namespace DSkin.Controls
         public RoundStyle ItemRadiusStyle { get; set; }
         public RoundStyle RadiusStyle { get; set; }
         public RoundStyle TitleRadiusStyle { get; set; }
-        public DSkinContextMenuStrip() { }
-        public DSkinContextMenuStrip(IContainer container) : base(container) { }
     }
 
     public class DSkinPen : Component
     {
-        public DSkinPen() { }
         public DSkinPen(IContainer container) { container.Add(this); }
         public float[] CompoundArray { get; set; }
         public float[] DashPattern { get; set; }
@@ -341,12 +330,7 @@ namespace DSkin.Controls
 
 namespace DSkin.DirectUI
 {
-    public class DuiMouseEventArgs : EventArgs
-    {
-        public DuiMouseEventArgs(MouseEventArgs e) { Button = e.Button; Location = e.Location; }
-        public MouseButtons Button { get; }
-        public Point Location { get; }
-    }
+    public class DuiMouseEventArgs : EventArgs { }
 
     /// <summary>A text item of a DSkinListBox; a click raises MouseClick.</summary>
     public class DuiLabel : Label
@@ -361,7 +345,7 @@ namespace DSkin.DirectUI
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            MouseClick?.Invoke(this, new DuiMouseEventArgs(e));
+            MouseClick?.Invoke(this, new DuiMouseEventArgs());
         }
     }
 

@@ -8,7 +8,7 @@ using QRCoder;
 
 namespace Gma.QrCodeNet.Encoding
 {
-    public enum ErrorCorrectionLevel { L, M, Q, H }
+    public enum ErrorCorrectionLevel { H }
 
     /// <summary>The dark (true) and light modules of a code, without its quiet zone.</summary>
     public class BitMatrix
@@ -53,7 +53,7 @@ namespace Gma.QrCodeNet.Encoding
 
 namespace Gma.QrCodeNet.Encoding.Windows.Render
 {
-    public enum QuietZoneModules { Zero = 0, Two = 2, Four = 4 }
+    public enum QuietZoneModules { Two = 2 }
 
     public class FixedCodeSize
     {
