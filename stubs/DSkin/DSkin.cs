@@ -223,6 +223,7 @@ namespace DSkin.Controls
             public Pages(TabControl owner) : base(owner) { }
 
             // Mono keeps the index of a removed selected page without showing the page now there.
+            // It is shown through Control.Visible: the page's own Visible ignores a set.
             public override void Remove(System.Windows.Forms.Control value)
             {
                 base.Remove(value);
