@@ -106,6 +106,10 @@ namespace QuavaZa.Tests
                 Click(part, "_Text3", "l4_Evet");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
                 Assert.True(File.Exists(FileOf(info, "mp3")));
+
+                Click(part, "_Text2", "l2_Evet");
+                Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 2));
+                Assert.True(File.Exists(FileOf(info, "mp4")));
                 ClearFinished(home);
             }
         }

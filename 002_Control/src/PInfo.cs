@@ -146,7 +146,8 @@ namespace Control
                         label.Text = Language.GetMsg("Pedding");
                         BilibiliPInfo d = label.Parent.Tag as BilibiliPInfo;
                         // A fresh copy is made so the queued entry carries this click's mp4 flag
-                        // and type without changing the panel's own Tag.
+                        // and type without changing the panel's own Tag. Only an audio click
+                        // (type 2) hands on the audio URL.
                         BilibiliPInfo d1 = new BilibiliPInfo()
                         {
                             Av = d.Av,
@@ -155,7 +156,7 @@ namespace Control
                             Type = TP,
                             Name = d.Name,
                             PName = d.PName,
-                            Mp3Url = d.Mp3Url,
+                            Mp3Url = TP == 2 ? d.Mp3Url : null,
                             AnimeCID = d.AnimeCID,
                             AnimeID = d.AnimeID,
                             P = d.P

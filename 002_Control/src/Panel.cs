@@ -30,6 +30,7 @@ namespace Control
         {
             InitializeComponent();
             Control();
+            this.Controls["title"].Visible = false;
         }
         private void Control()
         {

@@ -371,7 +371,7 @@ namespace QuavaZa
                     Qu = qn,
                     Name = pInfor.Name,
                     PName = pInfor.PName,
-                    Mp3Url = pInfor.Mp3Url,
+                    Mp3Url = null,
                     AnimeCID = pInfor.AnimeCID,
                     AnimeID = pInfor.AnimeID,
                     dirPath = pInfor.dirPath,
