@@ -117,6 +117,7 @@ namespace QuavaZa.Tests
                 Assert.True(d.IsComplete);
                 Assert.False(d.Error);
                 Assert.Equal(File.ReadAllBytes(Media("2002.flv")), File.ReadAllBytes(target));
+                Assert.Equal(d.FileSize, d.DownloadSize);
                 Assert.True(File.Exists(log));
             }
             finally

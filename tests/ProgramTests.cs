@@ -82,6 +82,22 @@ namespace QuavaZa.Tests
                 File.Delete(PubliConfig.FFMPEGFilePath);
                 Ui.Call(home, "DownloadFfmpeg");
                 Assert.True(NewC.FfmpegIsReady());
+
+                // Without curl the file comes over HTTP, whole, after a try that left a part.
+                File.Delete(PubliConfig.CurlPath);
+                File.WriteAllText(PubliConfig.CurlPath + ".tmp", "part of an earlier try");
+                string said = null;
+                Ui.Answer(DialogResult.OK, form => said = form.Text);
+                try
+                {
+                    Ui.Call(home, "CheckExternalTools");
+                    Assert.Null(said);
+                    Assert.Equal(PubliConfig.CurlMd5, NewC.GetMD5HashFromFile(PubliConfig.CurlPath).ToUpper());
+                }
+                finally
+                {
+                    File.Copy("/usr/bin/curl", PubliConfig.CurlPath, true);
+                }
             }
         }
 

@@ -71,7 +71,7 @@ namespace Common
                 if (fi.Extension.ToLower() != ".json") continue;
                 try
                 {
-                    string key = fi.Name.Replace(fi.Extension, "").ToLower();
+                    string key = fi.Name.Replace(fi.Extension, "");
                     string json = System.IO.File.ReadAllText(fi.FullName);
                     if (dicList.ContainsKey(key)) dicList[key] = JsonToDictionary.JSONToObject<Dictionary<string, string>>(json);
                     else dicList.Add(key, JsonToDictionary.JSONToObject<Dictionary<string, string>>(json));

@@ -168,6 +168,12 @@ namespace Common
                 }
                 catch { }
             }
+            // When no URL gives a size, the job fails instead of fetching empty ranges.
+            if (m_FileSize <= 0)
+            {
+                DownFailed();
+                return;
+            }
 
             if (m_ThreadNum == 0)
             {
@@ -211,7 +217,7 @@ namespace Common
             long remainder = m_FileSize % m_ThreadNum;
 
 
-            string logBlock = String.Format("URL执行方式：{0},进度图:{1},列表模式:{2}", m_execType, m_Speed, m_DownType);
+            string logBlock = String.Format("URL执行方式：{0},进度图：{1},列表模式：{2}", m_execType, m_Speed, m_DownType);
             for (int i = 0; i < m_ThreadNum; i++)
             {
                 List<long> pand = new List<long>();
@@ -253,7 +259,10 @@ namespace Common
                     {
                         // On pause, the blocks never started are counted as finished so the
                         // completion count can still reach m_ThreadNum.
-                        this.mergeThreadNum += (short)(m_ThreadNum - i - 1);
+                        lock (lockThread)
+                        {
+                            this.mergeThreadNum += (short)(m_ThreadNum - i - 1);
+                        }
                         return;//如果程序标记为暂停则提前退出
                     }
                     Thread.Sleep(50);
@@ -483,9 +492,10 @@ namespace Common
                     {
                         runThreadNum--;
                     }
+                    bool last;
                     lock (lockThread)
                     {
-                        this.mergeThreadNum++;
+                            last = ++this.mergeThreadNum == this.m_ThreadNum;
                     }
                     if (streamIn != null) streamIn.Dispose();
                     if (streamOut != null) streamOut.Dispose();
@@ -493,7 +503,7 @@ namespace Common
                     log(String.Format("执行完成个数{0}", this.mergeThreadNum));
 
                     // Whichever worker finishes last starts the merge on its own thread.
-                    if (this.mergeThreadNum == this.m_ThreadNum)
+                    if (last)
                     {
                         Next();
                     }
@@ -530,7 +540,7 @@ namespace Common
                 }
                 lock (lockThread3)
                 {
-                    m_DownloadSize += numArrary[1] - numArrary[0];//记录已下载的大小
+                    m_DownloadSize += numArrary[1] - numArrary[0] + 1;//记录已下载的大小
                 }
             }
             catch
@@ -545,13 +555,14 @@ namespace Common
                 {
                     runThreadNum--;
                 }
+                bool last;
                 lock (lockThread)
                 {
-                    this.mergeThreadNum++;
+                        last = ++this.mergeThreadNum == this.m_ThreadNum;
                 }
                 log(String.Format("执行完成个数{0}", this.mergeThreadNum));
 
-                if (this.mergeThreadNum == this.m_ThreadNum)
+                if (last)
                 {
                     Next();
                 }
@@ -567,7 +578,7 @@ namespace Common
         private void RestDown(object o)
         {
             // finished tells the finally block whether this block should count toward completion.
-            // A block that runs out of retries never counts, so the merge never starts for it.
+            // A block that runs out of retries never counts; it fails the job instead.
             bool finished = false;
             int retryCount = 0;
             long[] numArrary = o as long[];
@@ -614,6 +625,12 @@ namespace Common
                         Thread.Sleep(1000);
                         continue;
                     }
+                    // Still incomplete after the last retry: the job fails.
+                    if (!doneInfo.Exists || doneInfo.Length - 1 != numArrary[1] - numArrary[0])
+                    {
+                        DownFailed();
+                        break;
+                    }
                     // If the writer changed the block path, the starting path is recorded again
                     // and kept for cleanup.
                     if (startPath != state.tmpFileBlock)
@@ -631,6 +648,7 @@ namespace Common
                         log(String.Format("重新下载文件块:{0}", ex.Message.ToString()));
                         continue;
                     }
+                    DownFailed();
                 }
                 finally
                 {
@@ -638,7 +656,7 @@ namespace Common
                     {
                         lock (lockThread3)
                         {
-                            m_DownloadSize += numArrary[1] - numArrary[0];//记录已下载的大小
+                            m_DownloadSize += numArrary[1] - numArrary[0] + 1;//记录已下载的大小
                         }
                         log(String.Format("执行完成一次{0}", (runThreadNum - 1)));
 
@@ -646,13 +664,15 @@ namespace Common
                         {
                             runThreadNum--;
                         }
+                        bool last;
                         lock (lockThread)
                         {
-                            this.mergeThreadNum++;
+                            // Counting and comparing under one lock lets only the last worker merge.
+                            last = ++this.mergeThreadNum == this.m_ThreadNum;
                         }
                         log(String.Format("执行完成个数{0}", this.mergeThreadNum));
 
-                        if (this.mergeThreadNum == this.m_ThreadNum)
+                        if (last)
                         {
                             Next();
                         }

@@ -262,7 +262,8 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetLog(int Av, double P, int Type, string Data)
         {
-            while (true)
+            // A log that stays unwritable is given up after a few tries.
+            for (int tries = 0; tries < 5; tries++)
             {
                 try
                 {
@@ -306,18 +307,21 @@ namespace Common
                     req.ReadWriteTimeout = 2 * 60 * 1000;
                     using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())//HttpWebResponse获取HTTP响应
                     {
-                        FileStream fs = new FileStream(FilePath + ".tmp", File.Exists(FilePath + ".tmp") ? FileMode.Append : FileMode.Create);
-                        Stream st = res.GetResponseStream();
-                        int chunkSize = 10 * 1024;
-                        byte[] buffer = new byte[chunkSize];
-                        int length = st.Read(buffer, 0, chunkSize);
-                        while (length > 0)
+                        // The whole file is fetched, so a part left by a failed try is replaced.
+                        using (FileStream fs = new FileStream(FilePath + ".tmp", FileMode.Create))
+                        using (Stream st = res.GetResponseStream())
                         {
-                            fs.Write(buffer, 0, length);
-                            length = st.Read(buffer, 0, chunkSize);
+                            int chunkSize = 10 * 1024;
+                            byte[] buffer = new byte[chunkSize];
+                            int length = st.Read(buffer, 0, chunkSize);
+                            while (length > 0)
+                            {
+                                fs.Write(buffer, 0, length);
+                                length = st.Read(buffer, 0, chunkSize);
+                            }
+                            fs.Close();
+                            st.Close();
                         }
-                        fs.Close();
-                        st.Close();
                         res.Close();
                         req.Abort();
                     }
@@ -333,7 +337,7 @@ namespace Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ToGB2312(string str)
         {
-            MatchCollection matchlist = Regex.Matches(str, "&#x(\\w+);", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            MatchCollection matchlist = Regex.Matches(str, "&#x(\\w{2})(\\w{2});", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             byte[] bytes = new byte[2];
             foreach (Match match in matchlist)
             {
@@ -519,11 +523,12 @@ namespace Common
         public static string FormatFileName(string Name)
         {
             string[] s1 = new string[] { "\\", "\"", ":", "?", "/", "\"", "|", "“", "”", "*", "!" };
+            // Decoded first, so an encoded character is removed as well.
+            Name = HttpUtility.HtmlDecode(Name);
             foreach (string s in s1)
             {
                 Name = Name.Replace(s, "");
             }
-            Name = HttpUtility.HtmlDecode(Name);
             return Name;
         } 
 
@@ -568,14 +573,14 @@ namespace Common
         {
             try
             {
-                RegistryKey user = Registry.ClassesRoot.CreateSubKey("beltero");
-                RegistryKey shell = user.CreateSubKey("shell");
-                RegistryKey open = shell.CreateSubKey("open");
-                RegistryKey command = open.CreateSubKey("command");//创建新的项或打开现有的项并为其赋予写入的权限.
-                user.SetValue("URL Protocol", "");
-                string strFileName = Application.ExecutablePath;
-                command.SetValue("", "\"" + strFileName + "\"" + " /%1");
-                return true;
+                using (RegistryKey user = Registry.ClassesRoot.CreateSubKey("beltero"), shell = user.CreateSubKey("shell"), open = shell.CreateSubKey("open"),
+                    command = open.CreateSubKey("command"))//创建新的项或打开现有的项并为其赋予写入的权限.
+                {
+                    user.SetValue("URL Protocol", "");
+                    string strFileName = Application.ExecutablePath;
+                    command.SetValue("", "\"" + strFileName + "\"" + " /%1");
+                    return true;
+                }
             }
             catch
             {
