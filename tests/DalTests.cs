@@ -29,6 +29,17 @@ namespace QuavaZa.Tests
             Assert.Equal(new[] { 2002, 2003 }, v.DownLoadData.Select(p => p.Cid));
             Assert.Equal(new[] { "Part one", "Part two" }, v.DownLoadData.Select(p => p.PName));
             Assert.EndsWith("face502.jpg", v.UpImage);
+            Assert.Equal("生活", v.Sort);
+            Assert.Equal("演讲•公开课", v.SubSort);
+        }
+
+        [Fact]
+        public void Listed_parts_are_looked_up_on_their_own_pages()
+        {
+            string item = "<li data-index=\"{0}\" class=\"item\" data-page=\"{1}\" data-cid=\"\" data-view-index=\"{1}\"><a href=\"/video/av1002/?p={1}\" title=\"{2}\" class=\"clearfix cid-c\">";
+            BilibiliVideo v = Data.ParseData(string.Format(item, 0, 1, "Part one") + string.Format(item, 1, 2, "Part &#x4E8C;"), 1002);
+            Assert.Equal(new[] { 2002, 2003 }, v.DownLoadData.Select(p => p.Cid));
+            Assert.Equal(new[] { "Part one", "Part 二" }, v.DownLoadData.Select(p => p.PName));
         }
 
         [Fact]
@@ -124,6 +135,29 @@ namespace QuavaZa.Tests
             {
                 PubliConfig.CurlDownType = false;
             }
+        }
+
+        [Fact]
+        public void Downloaders_count_each_byte_once_and_fail_on_an_address_without_a_file()
+        {
+            string target = Site.NewDir() + "out.flv";
+            string piece = Path.Combine(System.Windows.Forms.Application.StartupPath, "TemporaryDir", "out.flv_0");
+            Directory.CreateDirectory(Path.GetDirectoryName(piece));
+            File.Copy(Media("2002.flv"), piece, true);
+            var d = new NewMultiThreadDownload(1, new[] { "http://cn-media.example/media/2002.flv" }, target, 2002, 1, new BilibiliPInfo());
+            d.Start();
+            for (int i = 0; i < 100 && !d.IsComplete; i++) Thread.Sleep(100);
+            Assert.False(d.Error);
+            Assert.Equal(File.ReadAllBytes(Media("2002.flv")), File.ReadAllBytes(target));
+            Assert.Equal(d.FileSize, d.DownloadSize);
+
+            d = new NewMultiThreadDownload(1, new[] { "http://cn-media.example/media/none.flv" }, Site.NewDir() + "none.flv", 9, 1, new BilibiliPInfo());
+            d.Start();
+            var old = new MultiThreadDownload(0, new[] { "http://cn-media.example/media/none.flv" }, Site.NewDir() + "none.flv", 9, 1, 1);
+            old.Start();
+            for (int i = 0; i < 100 && !(d.IsComplete && old.IsComplete); i++) Thread.Sleep(100);
+            Assert.True(d.Error);
+            Assert.True(old.Error);
         }
     }
 }

@@ -161,15 +161,16 @@ def video_page(h, m, q, form, raw):
     page = ['<html><head><meta itemprop="image" content="//i0.hdslb.com/media/%s" /></head><body>' % v["cover"],
             '<script>window.__INITIAL_STATE__={"title":"%s_哔哩哔哩 (゜-゜)つロ 干杯~-bilibili","description":"%s","area_id":0}</script>' % (v["title"], v["desc"]),
             '<a target="_blank" href="//www.bilibili.com/video/bangumi-home" class="v-crumbs-item">主页</a>',
-            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (v["sort"], v["sort"]),
-            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (v["subtitle"], v["subtitle"]),
+            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (urllib.parse.quote(v["sort"]), v["sort"]),
+            '<a target="_blank" href="//www.bilibili.com/video/bangumi-%s" class="v-crumbs-item">%s</a>' % (urllib.parse.quote(v["subtitle"]), v["subtitle"]),
             '<div class="up-info"><a target="_blank" href="//space.bilibili.com/%d" class="name">%s</a></div>' % (v["mid"], user["name"]),
             '<span class="time">%s</span>' % v["create"]]
     if "episode" in v:
         page.append('<a href="//www.bilibili.com/bangumi/play/ep%d" report-scm="season">' % v["episode"])
     if len(v["parts"]) > 1:
         page += ['<li class="list-item clearfix multi-page"><a href="/bangumi/play/ep%d" title="%s">%s</a></li>' % (p["cid"], p["name"], p["name"]) for p in v["parts"]]
-    page.append('<a href="/playlist?cid=%d&amp;id=playlist&amp;player=1">' % v["parts"][0]["cid"])
+    part = v["parts"][min(int(one(q, "p", "1") or 1), len(v["parts"])) - 1]  # ?p=N: the page of part N
+    page.append('<a href="/playlist?cid=%d&amp;id=playlist&amp;player=1">' % part["cid"])
     h.send("\n".join(page) + "</body></html>")
 
 
@@ -227,9 +228,9 @@ def episode(sid, e):
 
 def season_info(h, m, q, form, raw):
     season = season_of(m.group(1))
-    if "_" not in q:  # the plain form: the episode list itself
-        return h.send(jdump({"code": 0, "result": season["episodes"] if season else None}), ctype="application/json")
-    if season is None:
+    if "_" not in q:  # the short form: the episode list itself
+        body = {"code": 0, "result": season["episodes"] if season else None}
+    elif season is None:
         body = {"code": -404, "message": "番剧不存在"}
     else:
         sid = next(k for k, v in SITE["seasons"].items() if v is season)
@@ -375,10 +376,12 @@ def qr_url(h, m, q, form, raw):
 
 
 def qr_info(h, m, q, form, raw):
-    """new: 86101 not scanned; scanned: 86090 waiting for the phone; confirmed: signed in."""
+    """new: 86101 not scanned (code -4); scanned: 86090 waiting for the phone (code -5); unknown or
+    expired: 86038 (code -2); confirmed: signed in."""
     state = SITE["passport"]["qr"].get(one(form, "oauthKey"))
     if state in (None, "new", "scanned"):
-        return h.send(jdump({"code": -4, "data": {None: 86038, "new": 86101, "scanned": 86090}[state]}), ctype="application/json")
+        return h.send(jdump({"code": {None: -2, "new": -4, "scanned": -5}[state], "data": {None: 86038, "new": 86101, "scanned": 86090}[state]}),
+                      ctype="application/json")
     mid = list(SITE["passport"]["accounts"].values())[0]["mid"]
     h.send(jdump({"code": 0, "status": True, "data": {"url": "https://www.bilibili.com/"}}), ctype="application/json",
            headers=signed_in(h, mid))

@@ -218,11 +218,18 @@ namespace Common
                     Console.WriteLine(Ex.Message.ToString());
                 }
             }
+            // When no link gives a length, the download fails instead of fetching nothing.
+            if (_downFileSize <= 0)
+            {
+                haidnlerrorstatus();
+                return;
+            }
             //如果不大于设定大小直接下载
             if (_downFileSize / 1024 / 1024 <= PubliConfig.DDurlsLength)
             {
                 downLoad(DownLoadUrl, new long[] { 0, _downFileSize }, savePath);
-                _IsComplete = true;
+                // A paused download is not complete; a failed one was marked so already.
+                if (!Pause) _IsComplete = true;
             }
             else
             {
@@ -308,7 +315,7 @@ namespace Common
                         }
                     }
                 MegerFile(filelist, savePath);
-                _IsComplete = true;
+                if (!Pause) _IsComplete = true;
             }
         }
         /// <summary>
@@ -424,7 +431,6 @@ namespace Common
                         if (FilePath_fileInfo.Length == sectionSlices[1] - sectionSlices[0] + 1)
                         {
                             bret = true;
-                            downloadFileSize += FilePath_fileInfo.Length;
                             break;
                         }
                     #region
@@ -460,7 +466,7 @@ namespace Common
                                 if (Pause)
                                 {
                                     // On pause, the partial file is left on disk and the length
-                                    // check below sends the loop into its retry path.
+                                    // check below ends the piece unfinished.
                                     stream.Close();
                                     fs.Close();
                                     return;
@@ -503,6 +509,8 @@ namespace Common
                     //检查文件是否存在
                     if (!fN.Exists||fN.Length-1 != sectionSlices[1] -sectionSlices[0])
                     {
+                        // A pause ends the piece unfinished; the download goes on at the next start.
+                        if (Pause) break;
                         Thread.Sleep(1000);
                         if (errorcount++ < 100)
                         {
@@ -512,7 +520,7 @@ namespace Common
                         {
                             //暂停下载
                             Pause = true;
-                            bret = true;
+                            haidnlerrorstatus();
                         }
 
                     }
@@ -527,6 +535,8 @@ namespace Common
                     {
                         continue;
                     }
+                    Pause = true;
+                    haidnlerrorstatus();
                 }
                 finally
                 {
@@ -536,7 +546,7 @@ namespace Common
                     if (bret)
                     {
                         //资源下载成功，加到总长度中
-                        downloadFileSize += sectionSlices[1] - sectionSlices[0];
+                        downloadFileSize += sectionSlices[1] - sectionSlices[0] + 1;
                         if (currentThreadNum_Live > 0) currentThreadNum_Live--;
                         // The lock keeps the success count from losing increments; threadNum is
                         // read from the last downLoad call.
@@ -573,8 +583,7 @@ namespace Common
                     if (Pause) break;
                     merge = true;
                     // FileMode.Create truncates any earlier output, so a retried merge starts
-                    // over. Pieces are deleted as soon as they are copied, so a retry after a
-                    // partial merge can no longer find them.
+                    // over. Pieces are deleted only once all are copied, so a retry finds them.
                     Stream outputStream = new FileStream(savefile, FileMode.Create);
                     using (BinaryWriter outwriter = new BinaryWriter(outputStream))
                     {
@@ -585,21 +594,23 @@ namespace Common
                                 using (BinaryReader reader = new BinaryReader(insputStream))
                                     outwriter.Write(reader.ReadBytes((int)insputStream.Length));
                             }
-                            //删除分块文件
-                            try
-                            {
-                                System.IO.File.Delete(Filepath);
-                            }
-                            catch { }
                         }
+                    }
+                    foreach (string Filepath in Flist)
+                    {
+                        //删除分块文件
+                        try
+                        {
+                            System.IO.File.Delete(Filepath);
+                        }
+                        catch { }
                     }
 
                     break;
                 }
                 catch (Exception ex)
                 {
-                    // The merge is tried up to 5 times, 2 seconds apart, then the error is only
-                    // written to the console.
+                    // The merge is tried up to 5 times, 2 seconds apart, then the download fails.
                     Thread.Sleep(2 * 1000);
                     run++;
                     if (run < 5)
@@ -607,6 +618,7 @@ namespace Common
                         continue;
                     }
                     Console.WriteLine(ex.ToString() + "\n在准备合并文件时出错 循环5次不成功则报错。文件过大会报错。");
+                    haidnlerrorstatus();
                 }
                 break;
             }

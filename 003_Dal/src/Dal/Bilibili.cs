@@ -71,8 +71,7 @@ namespace Dal
                 result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
             }
             // If parsing the API answer fails, a second attempt reads the HTML page. If the text
-            // was already HTML (isVip is false), the failure is swallowed and the empty
-            // BilibiliVideo created above is returned.
+            // was already HTML (isVip is false), the failure goes to the caller.
             try
             {
                 video=Dal.Data.ParseData(result, Av,isVip);
@@ -99,6 +98,7 @@ namespace Dal
                     }
                     video = Data.ParseData(result, Av, isVip);
                 }
+                else throw;
             }
             return video;
             #endregion
@@ -369,8 +369,8 @@ namespace Dal
         private static string GetMD5(byte[] data)
         {
             string result = "";
-            MD5 md5 = MD5.Create();
-            var hash = md5.ComputeHash(data);
+            byte[] hash;
+            using (MD5 md5 = MD5.Create()) hash = md5.ComputeHash(data);
             for (int i = 0; i < hash.Length; i++)
             {
                 // "x2" writes two lowercase hex digits per byte, so the 16-byte hash becomes a
@@ -463,6 +463,8 @@ namespace Dal
                 {
                     string bangumiNumberApiString = string.Format("http://bangumi.bilibili.com/jsonp/seasoninfo/{0}.ver?callback=seasonListCallback&jsonp=jsonp", AnimeID);
                     string jsonString = NewC.GET_HTTP(bangumiNumberApiString, PubliConfig.BilibiliCookie, false);
+                    // This keeps only the JSON between the callback name and its closing ");".
+                    jsonString = NewC.GetString(jsonString, "seasonListCallback(", ");");
                     Dictionary<string, object> jsonDict = Common.JsonToDictionary.JSONToObject<Dictionary<string, object>>(jsonString);
                     // Here "result" is expected to be a list of episode dictionaries. Any other
                     // shape throws and is retried.

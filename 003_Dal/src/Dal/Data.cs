@@ -185,10 +185,10 @@ namespace Dal
                 MatchCollection ms = Regex.Matches(HtmlCode, "<a target=\"_blank\" href=\"//www.bilibili.com/video/bangumi-(.*?)\" class=\"v-crumbs-item\">(.*?)<");
                 try
                 {
-                    // Category and sub-category come from the second and third breadcrumb matches;
-                    // with fewer matches both keep their previous values.
-                    res.Sort = ms[1].Groups[1].ToString();
-                    res.SubSort = ms[2].Groups[1].ToString();
+                    // Category and sub-category are the names shown by the second and third
+                    // breadcrumb matches; with fewer matches both keep their previous values.
+                    res.Sort = ms[1].Groups[2].ToString();
+                    res.SubSort = ms[2].Groups[2].ToString();
                 }
                 catch { }
 
@@ -257,7 +257,7 @@ namespace Dal
             }
             #endregion
             #region 旧的番剧模式
-            // In this layout the content id is taken from the third capture group and the part
+            // In this layout the content id is taken from the first capture group and the part
             // name from the second, prefixed as "P1:name", "P2:name" and so on.
             ms = Regex.Matches(HtmlCode, "<li class=\"v1-bangumi-list-part-item\"[.*?]*\"ep-id=\"([0-9]+)\"[.*?]*title=\"(.*?)\">[\\s.]*<em>[0-9]*</em>(.*?)[\\s.]*</a>");
             if (ms.Count > 0)
@@ -265,7 +265,7 @@ namespace Dal
                 int i = 1;
                 foreach (Match m in ms)
                 {
-                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = Convert.ToInt32(m.Groups[3].Value), PName = HttpUtility.HtmlDecode(string.Format("P{0}:{1}", i, Common.NewC.ToGB2312(m.Groups[2].Value))), Name = v.Title, P = i++ });
+                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = Convert.ToInt32(m.Groups[1].Value), PName = HttpUtility.HtmlDecode(string.Format("P{0}:{1}", i, Common.NewC.ToGB2312(m.Groups[2].Value))), Name = v.Title, P = i++ });
                 }
                 return s;
             }
@@ -286,12 +286,12 @@ namespace Dal
                 foreach (Match m in ms)
                 {
                     string Name = "";
-                    // Each list item is looked up separately by building a page address from its
-                    // first capture group, so one network request may be made per part.
-                    int ptCID = getCIDFromhtmlcode(string.Format("http://www.bilibili.com/video/av{0}/", m.Groups[1].Value.ToString()), v.Av, out Name);
+                    // Each list item is looked up separately by building the address of its page
+                    // from the video and its data-page, so one network request may be made per part.
+                    int ptCID = getCIDFromhtmlcode(string.Format("http://www.bilibili.com/video/av{0}/?p={1}", v.Av, m.Groups[3].Value.ToString()), v.Av, out Name);
                     // The name found online is preferred; the captured item name is used only when
                     // the lookup returned an empty name.
-                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = ptCID, PName =Name==""? Common.NewC.ToGB2312(m.Groups[2].Value.ToString()):Name, Name = v.Title, P = i++ });
+                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = ptCID, PName =Name==""? Common.NewC.ToGB2312(m.Groups[7].Value.ToString()):Name, Name = v.Title, P = i++ });
                 }
             }
             return s;
@@ -355,16 +355,18 @@ namespace Dal
         {
             try
             {
-                System.Net.WebClient www = new System.Net.WebClient();
-                www.Encoding = Encoding.UTF8;
-                www.Headers.Set("Cache-Control", "no-cache");
-                www.Headers.Set("Accept", "application/json, text/plain, */*");
-                www.Headers.Set("Content-Type", "application/x-www-form-urlencoded");
-                string HtmlCode = www.UploadString(string.Format("{0}://space.bilibili.com/ajax/member/GetInfo", Common.PubliConfig.HttpProt),
-                  "POST", string.Format("mid={0}", VideoInfo.UPID));
-                var D = Common.JsonToDictionary.JSONToObject<Dictionary<string, object>>(HtmlCode);
-                // Any request or reply-shape failure is swallowed, leaving the avatar unchanged.
-                VideoInfo.UpImage = ((Dictionary<string, object>)D["data"])["face"].ToString();
+                using (System.Net.WebClient www = new System.Net.WebClient())
+                {
+                    www.Encoding = Encoding.UTF8;
+                    www.Headers.Set("Cache-Control", "no-cache");
+                    www.Headers.Set("Accept", "application/json, text/plain, */*");
+                    www.Headers.Set("Content-Type", "application/x-www-form-urlencoded");
+                    string HtmlCode = www.UploadString(string.Format("{0}://space.bilibili.com/ajax/member/GetInfo", Common.PubliConfig.HttpProt),
+                      "POST", string.Format("mid={0}", VideoInfo.UPID));
+                    var D = Common.JsonToDictionary.JSONToObject<Dictionary<string, object>>(HtmlCode);
+                    // Any request or reply-shape failure is swallowed, leaving the avatar unchanged.
+                    VideoInfo.UpImage = ((Dictionary<string, object>)D["data"])["face"].ToString();
+                }
             }
             catch
             {

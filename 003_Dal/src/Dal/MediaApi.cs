@@ -67,8 +67,11 @@ namespace Dal
             // The key joins the id and the type, e.g. CID 12 with Type 0 gives "12|0". Each pair
             // is reported at most once per run of the list's lifetime.
             var ID = $"{CID}|{Type}";
-            if (PubliConfig.analysisClickList.Contains(ID)) return;
-            PubliConfig.analysisClickList.Add(ID);
+            lock (PubliConfig.analysisClickList)
+            {
+                if (PubliConfig.analysisClickList.Contains(ID)) return;
+                PubliConfig.analysisClickList.Add(ID);
+            }
 
             NewC.POST_HTTP($"{PubliConfig.HttpProt}://www.fenbevio.com/api/music/stat", $"id={CID}&state={Type}");
         }

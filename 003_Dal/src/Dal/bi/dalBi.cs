@@ -130,11 +130,13 @@ namespace Dal.bi
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
                 Stream postData = response.GetResponseStream();
-                Image retImage = Image.FromStream(postData);
-                cookieAdd(response.Cookies);//添加cookie
-                // The copy detaches the bitmap from the response stream, which is closed when the
-                // using block ends.
-                return new Bitmap(retImage);
+                using (Image retImage = Image.FromStream(postData))
+                {
+                    cookieAdd(response.Cookies);//添加cookie
+                    // The copy detaches the bitmap from the response stream, which is closed when the
+                    // using block ends.
+                    return new Bitmap(retImage);
+                }
             }
         }
 
@@ -204,9 +206,9 @@ namespace Dal.bi
                 {
                     string ret = sr.ReadToEnd();
                     var retData = Common.JsonToDictionary.JSONToObject<Dictionary<string, object>>(ret);
-                    // Code -4 is handed back as its data, before any cookie parsing. The caller
-                    // keeps polling on it.
-                    if (retData["code"].ToString() == "-4") return retData["data"].ToString();
+                    // Code -4, like any reply that signs nobody in (it sets no cookie), is handed
+                    // back as its data, before any cookie parsing. The caller reads the state in it.
+                    if (retData["code"].ToString() == "-4" || retResponse.Headers["Set-Cookie"] == null) return retData["data"].ToString();
                     // Set-Cookie is flattened by removing "HttpOnly," and splitting on ';'.
                     // Segments without '=' throw on kv[1] and are skipped by the empty catch.
                     var CooKies = retResponse.Headers["Set-Cookie"].ToString().Replace("HttpOnly,", "").Split(new[] { ';' });
