@@ -94,5 +94,19 @@ namespace QuavaZa.Tests
                 DownloadTests.ClearFinished(home);
             }
         }
+
+        [Fact]
+        public void Season_rows_run_by_episode_number_and_rows_without_one_stay()
+        {
+            var list = Enumerable.Range(1, 10).Select(i => (object)new System.Collections.Generic.Dictionary<string, object> { { "Index", i.ToString() }, { "title", "E" + i } }).ToList();
+            list.Add(new System.Collections.Generic.Dictionary<string, object> { { "title", "first without" } });
+            list.Add(new System.Collections.Generic.Dictionary<string, object> { { "title", "second without" } });
+            using (var form = new BatchDownload { List = list, Title = "Sample season" })
+            {
+                form.Show();
+                Assert.Equal(Enumerable.Range(1, 10).Reverse().Select(i => "E" + i).Concat(new[] { "first without", "second without" }),
+                    Rows(form).Select(r => r.Text.Substring(r.Text.IndexOf(' ') + 1)));
+            }
+        }
     }
 }

@@ -259,6 +259,7 @@ namespace QuavaZa.Tests
                     Assert.Equal(Language.GetMsg("KEY_OPENFOLDER"), Ui.Get<DSkinButton>(tips, "locateButton").Text);
                     Assert.Equal(Language.GetMsg("KEY_OPENFLIE"), Ui.Get<DSkinButton>(tips, "openButton").Text);
                     Assert.EndsWith("_V1001_1.mp4", tips.FilePath);
+                    Assert.DoesNotContain("/", tips.FilePath);
                     Assert.StartsWith(Language.GetMsg("KEY_TAKE") + "：", Ui.Get<System.Windows.Forms.Control>(tips, "timeLabel").Text);
                     Assert.Matches("^" + System.Text.RegularExpressions.Regex.Escape(Language.GetMsg("KEY_AVERAGESPEED")) + "：\\d", Ui.Get<System.Windows.Forms.Control>(tips, "speedLabel").Text);
                     tips.Close();

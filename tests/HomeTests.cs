@@ -62,7 +62,20 @@ namespace QuavaZa.Tests
                     Assert.Equal("256", Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text);
                 }
             using (var home = Open())
+            {
                 Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = false;
+                // The limit goes off with the speed box cleared.
+                var limit = Ui.Get<DSkinCheckBox>(home, "maxSpeedCheckBox");
+                limit.Checked = true;
+                Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text = "";
+                string said = null;
+                var answer = Ui.Answer(DialogResult.OK, form => said = form.Text);
+                limit.Checked = false;
+                answer.Stop();
+                Assert.Null(said);
+                Assert.False(limit.Checked);
+                Assert.Equal(0, PubliConfig.NewMaxSpeed);
+            }
         }
 
         [Fact]
@@ -85,6 +98,20 @@ namespace QuavaZa.Tests
                 Assert.Equal(pages, tabs.TabPages.Count);
                 Assert.Equal(pages - 1, tabs.SelectedIndex);
                 Assert.True(File.ReadAllText(PubliConfig.HistoryPath).Contains("av1001"));
+
+                // An id used again goes to the top.
+                Ui.Call(home, "HandleUrlInput", "av1002", true);
+                Filled(home);
+                Ui.Call(home, "HandleUrlInput", "av1001", true);
+                Assert.Equal(string.Format(StringResolver.GetStr(6328), "av", 1001), list.Items.Cast<DuiLabel>().First().Tag);
+
+                // An episode id on its own opens its movie.
+                Ui.Call(home, "CloseAllClosableTabs", null, EventArgs.Empty);
+                Ui.Call(home, "HandleUrlInput", "ep601", true);
+                var movie = tabs.TabPages[tabs.TabPages.Count - 1];
+                Assert.Equal(601, ((Mode.BilibiliVideo)movie.Tag).MovieID);
+                Filled(home);
+                Assert.Equal("Sample clip", ((Mode.BilibiliVideo)movie.Tag).Title);
 
                 Ui.Answer(DialogResult.OK);
                 Ui.Call(home, "ClearHistory", null, EventArgs.Empty);

@@ -80,6 +80,21 @@ namespace QuavaZa.Tests
         }
 
         [Fact]
+        public void An_expired_qr_code_is_replaced_by_a_click()
+        {
+            var form = OpenLogin();
+            Ui.Call(form, "pnlSwitch_Click", null, EventArgs.Empty);
+            Assert.True(Ui.Pump(() => Ui.Get<DSkinPanel>(form, "pnlQrImage").BackgroundImage != null));
+            var field = typeof(Dal.bi.Login).GetField("oauthKey", BindingFlags.NonPublic | BindingFlags.Static);
+            string key = (string)field.GetValue(null);
+            Site.Set("passport.qr." + key, "null");
+            Assert.True(Ui.Pump(() => Ui.Get<DSkinLabel>(form, "lblQrStatus").Text == Language.GetMsg("QrCotimeOut")));
+            Ui.Call(form, "pnlQrOverlay_Click", null, EventArgs.Empty);
+            Assert.True(Ui.Pump(() => (string)field.GetValue(null) != key));
+            form.Dispose();
+        }
+
+        [Fact]
         public void A_broken_cookie_file_counts_as_signed_out()
         {
             File.WriteAllText(PubliConfig.BilibiliCookieFilePath, "not an encrypted cookie at all");

@@ -87,7 +87,7 @@ namespace QuavaZa.Tests
                 File.Delete(PubliConfig.CurlPath);
                 File.WriteAllText(PubliConfig.CurlPath + ".tmp", "part of an earlier try");
                 string said = null;
-                Ui.Answer(DialogResult.OK, form => said = form.Text);
+                var answer = Ui.Answer(DialogResult.OK, form => said = form.Text);
                 try
                 {
                     Ui.Call(home, "CheckExternalTools");
@@ -96,6 +96,7 @@ namespace QuavaZa.Tests
                 }
                 finally
                 {
+                    answer.Stop();
                     File.Copy("/usr/bin/curl", PubliConfig.CurlPath, true);
                 }
             }

@@ -44,9 +44,10 @@ namespace QuavaZa.Tests
 
         /// <summary>
         /// Answers the next modal window that shows a button with this text or result, and
-        /// hands back its caption and text through the callback.
+        /// hands back its caption and text through the callback; stopping the timer it gives back
+        /// ends the wait.
         /// </summary>
-        public static void Answer(Func<Button, bool> button, Action<Form> seen = null)
+        public static System.Windows.Forms.Timer Answer(Func<Button, bool> button, Action<Form> seen = null)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             var watch = Stopwatch.StartNew();
@@ -66,11 +67,12 @@ namespace QuavaZa.Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
-        public static void Answer(DialogResult result, Action<Form> seen = null)
+        public static System.Windows.Forms.Timer Answer(DialogResult result, Action<Form> seen = null)
         {
-            Answer(b => b.DialogResult == result || b.Text == result.ToString(), seen);
+            return Answer(b => b.DialogResult == result || b.Text == result.ToString(), seen);
         }
     }
 }

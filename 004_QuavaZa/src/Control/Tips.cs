@@ -78,9 +78,9 @@ namespace Control
         #region private event
         private void init(object sender, EventArgs e)
         {
-            // Forward slashes are applied once, on Load, before Init runs. The same path is later
-            // passed to explorer's /select argument.
-            FilePath = FilePath.Replace("\\", "/");
+            // Backslashes are applied once, on Load, before Init runs. The same path is later
+            // passed to explorer's /select argument, which needs them.
+            FilePath = FilePath.Replace("/", "\\");
 
             Init();
         }
@@ -166,6 +166,12 @@ namespace Control
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            // The timers are not in components; a closed notice stops them here.
+            if (disposing)
+            {
+                slideTimer.Dispose();
+                closeTimer.Dispose();
             }
             base.Dispose(disposing);
         }

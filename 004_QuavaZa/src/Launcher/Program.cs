@@ -48,7 +48,7 @@ namespace Launcher
                         if (f.Exists)
                         {
                             string ff = f.FullName;
-                            ff = ff.Replace(f.Extension, ".mp4");
+                            ff = Path.ChangeExtension(ff, ".mp4");
                             Process p = new Process();
                             p.StartInfo.FileName = Common.PubliConfig.FFMPEGFilePath;
                             p.StartInfo.Arguments = string.Format("-i \"{0}\" -c:v copy -c:a copy \"{1}\"", f.FullName, ff);

@@ -72,7 +72,7 @@ namespace QuavaZa
             // Clearing also removes the designer's sample label, which would otherwise be treated
             // as an episode row.
             dsklistSearchResult.Items.Clear();
-            Dictionary<string, object> dicsort = new Dictionary<string, object>();
+            List<KeyValuePair<string, object>> dicsort = new List<KeyValuePair<string, object>>();
             foreach (object objDic in List)
             {
                 if (objDic.GetType() != typeof(Mode.BilibiliPInfo))
@@ -85,9 +85,9 @@ namespace QuavaZa
                     catch
                     {
                     }
-                    // Add throws on a repeated key. Two entries without a readable Index both get
-                    // "-1" and would collide.
-                    dicsort.Add(sbb, objDic);
+                    // A list keeps entries with the same index, such as two without a readable
+                    // Index, which both get "-1".
+                    dicsort.Add(new KeyValuePair<string, object>(sbb, objDic));
                 }
                 else  //AB补丁
                 {
@@ -99,9 +99,9 @@ namespace QuavaZa
             }
             if (dicsort.Count > 0)
             {
-                // The keys are strings, so descending order is lexical, not numeric. For example
-                // "9","8",…,"2","10","1" puts episode 10 between 2 and 1.
-                var sortDics = from objDic in dicsort orderby objDic.Key descending select objDic;
+                // Descending by episode number, so "10" comes before "9"; an index that is not a
+                // number goes last.
+                var sortDics = dicsort.OrderByDescending(objDic => double.TryParse(objDic.Key, out double index) ? index : -1);
                 foreach (KeyValuePair<string, object> objDic in sortDics)
                 {
                     string label = string.Format("第{0}集 ", objDic.Key);

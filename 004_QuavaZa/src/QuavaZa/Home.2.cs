@@ -346,6 +346,8 @@ namespace QuavaZa
                 #region 判断EP
 
                 MatchCollection ms = Regex.Matches(s, "^ep([0-9]*)$");
+                // An episode id on its own is a movie's.
+                isEP = ms.Count > 0;
                 if (ms.Count == 0)
                 {
                     ms = Regex.Matches(s, @"bangumi/play/ep([0-9]*)");
@@ -673,7 +675,7 @@ namespace QuavaZa
                 // never downloaded again.
                 string _filename = String.Format("{0}/{1}.jpg", d, vi.UPID);
                 if (!Directory.Exists(d)) Directory.CreateDirectory(d);
-                if (!File.Exists(_filename)) new WebClient().DownloadFile(vi.UpImage, _filename);
+                if (!File.Exists(_filename)) using (WebClient client = new WebClient()) client.DownloadFile(vi.UpImage, _filename);
                 // The tab is looked up on this worker thread before Invoke. If it has been closed,
                 // ming is null, and the resulting exception is swallowed below.
                 var ming = FindVideoTab(av);

@@ -68,6 +68,7 @@ namespace QuavaZa
                         g.Clear(Color.White);
                         g.DrawImage(img, new Rectangle(0, 0, img2.Width, img2.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         g.Dispose();
+                        img.Dispose();
                         img = img2;
                         #endregion
                     }
@@ -553,7 +554,7 @@ namespace QuavaZa
                     {
                         // When opening the Tag as given fails, a second attempt uses it with a
                         // prefix added.
-                        Process.Start(string.Format("http:\\{0}", noticeLinkLabel.Tag.ToString()));
+                        Process.Start(string.Format("http://{0}", noticeLinkLabel.Tag.ToString()));
                     }
                 }
                 else
@@ -635,9 +636,11 @@ namespace QuavaZa
                 // Visibility follows the checkbox even on programmatic changes. Parsing and saving
                 // are skipped when Tag marks the change as programmatic.
                 if ((sender as System.Windows.Forms.Control).Tag != null) return;
-                double tmp = Convert.ToDouble(maxSpeedBox.Text);
+                // An unchecked box stores 0 no matter what the text is, so the text is read only
+                // when the box is checked.
+                double tmp = this.maxSpeedCheckBox.Checked ? Convert.ToDouble(maxSpeedBox.Text) : 0;
                 // The box value is divided by 1024 before it is stored, so 2048 becomes 2 and 512
-                // becomes 0.5. An unchecked box stores 0 no matter what the text is.
+                // becomes 0.5.
                 PubliConfig.NewMaxSpeed = this.maxSpeedCheckBox.Checked ? (float)tmp / 1024 : 0;
                 SaveSettings();
             }

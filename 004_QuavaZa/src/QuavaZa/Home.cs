@@ -297,9 +297,10 @@ namespace QuavaZa
                 try
                 {
                     RegistryKey rk = Registry.CurrentUser;
-                    RegistryKey run = rk.CreateSubKey(StringResolver.GetStr(6064));
-                    run = rk.OpenSubKey(StringResolver.GetStr(6064), true);
+                    rk.CreateSubKey(StringResolver.GetStr(6064)).Close();
+                    RegistryKey run = rk.OpenSubKey(StringResolver.GetStr(6064), true);
                     run.SetValue(Application.ExecutablePath, auto ? "" : StringResolver.GetStr(6200));
+                    run.Close();
                     rk.Close();
                     MessageBox.Show(Common.Language.GetMsg(StringResolver.GetStr(6232)));
                 }
@@ -324,6 +325,9 @@ namespace QuavaZa
                 {
                     historyItems.Remove(key);
                 }
+                // A new dictionary has no slot freed by a removal for the item to fill, so the
+                // item goes last and the order stays the order of use.
+                historyItems = new Dictionary<string, string>(historyItems);
                 historyItems.Add(key, "");
                 if (historyItems.Count > 100)
                 {

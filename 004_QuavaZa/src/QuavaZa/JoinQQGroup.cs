@@ -170,22 +170,22 @@ namespace QuavaZa
 		/// </summary>
 		void btnJoin_MouseEnter(object sender, EventArgs e)
 		{
-			this.lab1.Text = "4137192";
+			this.lab2.Text = "4137192";
 			resetLab();
 		}
 		
 		void btnConmuity_MouseEnter(object sender, EventArgs e)
 		{
-			this.lab1.Text = "211936103";
+			this.lab2.Text = "211936103";
 			resetLab();
 		}
 		
 		/// <summary>
-		/// Centers lab1 on the form width even though lab1 sits inside panel1, e.g. (300 - 63) / 2
-		/// = 118.
+		/// Centers the number label lab2 on the form width even though it sits inside panel1,
+		/// e.g. (300 - 58) / 2 = 121.
 		/// </summary>
 		void resetLab(){
-			this.lab1.Left = (this.Size.Width - this.lab1.Size.Width)/2;
+			this.lab2.Left = (this.Size.Width - this.lab2.Size.Width)/2;
 		}
 		
 		private DSkin.Controls.DSkinLabel lab0;

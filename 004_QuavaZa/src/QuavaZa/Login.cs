@@ -97,62 +97,76 @@ namespace QuavaZa
         //获取二维码图
         private void gainQrImage()
         {
-            Image QrImage;
-            QrImage = Dal.bi.Login.GetQrImage();
-            istLogin = true;
-            isRefreshCodeImage = false;
-
-            UiInvoker dlgtupdateCaptch = delegate ()
+            // A failed fetch, or a form closed meanwhile, leaves the code as it was; a click on
+            // the overlay fetches again.
+            try
             {
-                pnlQrOverlay.BackgroundImage = null;
-                pnlQrImage.BackgroundImage = QrImage;
-            };
-            Invoke(dlgtupdateCaptch);
+                Image QrImage;
+                QrImage = Dal.bi.Login.GetQrImage();
+                istLogin = true;
+                isRefreshCodeImage = false;
+
+                UiInvoker dlgtupdateCaptch = delegate ()
+                {
+                    pnlQrOverlay.BackgroundImage = null;
+                    pnlQrImage.BackgroundImage = QrImage;
+                };
+                Invoke(dlgtupdateCaptch);
+            }
+            catch { }
         }
         /// <summary>
         /// Polls the QR sign-in state once, from a worker thread started by Heart_Tick. Every
-        /// result that is not handled by a case disables the timer and closes the form.
+        /// result that is not handled by a case disables the timer and closes the form. A poll
+        /// that fails, or ends after the form closed, changes nothing; the next tick polls again.
         /// </summary>
         private void gainLoginInfoHeart()
         {
-            string code;
-            code = Dal.bi.Login.GetLoginInfoHeart();
-            UiInvoker dlgtupdateCaptch = delegate ()
+            try
             {
-                switch (code)
+                string code;
+                code = Dal.bi.Login.GetLoginInfoHeart();
+                UiInvoker dlgtupdateCaptch = delegate ()
                 {
-                    case "86090":
-                        lblQrStatus.ForeColor = Color.Red;
-                        lblQrStatus.Text = Common.Language.GetMsg("QrCodeSuccess");
-                        // Centers the label using the current form width. For example, a form 436
-                        // wide and a label 200 wide give Left = 118.
-                        lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
-                        pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource09();
-                        // False keeps the overlay's hover handlers from replacing the status
-                        // image.
-                        istLogin = false;
-                        break;
-                    case "86101":
-                        break;
-                    case "86038":
-                        lblQrStatus.ForeColor = Color.Black;
-                        lblQrStatus.Text = Common.Language.GetMsg("QrCotimeOut");
-                        lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
-                        break;
-                    case "86090190":
-                        lblQrStatus.ForeColor = Color.Green;
-                        lblQrStatus.Text = Common.Language.GetMsg("QrCodeWait");
-                        lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
-                        pnlQrOverlay.BackgroundImage = Properties.Resources.MirlAAuTPs();
-                        istLogin = false;
-                        break;
-                    default:
-                        Heart.Enabled = false;
-                        this.Close();
-                        break;
-                }
-            };
-            Invoke(dlgtupdateCaptch);
+                    switch (code)
+                    {
+                        case "86090":
+                            lblQrStatus.ForeColor = Color.Red;
+                            lblQrStatus.Text = Common.Language.GetMsg("QrCodeSuccess");
+                            // Centers the label using the current form width. For example, a form 436
+                            // wide and a label 200 wide give Left = 118.
+                            lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
+                            pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource09();
+                            // False keeps the overlay's hover handlers from replacing the status
+                            // image.
+                            istLogin = false;
+                            break;
+                        case "86101":
+                            break;
+                        case "86038":
+                            lblQrStatus.ForeColor = Color.Black;
+                            lblQrStatus.Text = Common.Language.GetMsg("QrCotimeOut");
+                            lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
+                            // Setting this stops further polling in Heart_Tick and lets a click on the
+                            // overlay fetch a new QR image.
+                            isRefreshCodeImage = true;
+                            break;
+                        case "86090190":
+                            lblQrStatus.ForeColor = Color.Green;
+                            lblQrStatus.Text = Common.Language.GetMsg("QrCodeWait");
+                            lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
+                            pnlQrOverlay.BackgroundImage = Properties.Resources.MirlAAuTPs();
+                            istLogin = false;
+                            break;
+                        default:
+                            Heart.Enabled = false;
+                            this.Close();
+                            break;
+                    }
+                };
+                Invoke(dlgtupdateCaptch);
+            }
+            catch { }
         }
 
         //处理登录请求
@@ -251,8 +265,9 @@ namespace QuavaZa
             isLogin = true;
             ParameterizedThreadStart pts = new ParameterizedThreadStart(LoginReq);
             Thread td = new Thread(pts);
-            // The values are trimmed when they are sent, which matches the emptiness checks above.
-            td.Start(new string[] { txtName.Text.Trim(), txtPassword.Text.Trim(), txtCaptcha.Text.Trim() });
+            // The name and captcha are trimmed when they are sent, as the emptiness checks above
+            // read them; the password goes as typed.
+            td.Start(new string[] { txtName.Text.Trim(), txtPassword.Text, txtCaptcha.Text.Trim() });
         }
 
         private void txtCaptcha_KeyUp(object o, KeyEventArgs KeyEvent)
