@@ -36,11 +36,19 @@ namespace Control
             {
                 System.Drawing.Image pic;
                 // Runs on a worker thread, so the image is assigned through Invoke on the UI
-                // thread; any failure leaves the old background.
-                pic = System.Drawing.Image.FromStream(WebRequest.Create(htmle.ToString()).GetResponse().GetResponseStream());
+                // thread; any failure leaves the old background. The image is read from a copy,
+                // so the response can be closed.
+                using (WebResponse response = WebRequest.Create(htmle.ToString()).GetResponse())
+                {
+                    MemoryStream data = new MemoryStream();
+                    response.GetResponseStream().CopyTo(data);
+                    pic = System.Drawing.Image.FromStream(data);
+                }
                 SetBackgroundDelegate dOut = delegate ()
                 {
+                    System.Drawing.Image old = this.BackgroundImage;
                     this.BackgroundImage = pic;
+                    if (old != null) old.Dispose();
                 };
                 this.Invoke(dOut);
             }

@@ -176,8 +176,9 @@ namespace Control
                             }
                         }
                         // A finished entry only counts while its file still exists. Otherwise the
-                        // stale entry is disposed and the item is queued again below.
-                        foreach (var item in base.Parent.Parent.Parent.Parent.Controls.Find("DowntabpageEd", true)[0].Controls)
+                        // stale entry is disposed and the item is queued again below. The walk is
+                        // over a copy, since disposing takes the entry off the list.
+                        foreach (var item in new System.Collections.ArrayList(base.Parent.Parent.Parent.Parent.Controls.Find("DowntabpageEd", true)[0].Controls))
                         {
                             if (item.GetType() == typeof(Download))
                             {
@@ -244,7 +245,7 @@ namespace Control
             else {
                 // Explorer's /select switch opens the folder with the finished audio file
                 // highlighted. FilePath is set by p_4 when that file was downloaded.
-                Process.Start("explorer.exe", @"/select," + this.FilePath + @"""");
+                Process.Start("explorer.exe", @"/select,""" + this.FilePath + @"""");
                 return;
             }
             Thread p = new Thread(new ParameterizedThreadStart(p_4));

@@ -111,11 +111,12 @@ namespace Control
         }
         private delegate void LabelAction();
         /// <summary>
-        /// Runs on a worker thread but reads the buf label's Text from it; batchList is handed on
-        /// as a copy, since the batch window's opener clears what it is given.
+        /// Runs on a worker thread, so the buf label's Text is read on the UI thread; batchList is
+        /// handed on as a copy, since the batch window's opener clears what it is given.
         /// </summary>
         private void OutBatch(object loop) {
-            Common.Dump.batchTitle = this.Controls.Find("buf", true)[0].Text;
+            LabelAction readTitle = delegate { Common.Dump.batchTitle = this.Controls.Find("buf", true)[0].Text; };
+            this.Invoke(readTitle);
             Common.Dump.batchList = new List<object>(batchList);
         }
         private void labelEventHandler2(object sender, System.EventArgs e)
