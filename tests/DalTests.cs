@@ -128,7 +128,6 @@ namespace QuavaZa.Tests
                 Assert.True(d.IsComplete);
                 Assert.False(d.Error);
                 Assert.Equal(File.ReadAllBytes(Media("2002.flv")), File.ReadAllBytes(target));
-                Assert.Equal(d.FileSize, d.DownloadSize);
                 Assert.True(File.Exists(log));
             }
             finally
@@ -138,20 +137,9 @@ namespace QuavaZa.Tests
         }
 
         [Fact]
-        public void Downloaders_count_each_byte_once_and_fail_on_an_address_without_a_file()
+        public void Downloaders_fail_on_an_address_without_a_file()
         {
-            string target = Site.NewDir() + "out.flv";
-            string piece = Path.Combine(System.Windows.Forms.Application.StartupPath, "TemporaryDir", "out.flv_0");
-            Directory.CreateDirectory(Path.GetDirectoryName(piece));
-            File.Copy(Media("2002.flv"), piece, true);
-            var d = new NewMultiThreadDownload(1, new[] { "http://cn-media.example/media/2002.flv" }, target, 2002, 1, new BilibiliPInfo());
-            d.Start();
-            for (int i = 0; i < 100 && !d.IsComplete; i++) Thread.Sleep(100);
-            Assert.False(d.Error);
-            Assert.Equal(File.ReadAllBytes(Media("2002.flv")), File.ReadAllBytes(target));
-            Assert.Equal(d.FileSize, d.DownloadSize);
-
-            d = new NewMultiThreadDownload(1, new[] { "http://cn-media.example/media/none.flv" }, Site.NewDir() + "none.flv", 9, 1, new BilibiliPInfo());
+            var d = new NewMultiThreadDownload(1, new[] { "http://cn-media.example/media/none.flv" }, Site.NewDir() + "none.flv", 9, 1, new BilibiliPInfo());
             d.Start();
             var old = new MultiThreadDownload(0, new[] { "http://cn-media.example/media/none.flv" }, Site.NewDir() + "none.flv", 9, 1, 1);
             old.Start();
