@@ -492,11 +492,7 @@ namespace Common
                     {
                         runThreadNum--;
                     }
-                    bool last;
-                    lock (lockThread)
-                    {
-                            last = ++this.mergeThreadNum == this.m_ThreadNum;
-                    }
+                    bool last = CountFinishedBlock();
                     if (streamIn != null) streamIn.Dispose();
                     if (streamOut != null) streamOut.Dispose();
 
@@ -511,6 +507,18 @@ namespace Common
             }
         }
 
+
+        /// <summary>
+        /// Counts a finished block; true for the last one. Counting and comparing under one lock
+        /// lets only the last worker merge.
+        /// </summary>
+        private bool CountFinishedBlock()
+        {
+            lock (lockThread)
+            {
+                return ++this.mergeThreadNum == this.m_ThreadNum;
+            }
+        }
 
         private void CurlDown(object o)
         {
@@ -555,11 +563,7 @@ namespace Common
                 {
                     runThreadNum--;
                 }
-                bool last;
-                lock (lockThread)
-                {
-                        last = ++this.mergeThreadNum == this.m_ThreadNum;
-                }
+                bool last = CountFinishedBlock();
                 log(String.Format("执行完成个数{0}", this.mergeThreadNum));
 
                 if (last)
@@ -612,7 +616,8 @@ namespace Common
                     FileInfo doneInfo = new FileInfo(state.tmpFileBlock);
                     // An incomplete or missing block is retried after a one-second pause, up to
                     // 100 times. The shared retryCount also counts exceptions.
-                    if ((!doneInfo.Exists || doneInfo.Length - 1 != numArrary[1] - numArrary[0]) && retryCount++ < 100)
+                    bool incomplete = !doneInfo.Exists || doneInfo.Length - 1 != numArrary[1] - numArrary[0];
+                    if (incomplete && retryCount++ < 100)
                     {
                         if (!doneInfo.Exists)
                         {
@@ -626,7 +631,7 @@ namespace Common
                         continue;
                     }
                     // Still incomplete after the last retry: the job fails.
-                    if (!doneInfo.Exists || doneInfo.Length - 1 != numArrary[1] - numArrary[0])
+                    if (incomplete)
                     {
                         DownFailed();
                         break;
@@ -664,12 +669,7 @@ namespace Common
                         {
                             runThreadNum--;
                         }
-                        bool last;
-                        lock (lockThread)
-                        {
-                            // Counting and comparing under one lock lets only the last worker merge.
-                            last = ++this.mergeThreadNum == this.m_ThreadNum;
-                        }
+                        bool last = CountFinishedBlock();
                         log(String.Format("执行完成个数{0}", this.mergeThreadNum));
 
                         if (last)

@@ -319,8 +319,6 @@ namespace Common
                                 fs.Write(buffer, 0, length);
                                 length = st.Read(buffer, 0, chunkSize);
                             }
-                            fs.Close();
-                            st.Close();
                         }
                         res.Close();
                         req.Abort();
