@@ -4,7 +4,7 @@
 # when it is not built.
 cd "$(dirname "$0")"
 port=18080
-bin=004_QuavaZa/bin/Debug/net48
+bin=QuavaZa/bin/Debug/net48
 [ -f $bin/QuavaZa.exe ] || dotnet build QuavaZa.sln || exit 1
 standin() { curl -s -o /dev/null -x http://127.0.0.1:$port http://stub.local/recorded; }
 if ! standin; then

@@ -41,7 +41,7 @@ namespace QuavaZa.Tests
             foreach (var dir in new[] { Common.PubliConfig.ConfigDir, Common.PubliConfig.TempDir, Common.PubliConfig.DownloadDir, Common.PubliConfig.OrderExeDir })
                 Directory.CreateDirectory(dir);
             Directory.CreateDirectory(Common.PubliConfig.LanguageDir);
-            File.Copy(Path.Combine(Root, "004_QuavaZa", "Language", "zh-cn.json"), Path.Combine(Common.PubliConfig.LanguageDir, "zh-cn.json"));
+            File.Copy(Path.Combine(Root, "QuavaZa", "Language", "zh-cn.json"), Path.Combine(Common.PubliConfig.LanguageDir, "zh-cn.json"));
             File.Copy("/usr/bin/curl", Common.PubliConfig.CurlPath);
             File.Copy("/usr/bin/ffmpeg", Common.PubliConfig.FFMPEGFilePath);
             // The helper programs the stand-in serves are this machine's own.

@@ -1,5 +1,5 @@
 // STAND-IN: the real CharLookup resolves the hidden strings of the two Chinese language tables
-// (001_Common/src/lang). Their values are not known and are not decoded here: each id gets a
+// (Common/lang). Their values are not known and are not decoded here: each id gets a
 // distinct placeholder, never empty, so that the tables keep distinct keys.
 namespace ResourceStrings
 {
