@@ -27,13 +27,13 @@ namespace QuavaZa
             historyHintLabel = new DSkinLabel();
             ClearUrlLabel = new DSkinLabel();
             historyListBox = new DSkinListBox();
-            statusLabel = new DuiLabel();
-            clearHistoryButton = new DSkinButton();
+            historySampleLabel = new DuiLabel();
+            helpButton = new DSkinButton();
             InfoBrowser = new WebBrowser();
             ffmpegStatusLabel = new DSkinLabel();
             UrlTextBox = new DSkinTextBox();
             statusTab = new DSkinTabPage();
-            sizeLabel = new DSkinLabel();
+            deleteAllLabel = new DSkinLabel();
             resumeAllLabel = new DSkinLabel();
             pauseAllLabel = new DSkinLabel();
             Tab_DownloadMain = new DSkinTabControl();
@@ -43,7 +43,7 @@ namespace QuavaZa
             completedPanel = new DSkinFlowLayoutPanel();
             tabSettings = new DSkinTabPage();
             settingsPanel = new DSkinPanel();
-            footerLabel = new DSkinLabel();
+            projectLinkLabel = new DSkinLabel();
             speedLimitUnitLabel = new DSkinLabel();
             maxSpeedBox = new DSkinTextBox();
             maxSpeedCheckBox = new DSkinCheckBox();
@@ -58,33 +58,33 @@ namespace QuavaZa
             sizeTitleLabel = new DSkinLabel();
             generalTitleLabel = new DSkinLabel();
             AutoTaskCheckBox = new DSkinCheckBox();
-            clipboardCheckBox = new DSkinCheckBox();
-            optionCheckBox = new DSkinCheckBox();
-            darkThemeCheckBox = new DSkinCheckBox();
+            curlDownCheckBox = new DSkinCheckBox();
+            taskBlankCheckBox = new DSkinCheckBox();
+            speedModeCheckBox = new DSkinCheckBox();
             DownloadDirLabel = new DSkinLabel();
             extractAudioCheckBox = new DSkinCheckBox();
-            primaryButton = new DSkinButton();
-            rememberPathCheckBox = new DSkinCheckBox();
-            openFolderButton = new DSkinButton();
-            downloadDirLabel = new DSkinLabel();
+            downloadDirButton = new DSkinButton();
+            lowProfileCheckBox = new DSkinCheckBox();
+            customBackgroundButton = new DSkinButton();
+            defaultBackgroundLabel = new DSkinLabel();
             BarrageCheckBox = new DSkinCheckBox();
             AutoOpenOption = new DSkinCheckBox();
-            proxyCheckBox = new DSkinCheckBox();
-            speedLimitCheckBox = new DSkinCheckBox();
-            closeToTrayCheckBox = new DSkinCheckBox();
-            trayMenu = new DSkinContextMenuStrip();
-            exitMenuItem = new ToolStripMenuItem();
+            showTipsCheckBox = new DSkinCheckBox();
+            playSoundCheckBox = new DSkinCheckBox();
+            monitorClipCheckBox = new DSkinCheckBox();
+            tabMenu = new DSkinContextMenuStrip();
+            closeAllTabsMenuItem = new ToolStripMenuItem();
             borderPen = new DSkinPen(components);
-            refreshTimer2 = new Timer(components);
-            historyTimer = new Timer(components);
+            queueTimer = new Timer(components);
+            clipboardTimer = new Timer(components);
             trayIcon = new NotifyIcon(components);
             loginLabel = new DSkinLabel();
             userNameLabel = new DSkinLabel();
-            autoCheckTimer = new Timer(components);
+            jitterTimer = new Timer(components);
             DebugTextBox = new TextBox();
-            progressTimer = new Timer(components);
+            batchTimer = new Timer(components);
             noticeLinkLabel = new DSkinLabel();
-            refreshTimer = new Timer(components);
+            navigationTestTimer = new Timer(components);
             navigationTest = new global::Control.NavigationTest();
             Tab_Main.SuspendLayout();
             Tab_Home.SuspendLayout();
@@ -95,7 +95,7 @@ namespace QuavaZa
             CompletedTab.SuspendLayout();
             tabSettings.SuspendLayout();
             settingsPanel.SuspendLayout();
-            trayMenu.SuspendLayout();
+            tabMenu.SuspendLayout();
             this.SuspendLayout();
             // 
             // Tab_Main
@@ -131,7 +131,7 @@ namespace QuavaZa
             Tab_Main.UpdownBtnBorderColor = Color.Black;
             Tab_Main.SelectedIndexChanged += new EventHandler(OnMainTabChanged);
             Tab_Main.MouseClick += new MouseEventHandler(OnTabRightClick);
-            Tab_Main.MouseDoubleClick += new MouseEventHandler(OnTabMouseUp);
+            Tab_Main.MouseDoubleClick += new MouseEventHandler(OnTabDoubleClick);
             // 
             // Tab_Home
             // 
@@ -140,7 +140,7 @@ namespace QuavaZa
             Tab_Home.Controls.Add(historyHintLabel);
             Tab_Home.Controls.Add(ClearUrlLabel);
             Tab_Home.Controls.Add(historyListBox);
-            Tab_Home.Controls.Add(clearHistoryButton);
+            Tab_Home.Controls.Add(helpButton);
             Tab_Home.Controls.Add(InfoBrowser);
             Tab_Home.Controls.Add(ffmpegStatusLabel);
             Tab_Home.Controls.Add(UrlTextBox);
@@ -182,7 +182,7 @@ namespace QuavaZa
             // historyListBox
             // 
             historyListBox.BackColor = Color.Transparent;
-            historyListBox.Items.Add(statusLabel);
+            historyListBox.Items.Add(historySampleLabel);
             historyListBox.Location = new Point(246, 326);
             historyListBox.Name = StringResolver.Get(8780);
             historyListBox.ScrollBarWidth = 12;
@@ -192,42 +192,42 @@ namespace QuavaZa
             historyListBox.Text = StringResolver.Get(1848);
             historyListBox.Value = 0D;
             // 
-            // statusLabel
+            // historySampleLabel
             // 
-            statusLabel.AutoSize = true;
-            statusLabel.DesignModeCanResize = false;
-            statusLabel.EffectColor = Color.White;
-            statusLabel.Font = new Font(StringResolver.Get(0), 12F);
-            statusLabel.ForeColor = Color.White;
-            statusLabel.IsMoveParentPaint = false;
-            statusLabel.Location = new Point(0, 0);
-            statusLabel.Name = StringResolver.Get(1878);
-            statusLabel.Size = new Size(99, 24);
-            statusLabel.Text = StringResolver.Get(8814);
+            historySampleLabel.AutoSize = true;
+            historySampleLabel.DesignModeCanResize = false;
+            historySampleLabel.EffectColor = Color.White;
+            historySampleLabel.Font = new Font(StringResolver.Get(0), 12F);
+            historySampleLabel.ForeColor = Color.White;
+            historySampleLabel.IsMoveParentPaint = false;
+            historySampleLabel.Location = new Point(0, 0);
+            historySampleLabel.Name = StringResolver.Get(1878);
+            historySampleLabel.Size = new Size(99, 24);
+            historySampleLabel.Text = StringResolver.Get(8814);
             // 
-            // clearHistoryButton
+            // helpButton
             // 
-            clearHistoryButton.AdaptImage = true;
-            clearHistoryButton.BaseColor = Color.Transparent;
-            clearHistoryButton.ButtonBorderColor = Color.Gray;
-            clearHistoryButton.ButtonBorderWidth = 1;
-            clearHistoryButton.DialogResult = DialogResult.None;
-            clearHistoryButton.HoverColor = Color.Empty;
-            clearHistoryButton.HoverImage = null;
-            clearHistoryButton.IsPureColor = false;
-            clearHistoryButton.Location = new Point(993, 3);
-            clearHistoryButton.Name = StringResolver.Get(8832);
-            clearHistoryButton.NormalImage = null;
-            clearHistoryButton.PressColor = Color.Empty;
-            clearHistoryButton.PressedImage = null;
-            clearHistoryButton.Radius = 0;
-            clearHistoryButton.ShowButtonBorder = true;
-            clearHistoryButton.Size = new Size(93, 32);
-            clearHistoryButton.TabIndex = 3;
-            clearHistoryButton.Text = StringResolver.Get(3648);
-            clearHistoryButton.TextAlign = ContentAlignment.MiddleCenter;
-            clearHistoryButton.TextPadding = 0;
-            clearHistoryButton.Click += new EventHandler(OnNavigateBrowser);
+            helpButton.AdaptImage = true;
+            helpButton.BaseColor = Color.Transparent;
+            helpButton.ButtonBorderColor = Color.Gray;
+            helpButton.ButtonBorderWidth = 1;
+            helpButton.DialogResult = DialogResult.None;
+            helpButton.HoverColor = Color.Empty;
+            helpButton.HoverImage = null;
+            helpButton.IsPureColor = false;
+            helpButton.Location = new Point(993, 3);
+            helpButton.Name = StringResolver.Get(8832);
+            helpButton.NormalImage = null;
+            helpButton.PressColor = Color.Empty;
+            helpButton.PressedImage = null;
+            helpButton.Radius = 0;
+            helpButton.ShowButtonBorder = true;
+            helpButton.Size = new Size(93, 32);
+            helpButton.TabIndex = 3;
+            helpButton.Text = StringResolver.Get(3648);
+            helpButton.TextAlign = ContentAlignment.MiddleCenter;
+            helpButton.TextPadding = 0;
+            helpButton.Click += new EventHandler(OnNavigateBrowser);
             // 
             // InfoBrowser
             // 
@@ -278,7 +278,7 @@ namespace QuavaZa
             // 
             statusTab.BackColor = Color.Transparent;
             statusTab.CloseButtonVisble = false;
-            statusTab.Controls.Add(sizeLabel);
+            statusTab.Controls.Add(deleteAllLabel);
             statusTab.Controls.Add(resumeAllLabel);
             statusTab.Controls.Add(pauseAllLabel);
             statusTab.Controls.Add(Tab_DownloadMain);
@@ -291,17 +291,17 @@ namespace QuavaZa
             statusTab.TabItemImage = null;
             statusTab.Text = StringResolver.Get(8992);
             // 
-            // sizeLabel
+            // deleteAllLabel
             // 
-            sizeLabel.Cursor = Cursors.Hand;
-            sizeLabel.Font = new Font(StringResolver.Get(0), 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            sizeLabel.ForeColor = Color.White;
-            sizeLabel.Location = new Point(1017, 19);
-            sizeLabel.Name = StringResolver.Get(9010);
-            sizeLabel.Size = new Size(54, 18);
-            sizeLabel.TabIndex = 12;
-            sizeLabel.Text = StringResolver.Get(9038);
-            sizeLabel.Click += new EventHandler(DeleteSelected);
+            deleteAllLabel.Cursor = Cursors.Hand;
+            deleteAllLabel.Font = new Font(StringResolver.Get(0), 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            deleteAllLabel.ForeColor = Color.White;
+            deleteAllLabel.Location = new Point(1017, 19);
+            deleteAllLabel.Name = StringResolver.Get(9010);
+            deleteAllLabel.Size = new Size(54, 18);
+            deleteAllLabel.TabIndex = 12;
+            deleteAllLabel.Text = StringResolver.Get(9038);
+            deleteAllLabel.Click += new EventHandler(DeleteAll);
             // 
             // resumeAllLabel
             // 
@@ -434,7 +434,7 @@ namespace QuavaZa
             // 
             settingsPanel.AutoScroll = true;
             settingsPanel.BackColor = Color.Transparent;
-            settingsPanel.Controls.Add(footerLabel);
+            settingsPanel.Controls.Add(projectLinkLabel);
             settingsPanel.Controls.Add(speedLimitUnitLabel);
             settingsPanel.Controls.Add(maxSpeedBox);
             settingsPanel.Controls.Add(maxSpeedCheckBox);
@@ -449,20 +449,20 @@ namespace QuavaZa
             settingsPanel.Controls.Add(sizeTitleLabel);
             settingsPanel.Controls.Add(generalTitleLabel);
             settingsPanel.Controls.Add(AutoTaskCheckBox);
-            settingsPanel.Controls.Add(clipboardCheckBox);
-            settingsPanel.Controls.Add(optionCheckBox);
-            settingsPanel.Controls.Add(darkThemeCheckBox);
+            settingsPanel.Controls.Add(curlDownCheckBox);
+            settingsPanel.Controls.Add(taskBlankCheckBox);
+            settingsPanel.Controls.Add(speedModeCheckBox);
             settingsPanel.Controls.Add(DownloadDirLabel);
             settingsPanel.Controls.Add(extractAudioCheckBox);
-            settingsPanel.Controls.Add(primaryButton);
-            settingsPanel.Controls.Add(rememberPathCheckBox);
-            settingsPanel.Controls.Add(openFolderButton);
-            settingsPanel.Controls.Add(downloadDirLabel);
+            settingsPanel.Controls.Add(downloadDirButton);
+            settingsPanel.Controls.Add(lowProfileCheckBox);
+            settingsPanel.Controls.Add(customBackgroundButton);
+            settingsPanel.Controls.Add(defaultBackgroundLabel);
             settingsPanel.Controls.Add(BarrageCheckBox);
             settingsPanel.Controls.Add(AutoOpenOption);
-            settingsPanel.Controls.Add(proxyCheckBox);
-            settingsPanel.Controls.Add(speedLimitCheckBox);
-            settingsPanel.Controls.Add(closeToTrayCheckBox);
+            settingsPanel.Controls.Add(showTipsCheckBox);
+            settingsPanel.Controls.Add(playSoundCheckBox);
+            settingsPanel.Controls.Add(monitorClipCheckBox);
             settingsPanel.Dock = DockStyle.Fill;
             settingsPanel.Location = new Point(0, 0);
             settingsPanel.Name = StringResolver.Get(9502);
@@ -471,16 +471,16 @@ namespace QuavaZa
             settingsPanel.TabIndex = 13;
             settingsPanel.Text = StringResolver.Get(2122);
             // 
-            // footerLabel
+            // projectLinkLabel
             // 
-            footerLabel.Font = new Font(StringResolver.Get(9586), 9F, FontStyle.Bold | FontStyle.Underline, GraphicsUnit.Point, ((byte)(0)));
-            footerLabel.ForeColor = Color.White;
-            footerLabel.Location = new Point(952, 15);
-            footerLabel.Name = StringResolver.Get(9630);
-            footerLabel.Size = new Size(125, 16);
-            footerLabel.TabIndex = 26;
-            footerLabel.Text = StringResolver.Get(9672);
-            footerLabel.Click += new EventHandler(OnOpenHelpClick);
+            projectLinkLabel.Font = new Font(StringResolver.Get(9586), 9F, FontStyle.Bold | FontStyle.Underline, GraphicsUnit.Point, ((byte)(0)));
+            projectLinkLabel.ForeColor = Color.White;
+            projectLinkLabel.Location = new Point(952, 15);
+            projectLinkLabel.Name = StringResolver.Get(9630);
+            projectLinkLabel.Size = new Size(125, 16);
+            projectLinkLabel.TabIndex = 26;
+            projectLinkLabel.Text = StringResolver.Get(9672);
+            projectLinkLabel.Click += new EventHandler(OnOpenHelpClick);
             // 
             // speedLimitUnitLabel
             // 
@@ -670,90 +670,90 @@ namespace QuavaZa
             AutoTaskCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
             AutoTaskCheckBox.CheckedChanged += new EventHandler(OnAutoTaskCheckChanged);
             // 
-            // clipboardCheckBox
+            // curlDownCheckBox
             // 
-            clipboardCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            clipboardCheckBox.Checked = false;
-            clipboardCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            clipboardCheckBox.CheckFlagColorDisabled = Color.Gray;
-            clipboardCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            clipboardCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            clipboardCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            clipboardCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            clipboardCheckBox.CheckRectColor = Color.Transparent;
-            clipboardCheckBox.CheckRectColorDisabled = Color.Gray;
-            clipboardCheckBox.CheckRectWidth = 14;
-            clipboardCheckBox.CheckState = CheckState.Unchecked;
-            clipboardCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            clipboardCheckBox.ForeColor = Color.White;
-            clipboardCheckBox.InnerPaddingWidth = 2;
-            clipboardCheckBox.InnerRectInflate = 3;
-            clipboardCheckBox.Location = new Point(144, 495);
-            clipboardCheckBox.Name = StringResolver.Get(10554);
-            clipboardCheckBox.Size = new Size(485, 24);
-            clipboardCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            clipboardCheckBox.TabIndex = 12;
-            clipboardCheckBox.Text = StringResolver.Get(10600);
-            clipboardCheckBox.TextColorDisabled = Color.Gray;
-            clipboardCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            clipboardCheckBox.CheckedChanged += new EventHandler(OnCurlDownTypeChanged);
+            curlDownCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            curlDownCheckBox.Checked = false;
+            curlDownCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            curlDownCheckBox.CheckFlagColorDisabled = Color.Gray;
+            curlDownCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            curlDownCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            curlDownCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            curlDownCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            curlDownCheckBox.CheckRectColor = Color.Transparent;
+            curlDownCheckBox.CheckRectColorDisabled = Color.Gray;
+            curlDownCheckBox.CheckRectWidth = 14;
+            curlDownCheckBox.CheckState = CheckState.Unchecked;
+            curlDownCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            curlDownCheckBox.ForeColor = Color.White;
+            curlDownCheckBox.InnerPaddingWidth = 2;
+            curlDownCheckBox.InnerRectInflate = 3;
+            curlDownCheckBox.Location = new Point(144, 495);
+            curlDownCheckBox.Name = StringResolver.Get(10554);
+            curlDownCheckBox.Size = new Size(485, 24);
+            curlDownCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            curlDownCheckBox.TabIndex = 12;
+            curlDownCheckBox.Text = StringResolver.Get(10600);
+            curlDownCheckBox.TextColorDisabled = Color.Gray;
+            curlDownCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            curlDownCheckBox.CheckedChanged += new EventHandler(OnCurlDownTypeChanged);
             // 
-            // optionCheckBox
+            // taskBlankCheckBox
             // 
-            optionCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            optionCheckBox.Checked = false;
-            optionCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            optionCheckBox.CheckFlagColorDisabled = Color.Gray;
-            optionCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            optionCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            optionCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            optionCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            optionCheckBox.CheckRectColor = Color.Transparent;
-            optionCheckBox.CheckRectColorDisabled = Color.Gray;
-            optionCheckBox.CheckRectWidth = 14;
-            optionCheckBox.CheckState = CheckState.Unchecked;
-            optionCheckBox.Font = new Font(StringResolver.Get(0), 10.5F);
-            optionCheckBox.ForeColor = Color.White;
-            optionCheckBox.InnerPaddingWidth = 2;
-            optionCheckBox.InnerRectInflate = 3;
-            optionCheckBox.Location = new Point(144, 39);
-            optionCheckBox.Name = StringResolver.Get(10676);
-            optionCheckBox.Size = new Size(342, 24);
-            optionCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            optionCheckBox.TabIndex = 1;
-            optionCheckBox.Text = StringResolver.Get(10708);
-            optionCheckBox.TextColorDisabled = Color.Gray;
-            optionCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            optionCheckBox.CheckedChanged += new EventHandler(OnBlankTaskCheckChanged);
+            taskBlankCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            taskBlankCheckBox.Checked = false;
+            taskBlankCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            taskBlankCheckBox.CheckFlagColorDisabled = Color.Gray;
+            taskBlankCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            taskBlankCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            taskBlankCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            taskBlankCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            taskBlankCheckBox.CheckRectColor = Color.Transparent;
+            taskBlankCheckBox.CheckRectColorDisabled = Color.Gray;
+            taskBlankCheckBox.CheckRectWidth = 14;
+            taskBlankCheckBox.CheckState = CheckState.Unchecked;
+            taskBlankCheckBox.Font = new Font(StringResolver.Get(0), 10.5F);
+            taskBlankCheckBox.ForeColor = Color.White;
+            taskBlankCheckBox.InnerPaddingWidth = 2;
+            taskBlankCheckBox.InnerRectInflate = 3;
+            taskBlankCheckBox.Location = new Point(144, 39);
+            taskBlankCheckBox.Name = StringResolver.Get(10676);
+            taskBlankCheckBox.Size = new Size(342, 24);
+            taskBlankCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            taskBlankCheckBox.TabIndex = 1;
+            taskBlankCheckBox.Text = StringResolver.Get(10708);
+            taskBlankCheckBox.TextColorDisabled = Color.Gray;
+            taskBlankCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            taskBlankCheckBox.CheckedChanged += new EventHandler(OnBlankTaskCheckChanged);
             // 
-            // darkThemeCheckBox
+            // speedModeCheckBox
             // 
-            darkThemeCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            darkThemeCheckBox.Checked = false;
-            darkThemeCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            darkThemeCheckBox.CheckFlagColorDisabled = Color.Gray;
-            darkThemeCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            darkThemeCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            darkThemeCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            darkThemeCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            darkThemeCheckBox.CheckRectColor = Color.Transparent;
-            darkThemeCheckBox.CheckRectColorDisabled = Color.Gray;
-            darkThemeCheckBox.CheckRectWidth = 14;
-            darkThemeCheckBox.CheckState = CheckState.Unchecked;
-            darkThemeCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            darkThemeCheckBox.ForeColor = Color.White;
-            darkThemeCheckBox.InnerPaddingWidth = 2;
-            darkThemeCheckBox.InnerRectInflate = 3;
-            darkThemeCheckBox.Location = new Point(660, 220);
-            darkThemeCheckBox.Name = StringResolver.Get(10760);
-            darkThemeCheckBox.Size = new Size(209, 24);
-            darkThemeCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            darkThemeCheckBox.TabIndex = 11;
-            darkThemeCheckBox.Text = StringResolver.Get(10800);
-            darkThemeCheckBox.TextColorDisabled = Color.Gray;
-            darkThemeCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            darkThemeCheckBox.Visible = false;
-            darkThemeCheckBox.CheckedChanged += new EventHandler(OnSpeedModeChanged);
+            speedModeCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            speedModeCheckBox.Checked = false;
+            speedModeCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            speedModeCheckBox.CheckFlagColorDisabled = Color.Gray;
+            speedModeCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            speedModeCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            speedModeCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            speedModeCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            speedModeCheckBox.CheckRectColor = Color.Transparent;
+            speedModeCheckBox.CheckRectColorDisabled = Color.Gray;
+            speedModeCheckBox.CheckRectWidth = 14;
+            speedModeCheckBox.CheckState = CheckState.Unchecked;
+            speedModeCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            speedModeCheckBox.ForeColor = Color.White;
+            speedModeCheckBox.InnerPaddingWidth = 2;
+            speedModeCheckBox.InnerRectInflate = 3;
+            speedModeCheckBox.Location = new Point(660, 220);
+            speedModeCheckBox.Name = StringResolver.Get(10760);
+            speedModeCheckBox.Size = new Size(209, 24);
+            speedModeCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            speedModeCheckBox.TabIndex = 11;
+            speedModeCheckBox.Text = StringResolver.Get(10800);
+            speedModeCheckBox.TextColorDisabled = Color.Gray;
+            speedModeCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            speedModeCheckBox.Visible = false;
+            speedModeCheckBox.CheckedChanged += new EventHandler(OnSpeedModeChanged);
             // 
             // DownloadDirLabel
             // 
@@ -764,7 +764,7 @@ namespace QuavaZa
             DownloadDirLabel.Name = StringResolver.Get(8090);
             DownloadDirLabel.Size = new Size(2, 14);
             DownloadDirLabel.TabIndex = 2;
-            DownloadDirLabel.Click += new EventHandler(OnOpenLinkClick);
+            DownloadDirLabel.Click += new EventHandler(OnOpenDownloadDir);
             // 
             // extractAudioCheckBox
             // 
@@ -794,97 +794,97 @@ namespace QuavaZa
             extractAudioCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
             extractAudioCheckBox.CheckedChanged += new EventHandler(OnExtractAudioClicked);
             // 
-            // primaryButton
+            // downloadDirButton
             // 
-            primaryButton.AdaptImage = true;
-            primaryButton.BaseColor = Color.Transparent;
-            primaryButton.ButtonBorderColor = Color.Gray;
-            primaryButton.ButtonBorderWidth = 1;
-            primaryButton.DialogResult = DialogResult.None;
-            primaryButton.Font = new Font(StringResolver.Get(0), 9F);
-            primaryButton.ForeColor = Color.White;
-            primaryButton.HoverColor = Color.Empty;
-            primaryButton.HoverImage = null;
-            primaryButton.IsPureColor = false;
-            primaryButton.Location = new Point(143, 251);
-            primaryButton.Name = StringResolver.Get(10916);
-            primaryButton.NormalImage = null;
-            primaryButton.PressColor = Color.Empty;
-            primaryButton.PressedImage = null;
-            primaryButton.Radius = 0;
-            primaryButton.ShowButtonBorder = true;
-            primaryButton.Size = new Size(151, 32);
-            primaryButton.TabIndex = 4;
-            primaryButton.Text = StringResolver.Get(10952);
-            primaryButton.TextAlign = ContentAlignment.MiddleCenter;
-            primaryButton.TextPadding = 0;
-            primaryButton.Click += new EventHandler(OnChooseDownloadDir);
+            downloadDirButton.AdaptImage = true;
+            downloadDirButton.BaseColor = Color.Transparent;
+            downloadDirButton.ButtonBorderColor = Color.Gray;
+            downloadDirButton.ButtonBorderWidth = 1;
+            downloadDirButton.DialogResult = DialogResult.None;
+            downloadDirButton.Font = new Font(StringResolver.Get(0), 9F);
+            downloadDirButton.ForeColor = Color.White;
+            downloadDirButton.HoverColor = Color.Empty;
+            downloadDirButton.HoverImage = null;
+            downloadDirButton.IsPureColor = false;
+            downloadDirButton.Location = new Point(143, 251);
+            downloadDirButton.Name = StringResolver.Get(10916);
+            downloadDirButton.NormalImage = null;
+            downloadDirButton.PressColor = Color.Empty;
+            downloadDirButton.PressedImage = null;
+            downloadDirButton.Radius = 0;
+            downloadDirButton.ShowButtonBorder = true;
+            downloadDirButton.Size = new Size(151, 32);
+            downloadDirButton.TabIndex = 4;
+            downloadDirButton.Text = StringResolver.Get(10952);
+            downloadDirButton.TextAlign = ContentAlignment.MiddleCenter;
+            downloadDirButton.TextPadding = 0;
+            downloadDirButton.Click += new EventHandler(OnChooseDownloadDir);
             // 
-            // rememberPathCheckBox
+            // lowProfileCheckBox
             // 
-            rememberPathCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            rememberPathCheckBox.Checked = false;
-            rememberPathCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            rememberPathCheckBox.CheckFlagColorDisabled = Color.Gray;
-            rememberPathCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            rememberPathCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            rememberPathCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            rememberPathCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            rememberPathCheckBox.CheckRectColor = Color.Transparent;
-            rememberPathCheckBox.CheckRectColorDisabled = Color.Gray;
-            rememberPathCheckBox.CheckRectWidth = 14;
-            rememberPathCheckBox.CheckState = CheckState.Unchecked;
-            rememberPathCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            rememberPathCheckBox.ForeColor = Color.White;
-            rememberPathCheckBox.InnerPaddingWidth = 2;
-            rememberPathCheckBox.InnerRectInflate = 3;
-            rememberPathCheckBox.Location = new Point(144, 440);
-            rememberPathCheckBox.Name = StringResolver.Get(10970);
-            rememberPathCheckBox.Size = new Size(270, 24);
-            rememberPathCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            rememberPathCheckBox.TabIndex = 9;
-            rememberPathCheckBox.Text = StringResolver.Get(11012);
-            rememberPathCheckBox.TextColorDisabled = Color.Gray;
-            rememberPathCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            rememberPathCheckBox.CheckedChanged += new EventHandler(OnLowProfileChanged);
+            lowProfileCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            lowProfileCheckBox.Checked = false;
+            lowProfileCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            lowProfileCheckBox.CheckFlagColorDisabled = Color.Gray;
+            lowProfileCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            lowProfileCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            lowProfileCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            lowProfileCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            lowProfileCheckBox.CheckRectColor = Color.Transparent;
+            lowProfileCheckBox.CheckRectColorDisabled = Color.Gray;
+            lowProfileCheckBox.CheckRectWidth = 14;
+            lowProfileCheckBox.CheckState = CheckState.Unchecked;
+            lowProfileCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            lowProfileCheckBox.ForeColor = Color.White;
+            lowProfileCheckBox.InnerPaddingWidth = 2;
+            lowProfileCheckBox.InnerRectInflate = 3;
+            lowProfileCheckBox.Location = new Point(144, 440);
+            lowProfileCheckBox.Name = StringResolver.Get(10970);
+            lowProfileCheckBox.Size = new Size(270, 24);
+            lowProfileCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            lowProfileCheckBox.TabIndex = 9;
+            lowProfileCheckBox.Text = StringResolver.Get(11012);
+            lowProfileCheckBox.TextColorDisabled = Color.Gray;
+            lowProfileCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            lowProfileCheckBox.CheckedChanged += new EventHandler(OnLowProfileChanged);
             // 
-            // openFolderButton
+            // customBackgroundButton
             // 
-            openFolderButton.AdaptImage = true;
-            openFolderButton.BaseColor = Color.Transparent;
-            openFolderButton.ButtonBorderColor = Color.Gray;
-            openFolderButton.ButtonBorderWidth = 1;
-            openFolderButton.DialogResult = DialogResult.None;
-            openFolderButton.Font = new Font(StringResolver.Get(0), 9F);
-            openFolderButton.ForeColor = Color.White;
-            openFolderButton.HoverColor = Color.Empty;
-            openFolderButton.HoverImage = null;
-            openFolderButton.IsPureColor = false;
-            openFolderButton.Location = new Point(144, 525);
-            openFolderButton.Name = StringResolver.Get(11054);
-            openFolderButton.NormalImage = null;
-            openFolderButton.PressColor = Color.Empty;
-            openFolderButton.PressedImage = null;
-            openFolderButton.Radius = 0;
-            openFolderButton.ShowButtonBorder = true;
-            openFolderButton.Size = new Size(150, 32);
-            openFolderButton.TabIndex = 4;
-            openFolderButton.Text = StringResolver.Get(11088);
-            openFolderButton.TextAlign = ContentAlignment.MiddleCenter;
-            openFolderButton.TextPadding = 0;
-            openFolderButton.Click += new EventHandler(SetCustomBackground);
+            customBackgroundButton.AdaptImage = true;
+            customBackgroundButton.BaseColor = Color.Transparent;
+            customBackgroundButton.ButtonBorderColor = Color.Gray;
+            customBackgroundButton.ButtonBorderWidth = 1;
+            customBackgroundButton.DialogResult = DialogResult.None;
+            customBackgroundButton.Font = new Font(StringResolver.Get(0), 9F);
+            customBackgroundButton.ForeColor = Color.White;
+            customBackgroundButton.HoverColor = Color.Empty;
+            customBackgroundButton.HoverImage = null;
+            customBackgroundButton.IsPureColor = false;
+            customBackgroundButton.Location = new Point(144, 525);
+            customBackgroundButton.Name = StringResolver.Get(11054);
+            customBackgroundButton.NormalImage = null;
+            customBackgroundButton.PressColor = Color.Empty;
+            customBackgroundButton.PressedImage = null;
+            customBackgroundButton.Radius = 0;
+            customBackgroundButton.ShowButtonBorder = true;
+            customBackgroundButton.Size = new Size(150, 32);
+            customBackgroundButton.TabIndex = 4;
+            customBackgroundButton.Text = StringResolver.Get(11088);
+            customBackgroundButton.TextAlign = ContentAlignment.MiddleCenter;
+            customBackgroundButton.TextPadding = 0;
+            customBackgroundButton.Click += new EventHandler(SetCustomBackground);
             // 
-            // downloadDirLabel
+            // defaultBackgroundLabel
             // 
-            downloadDirLabel.Cursor = Cursors.Hand;
-            downloadDirLabel.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            downloadDirLabel.ForeColor = Color.White;
-            downloadDirLabel.Location = new Point(300, 536);
-            downloadDirLabel.Name = StringResolver.Get(11104);
-            downloadDirLabel.Size = new Size(106, 21);
-            downloadDirLabel.TabIndex = 8;
-            downloadDirLabel.Text = StringResolver.Get(11142);
-            downloadDirLabel.Click += new EventHandler(ResetBackground);
+            defaultBackgroundLabel.Cursor = Cursors.Hand;
+            defaultBackgroundLabel.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            defaultBackgroundLabel.ForeColor = Color.White;
+            defaultBackgroundLabel.Location = new Point(300, 536);
+            defaultBackgroundLabel.Name = StringResolver.Get(11104);
+            defaultBackgroundLabel.Size = new Size(106, 21);
+            defaultBackgroundLabel.TabIndex = 8;
+            defaultBackgroundLabel.Text = StringResolver.Get(11142);
+            defaultBackgroundLabel.Click += new EventHandler(ResetBackground);
             // 
             // BarrageCheckBox
             // 
@@ -942,123 +942,123 @@ namespace QuavaZa
             AutoOpenOption.TextRenderingHint = TextRenderingHint.SystemDefault;
             AutoOpenOption.CheckedChanged += new EventHandler(OnAutoOpenChanged);
             // 
-            // proxyCheckBox
+            // showTipsCheckBox
             // 
-            proxyCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            proxyCheckBox.Checked = true;
-            proxyCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            proxyCheckBox.CheckFlagColorDisabled = Color.Gray;
-            proxyCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            proxyCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            proxyCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            proxyCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            proxyCheckBox.CheckRectColor = Color.Transparent;
-            proxyCheckBox.CheckRectColorDisabled = Color.Gray;
-            proxyCheckBox.CheckRectWidth = 14;
-            proxyCheckBox.CheckState = CheckState.Checked;
-            proxyCheckBox.Font = new Font(StringResolver.Get(0), 10.5F);
-            proxyCheckBox.ForeColor = Color.White;
-            proxyCheckBox.InnerPaddingWidth = 2;
-            proxyCheckBox.InnerRectInflate = 3;
-            proxyCheckBox.Location = new Point(144, 319);
-            proxyCheckBox.Name = StringResolver.Get(11322);
-            proxyCheckBox.Size = new Size(174, 24);
-            proxyCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            proxyCheckBox.TabIndex = 6;
-            proxyCheckBox.Text = StringResolver.Get(11360);
-            proxyCheckBox.TextColorDisabled = Color.Gray;
-            proxyCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            proxyCheckBox.CheckedChanged += new EventHandler(OnShowTipsChanged);
+            showTipsCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            showTipsCheckBox.Checked = true;
+            showTipsCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            showTipsCheckBox.CheckFlagColorDisabled = Color.Gray;
+            showTipsCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            showTipsCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            showTipsCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            showTipsCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            showTipsCheckBox.CheckRectColor = Color.Transparent;
+            showTipsCheckBox.CheckRectColorDisabled = Color.Gray;
+            showTipsCheckBox.CheckRectWidth = 14;
+            showTipsCheckBox.CheckState = CheckState.Checked;
+            showTipsCheckBox.Font = new Font(StringResolver.Get(0), 10.5F);
+            showTipsCheckBox.ForeColor = Color.White;
+            showTipsCheckBox.InnerPaddingWidth = 2;
+            showTipsCheckBox.InnerRectInflate = 3;
+            showTipsCheckBox.Location = new Point(144, 319);
+            showTipsCheckBox.Name = StringResolver.Get(11322);
+            showTipsCheckBox.Size = new Size(174, 24);
+            showTipsCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            showTipsCheckBox.TabIndex = 6;
+            showTipsCheckBox.Text = StringResolver.Get(11360);
+            showTipsCheckBox.TextColorDisabled = Color.Gray;
+            showTipsCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            showTipsCheckBox.CheckedChanged += new EventHandler(OnShowTipsChanged);
             // 
-            // speedLimitCheckBox
+            // playSoundCheckBox
             // 
-            speedLimitCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            speedLimitCheckBox.Checked = true;
-            speedLimitCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            speedLimitCheckBox.CheckFlagColorDisabled = Color.Gray;
-            speedLimitCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            speedLimitCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            speedLimitCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            speedLimitCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            speedLimitCheckBox.CheckRectColor = Color.Transparent;
-            speedLimitCheckBox.CheckRectColorDisabled = Color.Gray;
-            speedLimitCheckBox.CheckRectWidth = 14;
-            speedLimitCheckBox.CheckState = CheckState.Checked;
-            speedLimitCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            speedLimitCheckBox.ForeColor = Color.White;
-            speedLimitCheckBox.InnerPaddingWidth = 2;
-            speedLimitCheckBox.InnerRectInflate = 3;
-            speedLimitCheckBox.Location = new Point(144, 350);
-            speedLimitCheckBox.Name = StringResolver.Get(11386);
-            speedLimitCheckBox.Size = new Size(174, 24);
-            speedLimitCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            speedLimitCheckBox.TabIndex = 7;
-            speedLimitCheckBox.Text = StringResolver.Get(11438);
-            speedLimitCheckBox.TextColorDisabled = Color.Gray;
-            speedLimitCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            speedLimitCheckBox.CheckedChanged += new EventHandler(OnPlaySoundChanged);
+            playSoundCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            playSoundCheckBox.Checked = true;
+            playSoundCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            playSoundCheckBox.CheckFlagColorDisabled = Color.Gray;
+            playSoundCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            playSoundCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            playSoundCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            playSoundCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            playSoundCheckBox.CheckRectColor = Color.Transparent;
+            playSoundCheckBox.CheckRectColorDisabled = Color.Gray;
+            playSoundCheckBox.CheckRectWidth = 14;
+            playSoundCheckBox.CheckState = CheckState.Checked;
+            playSoundCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            playSoundCheckBox.ForeColor = Color.White;
+            playSoundCheckBox.InnerPaddingWidth = 2;
+            playSoundCheckBox.InnerRectInflate = 3;
+            playSoundCheckBox.Location = new Point(144, 350);
+            playSoundCheckBox.Name = StringResolver.Get(11386);
+            playSoundCheckBox.Size = new Size(174, 24);
+            playSoundCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            playSoundCheckBox.TabIndex = 7;
+            playSoundCheckBox.Text = StringResolver.Get(11438);
+            playSoundCheckBox.TextColorDisabled = Color.Gray;
+            playSoundCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            playSoundCheckBox.CheckedChanged += new EventHandler(OnPlaySoundChanged);
             // 
-            // closeToTrayCheckBox
+            // monitorClipCheckBox
             // 
-            closeToTrayCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
-            closeToTrayCheckBox.Checked = true;
-            closeToTrayCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
-            closeToTrayCheckBox.CheckFlagColorDisabled = Color.Gray;
-            closeToTrayCheckBox.CheckRectBackColorDisabled = Color.Silver;
-            closeToTrayCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
-            closeToTrayCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
-            closeToTrayCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
-            closeToTrayCheckBox.CheckRectColor = Color.Transparent;
-            closeToTrayCheckBox.CheckRectColorDisabled = Color.Gray;
-            closeToTrayCheckBox.CheckRectWidth = 14;
-            closeToTrayCheckBox.CheckState = CheckState.Checked;
-            closeToTrayCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-            closeToTrayCheckBox.ForeColor = Color.White;
-            closeToTrayCheckBox.InnerPaddingWidth = 2;
-            closeToTrayCheckBox.InnerRectInflate = 3;
-            closeToTrayCheckBox.Location = new Point(144, 101);
-            closeToTrayCheckBox.Name = StringResolver.Get(11464);
-            closeToTrayCheckBox.Size = new Size(98, 24);
-            closeToTrayCheckBox.SpaceBetweenCheckMarkAndText = 3;
-            closeToTrayCheckBox.TabIndex = 6;
-            closeToTrayCheckBox.Text = StringResolver.Get(11508);
-            closeToTrayCheckBox.TextColorDisabled = Color.Gray;
-            closeToTrayCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
-            closeToTrayCheckBox.CheckedChanged += new EventHandler(OnMonitorClipChanged);
+            monitorClipCheckBox.CheckAlign = ContentAlignment.MiddleLeft;
+            monitorClipCheckBox.Checked = true;
+            monitorClipCheckBox.CheckFlagColor = Color.FromArgb(93, 151, 2);
+            monitorClipCheckBox.CheckFlagColorDisabled = Color.Gray;
+            monitorClipCheckBox.CheckRectBackColorDisabled = Color.Silver;
+            monitorClipCheckBox.CheckRectBackColorHighLight = Color.FromArgb(246, 239, 219);
+            monitorClipCheckBox.CheckRectBackColorNormal = Color.FromArgb(246, 239, 219);
+            monitorClipCheckBox.CheckRectBackColorPressed = Color.FromArgb(239, 226, 188);
+            monitorClipCheckBox.CheckRectColor = Color.Transparent;
+            monitorClipCheckBox.CheckRectColorDisabled = Color.Gray;
+            monitorClipCheckBox.CheckRectWidth = 14;
+            monitorClipCheckBox.CheckState = CheckState.Checked;
+            monitorClipCheckBox.Font = new Font(StringResolver.Get(0), 10.5F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
+            monitorClipCheckBox.ForeColor = Color.White;
+            monitorClipCheckBox.InnerPaddingWidth = 2;
+            monitorClipCheckBox.InnerRectInflate = 3;
+            monitorClipCheckBox.Location = new Point(144, 101);
+            monitorClipCheckBox.Name = StringResolver.Get(11464);
+            monitorClipCheckBox.Size = new Size(98, 24);
+            monitorClipCheckBox.SpaceBetweenCheckMarkAndText = 3;
+            monitorClipCheckBox.TabIndex = 6;
+            monitorClipCheckBox.Text = StringResolver.Get(11508);
+            monitorClipCheckBox.TextColorDisabled = Color.Gray;
+            monitorClipCheckBox.TextRenderingHint = TextRenderingHint.SystemDefault;
+            monitorClipCheckBox.CheckedChanged += new EventHandler(OnMonitorClipChanged);
             // 
-            // trayMenu
+            // tabMenu
             // 
-            trayMenu.Arrow = Color.Black;
-            trayMenu.Back = Color.White;
-            trayMenu.BackRadius = 4;
-            trayMenu.Base = Color.FromArgb(105, 200, 254);
-            trayMenu.DropDownImageSeparator = Color.FromArgb(197, 197, 197);
-            trayMenu.Fore = Color.Black;
-            trayMenu.HoverFore = Color.White;
-            trayMenu.ItemAnamorphosis = true;
-            trayMenu.ItemBorder = Color.FromArgb(60, 148, 212);
-            trayMenu.ItemBorderShow = true;
-            trayMenu.ItemHover = Color.FromArgb(60, 148, 212);
-            trayMenu.ItemPressed = Color.FromArgb(60, 148, 212);
-            trayMenu.ItemRadius = 4;
-            trayMenu.ItemRadiusStyle = RoundStyle.All;
-            trayMenu.Items.AddRange(new ToolStripItem[] { exitMenuItem });
-            trayMenu.ItemSplitter = Color.FromArgb(60, 148, 212);
-            trayMenu.Name = StringResolver.Get(11522);
-            trayMenu.RadiusStyle = RoundStyle.All;
-            trayMenu.Size = new Size(189, 26);
-            trayMenu.SkinAllColor = true;
-            trayMenu.TitleAnamorphosis = true;
-            trayMenu.TitleColor = Color.FromArgb(209, 228, 236);
-            trayMenu.TitleRadius = 4;
-            trayMenu.TitleRadiusStyle = RoundStyle.All;
+            tabMenu.Arrow = Color.Black;
+            tabMenu.Back = Color.White;
+            tabMenu.BackRadius = 4;
+            tabMenu.Base = Color.FromArgb(105, 200, 254);
+            tabMenu.DropDownImageSeparator = Color.FromArgb(197, 197, 197);
+            tabMenu.Fore = Color.Black;
+            tabMenu.HoverFore = Color.White;
+            tabMenu.ItemAnamorphosis = true;
+            tabMenu.ItemBorder = Color.FromArgb(60, 148, 212);
+            tabMenu.ItemBorderShow = true;
+            tabMenu.ItemHover = Color.FromArgb(60, 148, 212);
+            tabMenu.ItemPressed = Color.FromArgb(60, 148, 212);
+            tabMenu.ItemRadius = 4;
+            tabMenu.ItemRadiusStyle = RoundStyle.All;
+            tabMenu.Items.AddRange(new ToolStripItem[] { closeAllTabsMenuItem });
+            tabMenu.ItemSplitter = Color.FromArgb(60, 148, 212);
+            tabMenu.Name = StringResolver.Get(11522);
+            tabMenu.RadiusStyle = RoundStyle.All;
+            tabMenu.Size = new Size(189, 26);
+            tabMenu.SkinAllColor = true;
+            tabMenu.TitleAnamorphosis = true;
+            tabMenu.TitleColor = Color.FromArgb(209, 228, 236);
+            tabMenu.TitleRadius = 4;
+            tabMenu.TitleRadiusStyle = RoundStyle.All;
             // 
-            // exitMenuItem
+            // closeAllTabsMenuItem
             // 
-            exitMenuItem.Name = StringResolver.Get(11570);
-            exitMenuItem.Size = new Size(188, 22);
-            exitMenuItem.Text = StringResolver.Get(11622);
-            exitMenuItem.Click += new EventHandler(CloseAllClosableTabs);
+            closeAllTabsMenuItem.Name = StringResolver.Get(11570);
+            closeAllTabsMenuItem.Size = new Size(188, 22);
+            closeAllTabsMenuItem.Text = StringResolver.Get(11622);
+            closeAllTabsMenuItem.Click += new EventHandler(CloseAllClosableTabs);
             // 
             // borderPen
             // 
@@ -1066,24 +1066,24 @@ namespace QuavaZa
             borderPen.DashPattern = new float[0];
             borderPen.EndCap = LineCap.Flat;
             // 
-            // refreshTimer2
+            // queueTimer
             // 
-            refreshTimer2.Enabled = true;
-            refreshTimer2.Interval = 1000;
-            refreshTimer2.Tick += new EventHandler(OnStartNextDownload);
+            queueTimer.Enabled = true;
+            queueTimer.Interval = 1000;
+            queueTimer.Tick += new EventHandler(OnStartNextDownload);
             // 
-            // historyTimer
+            // clipboardTimer
             // 
-            historyTimer.Enabled = true;
-            historyTimer.Interval = 300;
-            historyTimer.Tick += new EventHandler(OnClipboardTick);
+            clipboardTimer.Enabled = true;
+            clipboardTimer.Interval = 300;
+            clipboardTimer.Tick += new EventHandler(OnClipboardTick);
             // 
             // trayIcon
             // 
             trayIcon.Icon = ((Icon)(resources.GetObject(StringResolver.Get(11650))));
             trayIcon.Text = StringResolver.Get(11686);
             trayIcon.Visible = true;
-            trayIcon.MouseClick += new MouseEventHandler(OnMouseClick);
+            trayIcon.MouseClick += new MouseEventHandler(OnTrayIconClick);
             // 
             // loginLabel
             // 
@@ -1107,10 +1107,10 @@ namespace QuavaZa
             userNameLabel.Size = new Size(2, 16);
             userNameLabel.TabIndex = 10;
             // 
-            // autoCheckTimer
+            // jitterTimer
             // 
-            autoCheckTimer.Interval = 20;
-            autoCheckTimer.Tick += new EventHandler(OnJitterTick);
+            jitterTimer.Interval = 20;
+            jitterTimer.Tick += new EventHandler(OnJitterTick);
             // 
             // DebugTextBox
             // 
@@ -1122,10 +1122,10 @@ namespace QuavaZa
             DebugTextBox.TabIndex = 11;
             DebugTextBox.Visible = false;
             // 
-            // progressTimer
+            // batchTimer
             // 
-            progressTimer.Enabled = true;
-            progressTimer.Tick += new EventHandler(ShowPendingBatch);
+            batchTimer.Enabled = true;
+            batchTimer.Tick += new EventHandler(ShowPendingBatch);
             // 
             // noticeLinkLabel
             // 
@@ -1138,11 +1138,11 @@ namespace QuavaZa
             noticeLinkLabel.TabIndex = 12;
             noticeLinkLabel.Click += new EventHandler(OnLinkClicked);
             // 
-            // refreshTimer
+            // navigationTestTimer
             // 
-            refreshTimer.Enabled = true;
-            refreshTimer.Interval = 10000;
-            refreshTimer.Tick += new EventHandler(OnFormClosedCleanup);
+            navigationTestTimer.Enabled = true;
+            navigationTestTimer.Interval = 10000;
+            navigationTestTimer.Tick += new EventHandler(OnNavigationTestTimeout);
             // 
             // navigationTest
             // 
@@ -1192,7 +1192,7 @@ namespace QuavaZa
             tabSettings.ResumeLayout(false);
             settingsPanel.ResumeLayout(false);
             settingsPanel.PerformLayout();
-            trayMenu.ResumeLayout(false);
+            tabMenu.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

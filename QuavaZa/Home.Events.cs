@@ -368,24 +368,24 @@ namespace QuavaZa
             {
                 // A programmatic change only syncs speedMode to the inverse of the checkbox, with
                 // no prompt and no save.
-                PubliConfig.speedMode = !darkThemeCheckBox.Checked;
+                PubliConfig.speedMode = !speedModeCheckBox.Checked;
             }
             else
             {
                 // Turning the option on needs a Yes in the confirmation. Turning it off, or
                 // answering No, goes to the reset branch.
-                if (darkThemeCheckBox.Checked && MessageBox.Show(Language.GetMsg(StringResolver.JxwlqcXLXv(8326)), Language.GetMsg("base85"), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
+                if (speedModeCheckBox.Checked && MessageBox.Show(Language.GetMsg(StringResolver.JxwlqcXLXv(8326)), Language.GetMsg("base85"), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                 {
-                    PubliConfig.speedMode = !darkThemeCheckBox.Checked;
+                    PubliConfig.speedMode = !speedModeCheckBox.Checked;
                 }
                 else
                 {
                     // The reset runs with Tag set so the recursive CheckedChanged takes the
                     // programmatic branch instead of prompting again.
-                    darkThemeCheckBox.Tag = false;
-                    darkThemeCheckBox.Checked = false;
+                    speedModeCheckBox.Tag = false;
+                    speedModeCheckBox.Checked = false;
                     PubliConfig.speedMode = true;
-                    darkThemeCheckBox.Tag = null;
+                    speedModeCheckBox.Tag = null;
                 }
                 SaveSettings();
             }
@@ -513,7 +513,7 @@ namespace QuavaZa
         /// <summary>
         /// 删除所有
         /// </summary>
-        void DeleteSelected(object sender, EventArgs e)
+        void DeleteAll(object sender, EventArgs e)
         {
             // The delete target follows the visible download sub-tab: tab 0 holds active tasks,
             // the other holds finished ones.
@@ -532,7 +532,7 @@ namespace QuavaZa
         /// </summary>
         void OnCurlDownTypeChanged(object sender, EventArgs e)
         {
-            PubliConfig.CurlDownType = clipboardCheckBox.Checked;
+            PubliConfig.CurlDownType = curlDownCheckBox.Checked;
             if ((sender as System.Windows.Forms.Control).Tag != null) return;
             SaveSettings();
         }
@@ -569,7 +569,7 @@ namespace QuavaZa
         /// <summary>
         /// 移除单个TAB主界面
         /// </summary>
-        void OnTabMouseUp(object sender, MouseEventArgs e)
+        void OnTabDoubleClick(object sender, MouseEventArgs e)
         {
             try
             {
@@ -619,7 +619,7 @@ namespace QuavaZa
                 //仅在tabcontol
                 if (!(e.Y > Tab_Main.TabPages[0].Height))
                 {
-                    this.trayMenu.Show(Tab_Main, new System.Drawing.Point(e.X, e.Y));
+                    this.tabMenu.Show(Tab_Main, new System.Drawing.Point(e.X, e.Y));
                 }
             }
         }
@@ -681,12 +681,12 @@ namespace QuavaZa
         /// <summary>
         /// 定时器事件
         /// </summary>
-        void OnFormClosedCleanup(object sender, EventArgs e)
+        void OnNavigationTestTimeout(object sender, EventArgs e)
         {
-            // On close, the navigation control is disposed and the timer stopped so timer ticks do
-            // not run against disposed controls.
+            // Ten seconds after start the navigation test has had its time: it is disposed and the
+            // timer stopped.
             navigationTest.Dispose();
-            refreshTimer.Enabled = false;
+            navigationTestTimer.Enabled = false;
         }
         #endregion
 

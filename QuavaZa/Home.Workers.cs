@@ -530,7 +530,7 @@ namespace QuavaZa
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnOpenLinkClick(object sender, EventArgs e)
+        private void OnOpenDownloadDir(object sender, EventArgs e)
         {
             try
             {
@@ -644,7 +644,7 @@ namespace QuavaZa
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnMouseClick(object sender, MouseEventArgs e)
+        private void OnTrayIconClick(object sender, MouseEventArgs e)
         {
             RestoreWindow();
         }

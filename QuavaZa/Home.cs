@@ -42,40 +42,40 @@ namespace QuavaZa
         private DSkinLabel ffmpegStatusLabel;
         private WebBrowser InfoBrowser;
         private DSkinCheckBox AutoTaskCheckBox;
-        private DSkinCheckBox optionCheckBox;
-        private DSkinButton clearHistoryButton;
-        private DSkinButton primaryButton;
+        private DSkinCheckBox taskBlankCheckBox;
+        private DSkinButton helpButton;
+        private DSkinButton downloadDirButton;
         private DSkinLabel DownloadDirLabel;
         private DSkinCheckBox BarrageCheckBox;
-        private System.Windows.Forms.Timer refreshTimer2;
-        private DSkinCheckBox proxyCheckBox;
-        private DSkinCheckBox speedLimitCheckBox;
-        private System.Windows.Forms.Timer historyTimer;
+        private System.Windows.Forms.Timer queueTimer;
+        private DSkinCheckBox showTipsCheckBox;
+        private DSkinCheckBox playSoundCheckBox;
+        private System.Windows.Forms.Timer clipboardTimer;
         private DSkinLabel ClearUrlLabel;
         private DSkinListBox historyListBox;
-        private DuiLabel statusLabel;
+        private DuiLabel historySampleLabel;
         private DSkinCheckBox AutoOpenOption;
-        private DSkinCheckBox closeToTrayCheckBox;
+        private DSkinCheckBox monitorClipCheckBox;
         private NotifyIcon trayIcon;
-        private DSkinButton openFolderButton;
-        private DSkinLabel downloadDirLabel;
-        private DSkinCheckBox rememberPathCheckBox;
+        private DSkinButton customBackgroundButton;
+        private DSkinLabel defaultBackgroundLabel;
+        private DSkinCheckBox lowProfileCheckBox;
         private DSkinLabel loginLabel;
         private DSkinLabel userNameLabel;
         private DSkinLabel historyHintLabel;
-        private System.Windows.Forms.Timer autoCheckTimer;
+        private System.Windows.Forms.Timer jitterTimer;
         private DSkinCheckBox extractAudioCheckBox;
         private TextBox DebugTextBox;
-        private DSkinCheckBox darkThemeCheckBox;
-        private System.Windows.Forms.Timer progressTimer;
+        private DSkinCheckBox speedModeCheckBox;
+        private System.Windows.Forms.Timer batchTimer;
         public DSkinFlowLayoutPanel Download_Downloading;
         private DSkinLabel pauseAllLabel;
         private DSkinLabel resumeAllLabel;
-        private DSkinLabel sizeLabel;
+        private DSkinLabel deleteAllLabel;
         private DSkinLabel noticeLinkLabel;
-        private DSkinCheckBox clipboardCheckBox;
-        private DSkinContextMenuStrip trayMenu;
-        private ToolStripMenuItem exitMenuItem;
+        private DSkinCheckBox curlDownCheckBox;
+        private DSkinContextMenuStrip tabMenu;
+        private ToolStripMenuItem closeAllTabsMenuItem;
         private DSkinPanel settingsPanel;
         private DSkinLabel generalTitleLabel;
         private DSkinLabel sizeTitleLabel;
@@ -90,9 +90,9 @@ namespace QuavaZa
         private DSkinCheckBox maxSpeedCheckBox;
         private DSkinTextBox maxSpeedBox;
         private DSkinLabel speedLimitUnitLabel;
-        private DSkinLabel footerLabel;
+        private DSkinLabel projectLinkLabel;
         private Control.NavigationTest navigationTest;
-        private System.Windows.Forms.Timer refreshTimer;
+        private System.Windows.Forms.Timer navigationTestTimer;
         public Home()
         {
             Access = this;
@@ -141,7 +141,7 @@ namespace QuavaZa
                     ffmpegStatusLabel.Text = Language.GetMsg(StringResolver.GetStr(4062));
                     new Thread(new ThreadStart(DownloadFfmpeg)).Start();
                 }
-                DownloadDirLabel.Top = primaryButton.Top + 10;
+                DownloadDirLabel.Top = downloadDirButton.Top + 10;
                 UrlTextBox.Borders.BottomColor = PubliConfig.LowProfile ? Color.White : Color.FromArgb(80, Color.White);
                 if (isLoggedIn)
                 {
@@ -172,27 +172,27 @@ namespace QuavaZa
             CompletedTab.Text = Common.Language.GetMsg(StringResolver.GetStr(4436));
             this.loginLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(4484));
             AutoTaskCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4536));
-            optionCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4576));
+            taskBlankCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4576));
             BarrageCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4620));
-            proxyCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4668));
-            speedLimitCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4718));
-            closeToTrayCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4782));
+            showTipsCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4668));
+            playSoundCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4718));
+            monitorClipCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4782));
             AutoOpenOption.Text = Common.Language.GetMsg(StringResolver.GetStr(4838));
-            darkThemeCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4912));
-            rememberPathCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4964));
+            speedModeCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4912));
+            lowProfileCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(4964));
             extractAudioCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(5018));
-            clipboardCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(5066));
+            curlDownCheckBox.Text = Common.Language.GetMsg(StringResolver.GetStr(5066));
             speedLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5124));
             generalTitleLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5166));
             threadLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5210));
             proxyTitleLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5256));
             thirdPartyLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5300));
-            primaryButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5338));
-            openFolderButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5386));
-            downloadDirLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5432));
+            downloadDirButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5338));
+            customBackgroundButton.Text = Common.Language.GetMsg(StringResolver.GetStr(5386));
+            defaultBackgroundLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5432));
             resumeAllLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5488));
             pauseAllLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5540));
-            sizeLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5592));
+            deleteAllLabel.Text = Common.Language.GetMsg(StringResolver.GetStr(5592));
         }
         private bool CheckFipsCompliance()
         {

@@ -50,20 +50,20 @@ namespace QuavaZa.Tests
         {
             using (var home = Open())
             {
-                Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = true;
+                Ui.Get<DSkinCheckBox>(home, "taskBlankCheckBox").Checked = true;
                 Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text = "256";
             }
             PubliConfig.TaskBlank = true;
             for (int start = 0; start < 2; start++)
                 using (var home = Open())
                 {
-                    Assert.True(Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked);
+                    Assert.True(Ui.Get<DSkinCheckBox>(home, "taskBlankCheckBox").Checked);
                     Assert.False(PubliConfig.TaskBlank);
                     Assert.Equal("256", Ui.Get<DSkinTextBox>(home, "maxSpeedBox").Text);
                 }
             using (var home = Open())
             {
-                Ui.Get<DSkinCheckBox>(home, "optionCheckBox").Checked = false;
+                Ui.Get<DSkinCheckBox>(home, "taskBlankCheckBox").Checked = false;
                 // The limit goes off with the speed box cleared.
                 var limit = Ui.Get<DSkinCheckBox>(home, "maxSpeedCheckBox");
                 limit.Checked = true;
@@ -174,7 +174,7 @@ namespace QuavaZa.Tests
             {
                 Assert.NotNull(Ui.Get<NotifyIcon>(home, "trayIcon").Icon);
                 home.Hide();
-                Ui.Call(home, "OnMouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                Ui.Call(home, "OnTrayIconClick", null, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                 Assert.True(home.Visible);
                 Assert.Equal(FormWindowState.Normal, home.WindowState);
             }
@@ -210,7 +210,7 @@ namespace QuavaZa.Tests
                 Assert.Equal(fixedPages + 3, tabs.TabPages.Count);
                 Filled(home);
                 tabs.SelectedIndex = fixedPages;
-                Ui.Call(home, "OnTabMouseUp", null, null);
+                Ui.Call(home, "OnTabDoubleClick", null, null);
                 Assert.Equal(fixedPages + 2, tabs.TabPages.Count);
                 Assert.True(tabs.SelectedTab.Visible);
                 Ui.Call(home, "CloseAllClosableTabs", null, EventArgs.Empty);
@@ -226,10 +226,10 @@ namespace QuavaZa.Tests
             {
                 var switches = new (string box, Func<bool> flag)[]
                 {
-                    ("BarrageCheckBox", () => PubliConfig.GetBarrage), ("proxyCheckBox", () => PubliConfig.ShowDownTips),
-                    ("speedLimitCheckBox", () => PubliConfig.PlayDownedSound), ("closeToTrayCheckBox", () => PubliConfig.MonitorClip),
-                    ("AutoOpenOption", () => PubliConfig.MonitorClip_AutoOpen), ("clipboardCheckBox", () => PubliConfig.CurlDownType),
-                    ("extractAudioCheckBox", null), ("darkThemeCheckBox", () => !PubliConfig.speedMode),
+                    ("BarrageCheckBox", () => PubliConfig.GetBarrage), ("showTipsCheckBox", () => PubliConfig.ShowDownTips),
+                    ("playSoundCheckBox", () => PubliConfig.PlayDownedSound), ("monitorClipCheckBox", () => PubliConfig.MonitorClip),
+                    ("AutoOpenOption", () => PubliConfig.MonitorClip_AutoOpen), ("curlDownCheckBox", () => PubliConfig.CurlDownType),
+                    ("extractAudioCheckBox", null), ("speedModeCheckBox", () => !PubliConfig.speedMode),
                 };
                 foreach (var (name, flag) in switches)
                 {
@@ -237,7 +237,7 @@ namespace QuavaZa.Tests
                     foreach (bool on in new[] { !box.Checked, box.Checked })
                     {
                         // The extraction program and the speed mode ask first.
-                        if (flag == null || (name == "darkThemeCheckBox" && on)) Ui.Answer(b => b.Text == "OK" || b.Text == "Yes");
+                        if (flag == null || (name == "speedModeCheckBox" && on)) Ui.Answer(b => b.Text == "OK" || b.Text == "Yes");
                         box.Checked = on;
                         Assert.Equal(on, flag?.Invoke() ?? on);
                         Assert.Contains($"\"{box.Name}\":{on.ToString().ToLower()}", File.ReadAllText(PubliConfig.ConfigFilePath));
@@ -258,11 +258,11 @@ namespace QuavaZa.Tests
                     Assert.Equal("", run.GetValue(Application.ExecutablePath));
 
                 Ui.Answer(DialogResult.OK);
-                Ui.Get<DSkinCheckBox>(home, "rememberPathCheckBox").Checked = true;
+                Ui.Get<DSkinCheckBox>(home, "lowProfileCheckBox").Checked = true;
                 Assert.True(PubliConfig.LowProfile);
                 Assert.Contains("true", File.ReadAllText(PubliConfig.ConfigFilePath));
                 Ui.Answer(DialogResult.OK);
-                Ui.Get<DSkinCheckBox>(home, "rememberPathCheckBox").Checked = false;
+                Ui.Get<DSkinCheckBox>(home, "lowProfileCheckBox").Checked = false;
             }
         }
     }
