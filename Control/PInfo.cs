@@ -31,20 +31,20 @@ namespace Control
             var l3 = _CreateLabel("_Text", "", .35, true, 9, Cursors.Hand);
             l3.Text = Common.Language.GetMsg("downmode");
             l3.Font = new Font(Function.FontFamilyS, 9f, FontStyle.Underline);
-            l3.MouseClick += l3_Evet;
+            l3.MouseClick += OnFlvClick;
             base.Controls.Add(l3);
             var l2 = _CreateLabel("_Text2", "", .5, false, 9, Cursors.Hand);
             l2.Left = 40;
             l2.Text = Language.GetMsg("mp4");
             l2.Font = new Font(Function.FontFamilyS, 9f, FontStyle.Underline);
-            l2.MouseClick += l2_Evet;
+            l2.MouseClick += OnMp4Click;
             base.Controls.Add(l2);
             var l4 = _CreateLabel("_Text3", "", .5, false, 9, Cursors.Hand);
             // Placed 10 pixels right of _Text2, using _Text2's width at layout time. Changing
             // _Text2's text later does not move this label.
             l4.Left = base.Controls.Find("_Text2", true)[0].Left + base.Controls.Find("_Text2", true)[0].Width + 10;
             l4.Text = Language.GetMsg("ass");
-            l4.MouseClick += l4_Evet;
+            l4.MouseClick += OnAudioClick;
             l4.Font = new Font(Function.FontFamilyS, 9f, FontStyle.Underline);
             base.Controls.Add(l4);
             var l5 = _CreateLabel("_Text4", "", .65, true, 9, Cursors.Hand);
@@ -52,7 +52,7 @@ namespace Control
             l5.Left = base.Controls.Find("_Text2", true)[0].Left + base.Controls.Find("_Text2", true)[0].Width + 20;
             l5.Text = Language.GetMsg("mp3");
             l5.Font = new Font(Function.FontFamilyS, 9f, FontStyle.Underline);
-            l5.MouseClick += l5_Evet;
+            l5.MouseClick += OnMp3Click;
             base.Controls.Add(l5);
         }
 
@@ -71,7 +71,7 @@ namespace Control
             }
         }
 
-        private void l3_Evet(object sender, MouseEventArgs e)
+        private void OnFlvClick(object sender, MouseEventArgs e)
         {
             // Nothing is queued and the label is left unchanged when ffmpeg is not ready.
             if (!Common.NewC.FfmpegIsReady())
@@ -85,7 +85,7 @@ namespace Control
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
             // Clicks are ignored while the item is downloading. The label keeps its text until
-            // QMp3File, which reads it as the state: it queues the part, or switches to the list
+            // QueueDownload, which reads it as the state: it queues the part, or switches to the list
             // that holds it.
             if ((sender as DSkinLabel).Text.Contains(Language.GetMsg("Downing"))) return;
             // Start reads this list by position: sender, isMp4, type, icon. Changing the order
@@ -95,7 +95,7 @@ namespace Control
             _p.Start(_pp);
         }
 
-        private void l2_Evet(object sender, MouseEventArgs e)
+        private void OnMp4Click(object sender, MouseEventArgs e)
         {
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
@@ -104,7 +104,7 @@ namespace Control
             Thread _p = new Thread(new ParameterizedThreadStart(Start));
             _p.Start(_pp);
         }
-        private void l4_Evet(object sender, MouseEventArgs e)
+        private void OnAudioClick(object sender, MouseEventArgs e)
         {
             try { if (e.Button == MouseButtons.Right) return; }
             catch { }
@@ -112,7 +112,7 @@ namespace Control
             Thread mp3Start = new Thread(Mp3StartHander);
             mp3Start.Start(new List<object>() { sender, false, 2, Properties.Resources.IconFile_160000 });
         }
-        private void QMp3File(object sender, bool mp4, int TP, System.Drawing.Image b)
+        private void QueueDownload(object sender, bool mp4, int TP, System.Drawing.Image b)
         {
             // Type 2 is reported as 1, and every other type as 0.
             MediaApi.analysisClick((((sender as DSkinLabel).Parent.Tag) as BilibiliPInfo).Cid, TP == 2 ? 1 : 0);
@@ -228,7 +228,7 @@ namespace Control
             string md5 = NewC.GetMD5HashFromFile(PubliConfig.CurlPath).ToUpper();
             return File.Exists(PubliConfig.CurlPath) && (md5 == "" || md5 == PubliConfig.CurlMd5.ToUpper());
         }
-        private void l5_Evet(object e, MouseEventArgs o)
+        private void OnMp3Click(object e, MouseEventArgs o)
         {
             try
             {
@@ -244,11 +244,11 @@ namespace Control
             }
             else {
                 // Explorer's /select switch opens the folder with the finished audio file
-                // highlighted. FilePath is set by p_4 when that file was downloaded.
+                // highlighted. FilePath is set by DownloadMp3 when that file was downloaded.
                 Process.Start("explorer.exe", @"/select,""" + this.FilePath + @"""");
                 return;
             }
-            Thread p = new Thread(new ParameterizedThreadStart(p_4));
+            Thread p = new Thread(new ParameterizedThreadStart(DownloadMp3));
             p.Start(e);
         }
         private void Start(object e)
@@ -275,8 +275,7 @@ namespace Control
                         // This runs on a worker thread with no owner window, so the box goes to
                         // the default desktop. The label then shows "Busy" and nothing is queued.
                         MessageBox.Show(x.Title, Language.GetMsg("Error4"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-                        var i333 = new _DS(E.ShowBusyText);
-                        this.Invoke(i333);
+                        this.Invoke(new UiCallback(E.ShowBusyText));
                         return;
                     }
                     // Picks the cid of the entry whose page matches the requested one. P stays 0
@@ -319,14 +318,13 @@ namespace Control
                     }
                     catch { }
                 }
-                // QMp3File reads and changes controls, so it is marshalled to the UI thread rather
+                // QueueDownload reads and changes controls, so it is marshalled to the UI thread rather
                 // than called from this worker thread.
-                var i3 = new _DS(E.InvokeDownload);
-                this.Invoke(i3);
+                this.Invoke(new UiCallback(E.InvokeDownload));
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Error: " + ex.Message.ToString(), Language.GetMsg("Error4"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error: " + ex.Message, Language.GetMsg("Error4"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
@@ -349,8 +347,7 @@ namespace Control
                 if (x.Title.Contains(Language.GetMsg("Error3")))
                 {
                     MessageBox.Show(x.Title, Language.GetMsg("Error4"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-                    var i333 = new _DS(E.ShowBusyText);
-                    this.Invoke(i333);
+                    this.Invoke(new UiCallback(E.ShowBusyText));
                     return;
                 }
                 foreach (var item in x.DownLoadData)
@@ -376,17 +373,16 @@ namespace Control
                 catch { }
             }
             // The audio URL is fetched on the worker thread and stored on the Tag before queueing,
-            // so the Download entry receives it through the copy in QMp3File.
+            // so the Download entry receives it through the copy in QueueDownload.
             ReturnData mp3 = MediaApi.GetMp3Url((this.Tag as BilibiliPInfo).Cid);
             (this.Tag as BilibiliPInfo).Mp3Url = mp3.Data.ToString();
-            var i3 = new _DS(E.InvokeMp4Download);
-            this.Invoke(i3);
+            this.Invoke(new UiCallback(E.InvokeMp4Download));
         }
         /// <summary>
         /// Worker for the _Text4 label. It downloads the audio file directly with curl instead of
         /// going through the download list.
         /// </summary>
-        private void p_4(object e)
+        private void DownloadMp3(object e)
         {
             var E = new FileDownloadContext() { sender = e };
             if (!CurlIsReady())
@@ -403,8 +399,7 @@ namespace Control
                 if (x.Title.Contains(Language.GetMsg("Error3")))
                 {
                     MessageBox.Show(x.Title, Language.GetMsg("Error4"), MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-                    var i333 = new _DS(E.ShowBusyText);
-                    this.Invoke(i333);
+                    this.Invoke(new UiCallback(E.ShowBusyText));
                     return;
                 }
                 else
@@ -448,8 +443,7 @@ namespace Control
             // The download runs synchronously on this worker thread. The label switches to
             // "Downed" only after it returns.
             Common.Curl.DownFile(string.Format("http://bgm.bilibili.com/playurl?sid={0}", d.Cid), this.FilePath, true);
-            var i3 = new _DS(E.ShowDoneText);
-            this.Invoke(i3);
+            this.Invoke(new UiCallback(E.ShowDoneText));
         }
         /// <summary>
         /// Only "_Text2" (video) and "_Text" (download mode) can be clicked from code. Other names
@@ -460,10 +454,10 @@ namespace Control
             switch (Name)
             {
                 case "_Text2":
-                    this.l2_Evet(this.Controls.Find(Name, true)[0], null);
+                    this.OnMp4Click(this.Controls.Find(Name, true)[0], null);
                     break;
                 case "_Text":
-                    this.l3_Evet(this.Controls.Find(Name, true)[0], null);
+                    this.OnFlvClick(this.Controls.Find(Name, true)[0], null);
                     break;
             }
         }
@@ -471,10 +465,10 @@ namespace Control
         /// <summary>
         /// Parameterless delegate used with Invoke to run the context methods on the UI thread.
         /// </summary>
-        private delegate void _DS();
+        private delegate void UiCallback();
 
         /// <summary>
-        /// Carries one click's arguments from the worker thread to the UI-thread call of QMp3File.
+        /// Carries one click's arguments from the worker thread to the UI-thread call of QueueDownload.
         /// </summary>
         private sealed class DownloadContext
         {
@@ -491,7 +485,7 @@ namespace Control
 
             internal void InvokeDownload()
             {
-                owner.QMp3File(sender, isMp4, Type, this.Image);
+                owner.QueueDownload(sender, isMp4, Type, this.Image);
             }
         }
 
@@ -512,7 +506,7 @@ namespace Control
 
             internal void InvokeMp4Download()
             {
-                owner.QMp3File(sender, true, Type, this.Image);
+                owner.QueueDownload(sender, true, Type, this.Image);
             }
         }
 

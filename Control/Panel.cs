@@ -29,10 +29,10 @@ namespace Control
         public Panel()
         {
             InitializeComponent();
-            Control();
+            CreateLabels();
             this.Controls["title"].Visible = false;
         }
-        private void Control()
+        private void CreateLabels()
         {
             var name = _CreateLabel("name", "Name", 0.1, false, 9, Cursors.Hand);
             this.Controls.Add(name);
@@ -40,11 +40,11 @@ namespace Control
             var v = _CreateLabel("url", string.Format("V{0}", Common.Language.GetMsg("a2webVersion")), 0.10, false, 9, Cursors.Hand);
             v.Left = 60;
             v.Visible = false;
-            v.Click += labelEventHandler1;
+            v.Click += OnCoverClick;
             this.Controls.Add(v);
             var l = _CreateLabel("link", string.Format("V{0}", Common.Language.GetMsg("a3webVersion")), 0.75, false, 9, Cursors.Hand);
             l.Visible = false;
-            l.Click += labelEventHandler2;
+            l.Click += OnBatchClick;
             this.Controls.Add(l);
 
 
@@ -54,7 +54,7 @@ namespace Control
             // name is reused for each new label; every one is added to Controls before the
             // variable is reassigned.
             name = _CreateLabel("state", "i", 0.35, true, 9, null);
-            name.Click += nameClickHandler;
+            name.Click += OnStateClick;
             name.Cursor = Cursors.Hand;
             this.Controls.Add(name);
 
@@ -70,7 +70,7 @@ namespace Control
             this.Controls.Add(name);
 
         }
-        private void labelEventHandler1(object sender, System.EventArgs e)
+        private void OnCoverClick(object sender, System.EventArgs e)
         {
             string url = "";
             string name = "";
@@ -119,12 +119,12 @@ namespace Control
             this.Invoke(readTitle);
             Common.Dump.batchList = new List<object>(batchList);
         }
-        private void labelEventHandler2(object sender, System.EventArgs e)
+        private void OnBatchClick(object sender, System.EventArgs e)
         {
             var yy = new Thread(new ParameterizedThreadStart(OutBatch));
             yy.Start("1");
         }
-        private void nameClickHandler(object sender, System.EventArgs e)
+        private void OnStateClick(object sender, System.EventArgs e)
         {
             MessageBox.Show((sender as DSkin.Controls.DSkinLabel).Text);
         }

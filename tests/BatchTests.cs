@@ -25,7 +25,7 @@ namespace QuavaZa.Tests
             var panel = (Control.Panel)tab.Controls.Find("p1", true)[0];
             var link = panel.Controls.Find("link", false)[0];
             Assert.True(link.Visible);
-            Ui.Call(panel, "labelEventHandler2", link, EventArgs.Empty);
+            Ui.Call(panel, "OnBatchClick", link, EventArgs.Empty);
             Assert.True(Ui.Pump(() => Application.OpenForms.OfType<BatchDownload>().Any()));
             return Application.OpenForms.OfType<BatchDownload>().Last();
         }

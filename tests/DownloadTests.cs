@@ -61,14 +61,14 @@ namespace QuavaZa.Tests
             {
                 var part = Parts(home)[0];
                 var info = (BilibiliPInfo)part.Tag;
-                Click(part, "_Text2", "l2_Evet");
-                Click(part, "_Text2", "l2_Evet");
+                Click(part, "_Text2", "OnMp4Click");
+                Click(part, "_Text2", "OnMp4Click");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
                 Assert.Empty(Items(home, "Download_Downloading"));
                 Assert.True(File.Exists(FileOf(info, "mp4")));
                 Assert.Equal($"{Language.GetMsg("DownloadEnd")}(1)", Ui.Get<DSkinTabPage>(home, "CompletedTab").Text);
 
-                Click(part, "_Text", "l3_Evet");
+                Click(part, "_Text", "OnFlvClick");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 2));
                 Assert.True(File.Exists(FileOf(info, "flv")));
 
@@ -77,7 +77,7 @@ namespace QuavaZa.Tests
                 try
                 {
                     Ui.Answer(DialogResult.OK, form => said = form.Text);
-                    Click(Parts(home)[1], "_Text", "l3_Evet");
+                    Click(Parts(home)[1], "_Text", "OnFlvClick");
                     Assert.Equal(Language.GetMsg("Error1"), said);
                 }
                 finally
@@ -98,16 +98,16 @@ namespace QuavaZa.Tests
                 var part = Parts(home)[0];
                 var info = (BilibiliPInfo)part.Tag;
                 string audio = FileOf(new BilibiliPInfo { P = info.P, Name = "Sample clip", PName = info.PName, Av = info.Av }, "mp3");
-                Click(part, "_Text4", "l5_Evet");
+                Click(part, "_Text4", "OnMp3Click");
                 Assert.True(Ui.Pump(() => part.Controls.Find("_Text4", false)[0].Text == Language.GetMsg("Downed")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(Site.Root, "stubs", "site", "media", "2001.mp3")), File.ReadAllBytes(audio));
                 File.Delete(audio);
 
-                Click(part, "_Text3", "l4_Evet");
+                Click(part, "_Text3", "OnAudioClick");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 1));
                 Assert.True(File.Exists(FileOf(info, "mp3")));
 
-                Click(part, "_Text2", "l2_Evet");
+                Click(part, "_Text2", "OnMp4Click");
                 Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 2));
                 Assert.True(File.Exists(FileOf(info, "mp4")));
                 ClearFinished(home);
@@ -131,7 +131,7 @@ namespace QuavaZa.Tests
                 PubliConfig.NewMaxSpeed = 1e-6f;
                 try
                 {
-                    Click(Parts(home)[0], "_Text", "l3_Evet");
+                    Click(Parts(home)[0], "_Text", "OnFlvClick");
                     Control.Download item = null;
                     Assert.True(Ui.Pump(() => (item = Items(home, "Download_Downloading").FirstOrDefault()) != null && Percent(item) > 0));
                     item.PauseOrStart(null, null);
@@ -176,8 +176,8 @@ namespace QuavaZa.Tests
                 {
                     PubliConfig.MaxTask = 0;
                     var parts = Parts(home);
-                    Click(parts[0], "_Text2", "l2_Evet");
-                    Click(parts[1], "_Text2", "l2_Evet");
+                    Click(parts[0], "_Text2", "OnMp4Click");
+                    Click(parts[1], "_Text2", "OnMp4Click");
                     Assert.True(Ui.Pump(() => Items(home, "Download_Downloading").Length == 2));
                     Assert.All(Items(home, "Download_Downloading"), d => Assert.True(d.isWait));
                     Assert.Equal($"{Language.GetMsg("Downloading")}(2)", Ui.Get<DSkinTabPage>(home, "Tab_Downloading").Text);
@@ -199,8 +199,8 @@ namespace QuavaZa.Tests
                     Assert.True(Ui.Pump(() => Items(home, "completedPanel").Length == 2));
 
                     PubliConfig.MaxTask = 0;
-                    Click(parts[0], "_Text", "l3_Evet");
-                    Click(parts[1], "_Text", "l3_Evet");
+                    Click(parts[0], "_Text", "OnFlvClick");
+                    Click(parts[1], "_Text", "OnFlvClick");
                     Assert.True(Ui.Pump(() => Items(home, "Download_Downloading").Length == 2));
                     Ui.Answer(DialogResult.OK);
                     Ui.Call(home, "ApplyDownloadAction", 2);
@@ -224,7 +224,7 @@ namespace QuavaZa.Tests
             {
                 using (var home = OpenVideo(1001))
                 {
-                    Click(Parts(home)[0], "_Text2", "l2_Evet");
+                    Click(Parts(home)[0], "_Text2", "OnMp4Click");
                     Assert.True(Ui.Pump(() => Items(home, "Download_Downloading").Length == 1));
                 }
                 using (var home = HomeTests.Open())
@@ -253,7 +253,7 @@ namespace QuavaZa.Tests
                 using (var home = OpenVideo(1001))
                 {
                     Application.OpenForms.OfType<Control.Tips>().ToList().ForEach(t => t.Close());
-                    Click(Parts(home)[0], "_Text2", "l2_Evet");
+                    Click(Parts(home)[0], "_Text2", "OnMp4Click");
                     Assert.True(Ui.Pump(() => Application.OpenForms.OfType<Control.Tips>().Any()));
                     var tips = Application.OpenForms.OfType<Control.Tips>().First();
                     Assert.Equal(Language.GetMsg("KEY_OPENFOLDER"), Ui.Get<DSkinButton>(tips, "locateButton").Text);

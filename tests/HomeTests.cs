@@ -133,7 +133,7 @@ namespace QuavaZa.Tests
                 Assert.True(label.Visible);
                 string file = Site.NewDir() + "cover.jpg";
                 Ui.Answer(b => b.Text == "Save", form => form.Controls.OfType<ComboBox>().First(c => c.Text == "Two part lesson").Text = file);
-                Ui.Call(panel, "labelEventHandler1", label, EventArgs.Empty);
+                Ui.Call(panel, "OnCoverClick", label, EventArgs.Empty);
                 Assert.Equal(File.ReadAllBytes(Path.Combine(Site.Root, "stubs", "site", "media", "cover1002.jpg")), File.ReadAllBytes(file));
             }
         }
