@@ -70,7 +70,7 @@ namespace QuavaZa
 			this.btnQuit.Text = "退出";
 			this.btnQuit.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
 			this.btnQuit.TextPadding = 0;
-			this.btnQuit.Click += new global::System.EventHandler(this.btnMin_Click);
+			this.btnQuit.Click += new global::System.EventHandler(this.btnQuit_Click);
 			this.btnMin.AdaptImage = true;
 			this.btnMin.BaseColor = global::System.Drawing.Color.FromArgb(14, 150, 255);
 			this.btnMin.ButtonBorderColor = global::System.Drawing.Color.FromArgb(14, 150, 255);
@@ -94,7 +94,7 @@ namespace QuavaZa
 			this.btnMin.Text = "最小化";
 			this.btnMin.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
 			this.btnMin.TextPadding = 0;
-			this.btnMin.Click += new global::System.EventHandler(this.close_yes);
+			this.btnMin.Click += new global::System.EventHandler(this.btnMin_Click);
 			base.AutoScaleDimensions = new global::System.Drawing.SizeF(6f, 13f);
 			base.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Font;
 			this.CanResize = false;
@@ -157,19 +157,15 @@ namespace QuavaZa
 			this.title.Left = (base.Width - this.title.Width)/2;
 		}
 		
-		/// <summary>
-		/// Wired to btnQuit, so that button reports -1.
-		/// </summary>
-		private void btnMin_Click(object sender, EventArgs e)
+		/// <summary>Quit: reports -1.</summary>
+		private void btnQuit_Click(object sender, EventArgs e)
 		{
 			this.type = -1;
 			this.Close();
 		}
 		
-		/// <summary>
-		/// Wired to btnMin, so that button reports 1.
-		/// </summary>
-		private void close_yes(object sender, EventArgs e)
+		/// <summary>Minimise: reports 1.</summary>
+		private void btnMin_Click(object sender, EventArgs e)
 		{
 			this.type = 1;
 			this.Close();

@@ -8,11 +8,11 @@ namespace QuavaZa
     public class Login : DSkin.Forms.DSkinForm
     {
         private bool isgainCodeImageFirst = true;
-        private bool isLogin = false;
+        private bool isLoggingIn = false;
         private bool isRefreshCodeImage = false;
-        private bool istLogin = true;
+        private bool showOverlayHover = true;
         private bool isLoginPage = true;
-        private bool isLoginOut = true;
+        private bool isPasswordMode = true;
         private long QrTimeStamp = 0;
 
         private System.ComponentModel.IContainer components = null;
@@ -43,23 +43,23 @@ namespace QuavaZa
         /// <summary>
         /// Shared by all three text boxes. The casts require each box's parent to be a DSkinPanel.
         /// </summary>
-        private void txtPassword_Enter(object o, EventArgs e)
+        private void txtField_Enter(object o, EventArgs e)
         {
             ((TextBox)o).Parent.BackColor = Color.FromArgb(248, 250, 253);
-            ((((TextBox)o).Parent as DSkin.Controls.DSkinPanel) as DSkin.Controls.DSkinPanel).Borders.AllColor = Color.FromArgb(0,161,214);
+            (((TextBox)o).Parent as DSkin.Controls.DSkinPanel).Borders.AllColor = Color.FromArgb(0,161,214);
         }
 
-        private void txtPassword_Leave(object o, EventArgs e)
+        private void txtField_Leave(object o, EventArgs e)
         {
             ((TextBox)o).Parent.BackColor = Color.FromArgb(237, 242, 249);
-            ((((TextBox)o).Parent as DSkin.Controls.DSkinPanel) as DSkin.Controls.DSkinPanel).Borders.AllColor = Color.FromArgb(198, 216, 242);
+            (((TextBox)o).Parent as DSkin.Controls.DSkinPanel).Borders.AllColor = Color.FromArgb(198, 216, 242);
         }
 
         /// <summary>
         /// Clicking a field panel focuses its first child, which is the text box each panel holds
         /// as its only control.
         /// </summary>
-        private void dSkinDXPanel1_Click(object o, EventArgs e)
+        private void pnlField_Click(object o, EventArgs e)
         {
             ((DSkin.Controls.DSkinPanel)o).Controls[0].Focus();
         }
@@ -83,12 +83,12 @@ namespace QuavaZa
                     Dal.bi.Login.GetVerCodeImage();
                 }
                 CodeImage = Dal.bi.Login.GetVerCodeImage();
-                UiInvoker dlgtupdateCaptch = delegate ()
+                UiInvoker update = delegate ()
                 {
                     pnlCaptchaImage.BackgroundImage = CodeImage;
                     lblCaptchaLoading.Visible = false;
                 };
-                Invoke(dlgtupdateCaptch);
+                Invoke(update);
             }
             catch { }
 
@@ -103,15 +103,15 @@ namespace QuavaZa
             {
                 Image QrImage;
                 QrImage = Dal.bi.Login.GetQrImage();
-                istLogin = true;
+                showOverlayHover = true;
                 isRefreshCodeImage = false;
 
-                UiInvoker dlgtupdateCaptch = delegate ()
+                UiInvoker update = delegate ()
                 {
                     pnlQrOverlay.BackgroundImage = null;
                     pnlQrImage.BackgroundImage = QrImage;
                 };
-                Invoke(dlgtupdateCaptch);
+                Invoke(update);
             }
             catch { }
         }
@@ -126,7 +126,7 @@ namespace QuavaZa
             {
                 string code;
                 code = Dal.bi.Login.GetLoginInfoHeart();
-                UiInvoker dlgtupdateCaptch = delegate ()
+                UiInvoker update = delegate ()
                 {
                     switch (code)
                     {
@@ -139,7 +139,7 @@ namespace QuavaZa
                             pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource09();
                             // False keeps the overlay's hover handlers from replacing the status
                             // image.
-                            istLogin = false;
+                            showOverlayHover = false;
                             break;
                         case "86101":
                             break;
@@ -156,7 +156,7 @@ namespace QuavaZa
                             lblQrStatus.Text = Common.Language.GetMsg("QrCodeWait");
                             lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
                             pnlQrOverlay.BackgroundImage = Properties.Resources.MirlAAuTPs();
-                            istLogin = false;
+                            showOverlayHover = false;
                             break;
                         default:
                             Heart.Enabled = false;
@@ -164,7 +164,7 @@ namespace QuavaZa
                             break;
                     }
                 };
-                Invoke(dlgtupdateCaptch);
+                Invoke(update);
             }
             catch { }
         }
@@ -175,8 +175,8 @@ namespace QuavaZa
             string Data = Dal.bi.Login.LoginBilibili(((string[])o)[0], ((string[])o)[1], ((string[])o)[2]);
             // Cleared before the UI update, so a new click is accepted once the form is enabled
             // again.
-            isLogin = false;
-            UiInvoker dlgtupdateCaptch = delegate ()
+            isLoggingIn = false;
+            UiInvoker update = delegate ()
             {
                 Enabled = true;
                 switch (Data)
@@ -207,7 +207,7 @@ namespace QuavaZa
                         break;
                 }
             };
-            Invoke(dlgtupdateCaptch);
+            Invoke(update);
         }
 
         private void Login_Load(object sender, EventArgs e)
@@ -244,7 +244,7 @@ namespace QuavaZa
         {
             // Ignores clicks while a request is in flight. Enabled = false below also blocks input
             // until LoginReq restores it.
-            if (isLogin) return;
+            if (isLoggingIn) return;
             if (txtName.Text.Trim() == "")
             {
                 MessageBox.Show(Common.Language.GetMsg("UserInputError"), Common.Language.GetMsg("Mistake"));
@@ -262,7 +262,7 @@ namespace QuavaZa
             }
             btnLogin.Text = Common.Language.GetMsg("Logining");
             Enabled = false;
-            isLogin = true;
+            isLoggingIn = true;
             ParameterizedThreadStart pts = new ParameterizedThreadStart(LoginReq);
             Thread td = new Thread(pts);
             // The name and captcha are trimmed when they are sent, as the emptiness checks above
@@ -282,16 +282,16 @@ namespace QuavaZa
         {
             // Polls only in QR mode and only while the current code is not waiting for a refresh.
             // Heart.Interval is 3000 ms.
-            if (isRefreshCodeImage || isLoginOut) return;
+            if (isRefreshCodeImage || isPasswordMode) return;
             new Thread(gainLoginInfoHeart).Start();
         }
 
         /// <summary>
-        /// Toggles between password mode (isLoginOut true) and QR mode.
+        /// Toggles between password mode (isPasswordMode true) and QR mode.
         /// </summary>
         private void pnlSwitch_Click(object sender, EventArgs e)
         {
-            if (isLoginOut)
+            if (isPasswordMode)
             {
                 pnlName.Visible = false;
                 pnlPassword.Visible = false;
@@ -326,11 +326,11 @@ namespace QuavaZa
                     lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
                     pnlQrOverlay.BackgroundImage = null;
 
-                    istLogin = true;
+                    showOverlayHover = true;
                     isLoginPage = false;
                 }
                 pnlSwitch.BackgroundImage = Properties.Resources.BitmapResource05();
-                isLoginOut = false;
+                isPasswordMode = false;
             }
             else
             {
@@ -345,17 +345,17 @@ namespace QuavaZa
                 pnlQrImage.Visible = false;
                 lblQrStatus.Visible = false;
                 pnlSwitch.BackgroundImage = Properties.Resources.BitmapResource08();
-                isLoginOut = true;
+                isPasswordMode = true;
             }
         }
 
         /// <summary>
-        /// The switch icon depends on isLoginOut, so hovering and leaving always match the current
+        /// The switch icon depends on isPasswordMode, so hovering and leaving always match the current
         /// mode.
         /// </summary>
         private void pnlSwitch_MouseEnter(object sender, EventArgs e)
         {
-            if (isLoginOut)
+            if (isPasswordMode)
             {
                 pnlSwitch.BackgroundImage = Properties.Resources.BitmapResource08();
             }
@@ -367,7 +367,7 @@ namespace QuavaZa
 
         private void pnlSwitch_MouseLeave(object sender, EventArgs e)
         {
-            if (isLoginOut)
+            if (isPasswordMode)
             {
                 pnlSwitch.BackgroundImage = Properties.Resources.BitmapResource06();
             }
@@ -390,7 +390,7 @@ namespace QuavaZa
         private void pnlQrOverlay_MouseEnter(object sender, EventArgs e)
         {
             // The hover image is only shown while no status image occupies the overlay.
-            if (istLogin)
+            if (showOverlayHover)
             {
                 pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource11();
             }
@@ -399,7 +399,7 @@ namespace QuavaZa
 
         private void pnlQrOverlay_MouseLeave(object sender, EventArgs e)
         {
-            if (istLogin)
+            if (showOverlayHover)
             {
                 pnlQrOverlay.BackgroundImage = null;
             }
@@ -412,7 +412,7 @@ namespace QuavaZa
         private void Login_FormClosing(object o, FormClosingEventArgs e)
         {
             isLoginPage = true;
-            isLoginOut = true;
+            isPasswordMode = true;
             Heart.Enabled = false;
         }
 
@@ -466,7 +466,7 @@ namespace QuavaZa
             pnlName.Size = new Size(300, 38);
             pnlName.TabIndex = 0;
             pnlName.Text = StringResolver.JxwlqcXLXv(2122);
-            pnlName.Click += new EventHandler(dSkinDXPanel1_Click);
+            pnlName.Click += new EventHandler(pnlField_Click);
             // 
             // txtName
             // 
@@ -482,8 +482,8 @@ namespace QuavaZa
             txtName.WaterFont = new Font(StringResolver.JxwlqcXLXv(0), 10f);
             txtName.WaterText = StringResolver.JxwlqcXLXv(12336);
             txtName.WaterTextOffset = new Point(0, 0);
-            txtName.Enter += new EventHandler(txtPassword_Enter);
-            txtName.Leave += new EventHandler(txtPassword_Leave);
+            txtName.Enter += new EventHandler(txtField_Enter);
+            txtName.Leave += new EventHandler(txtField_Leave);
             // 
             // pnlPassword
             // 
@@ -500,7 +500,7 @@ namespace QuavaZa
             pnlPassword.Size = new Size(300, 38);
             pnlPassword.TabIndex = 1;
             pnlPassword.Text = StringResolver.JxwlqcXLXv(2392);
-            pnlPassword.Click += new EventHandler(dSkinDXPanel1_Click);
+            pnlPassword.Click += new EventHandler(pnlField_Click);
             // 
             // txtPassword
             // 
@@ -517,8 +517,8 @@ namespace QuavaZa
             txtPassword.WaterFont = new Font(StringResolver.JxwlqcXLXv(0), 10f);
             txtPassword.WaterText = StringResolver.JxwlqcXLXv(12388);
             txtPassword.WaterTextOffset = new Point(0, 0);
-            txtPassword.Enter += new EventHandler(txtPassword_Enter);
-            txtPassword.Leave += new EventHandler(txtPassword_Leave);
+            txtPassword.Enter += new EventHandler(txtField_Enter);
+            txtPassword.Leave += new EventHandler(txtField_Leave);
             // 
             // pnlCaptcha
             // 
@@ -535,7 +535,7 @@ namespace QuavaZa
             pnlCaptcha.Size = new Size(174, 38);
             pnlCaptcha.TabIndex = 2;
             pnlCaptcha.Text = StringResolver.JxwlqcXLXv(2616);
-            pnlCaptcha.Click += new EventHandler(dSkinDXPanel1_Click);
+            pnlCaptcha.Click += new EventHandler(pnlField_Click);
             // 
             // txtCaptcha
             // 
@@ -551,9 +551,9 @@ namespace QuavaZa
             txtCaptcha.WaterFont = new Font(StringResolver.JxwlqcXLXv(0), 10f);
             txtCaptcha.WaterText = StringResolver.JxwlqcXLXv(12424);
             txtCaptcha.WaterTextOffset = new Point(0, 0);
-            txtCaptcha.Enter += new EventHandler(txtPassword_Enter);
+            txtCaptcha.Enter += new EventHandler(txtField_Enter);
             txtCaptcha.KeyUp += new KeyEventHandler(txtCaptcha_KeyUp);
-            txtCaptcha.Leave += new EventHandler(txtPassword_Leave);
+            txtCaptcha.Leave += new EventHandler(txtField_Leave);
             // 
             // pnlCaptchaImage
             // 
