@@ -109,7 +109,7 @@ namespace Control
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString(), Common.Language.GetMsg("KEY_TIPS"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, Common.Language.GetMsg("KEY_TIPS"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
             }
         }
 
@@ -122,7 +122,7 @@ namespace Control
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString(), Common.Language.GetMsg("KEY_TIPS"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, Common.Language.GetMsg("KEY_TIPS"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
             }
         } 
 

@@ -64,7 +64,7 @@ namespace QuavaZa
 						}
 					}
 				} catch (Exception ex) {
-					Context.Host.ShowMessageBox(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
+					Context.Host.ShowMessageBox(ex.Message, Language.GetMsg("DownDramaFiled"), true);
 				}
 			}
 		}
@@ -100,7 +100,7 @@ namespace QuavaZa
 					}
 					Context.Host.SetControlValue(dskinTabPage, "ISSP", list, "SP");
 				} catch (Exception ex) {
-					Context.Host.ShowMessageBox(ex.Message.ToString(), Language.GetMsg("DownDramaFiled"), true);
+					Context.Host.ShowMessageBox(ex.Message, Language.GetMsg("DownDramaFiled"), true);
 				}
 			}
 		}

@@ -245,7 +245,7 @@ namespace QuavaZa
                         DSkinTextBox tmp = item as DSkinTextBox;
                         if (tmp.Name == maxSpeedBox.Name)
                         {
-                            ConfigList.Add(tmp.Name, tmp.Text.ToString());
+                            ConfigList.Add(tmp.Name, tmp.Text);
                         }
                     }
                 }
@@ -255,7 +255,7 @@ namespace QuavaZa
             }
             catch (System.Exception ex)
             {
-                ShowMessageBox(ex.Message.ToString(), Language.GetMsg("base21"), true);
+                ShowMessageBox(ex.Message, Language.GetMsg("base21"), true);
             }
         }
 
@@ -282,7 +282,7 @@ namespace QuavaZa
                             // handlers see a programmatic change and do not save the file again
                             // while it is still being loaded.
                             obj.Tag = false;
-                            if (obj.GetType() == typeof(DSkinCheckBox)) (obj as DSkinCheckBox).Checked = (bool)item.Value;
+                            (obj as DSkinCheckBox).Checked = (bool)item.Value;
                             obj.Tag = null;
                         }
                         if (obj.GetType() == typeof(DSkinLabel))

@@ -27,7 +27,7 @@ namespace QuavaZa
             Thread.Sleep(5000);
             try
             {
-                UpdateChecker funcBlock = new UpdateChecker();
+                UpdateChecker checker = new UpdateChecker();
                 string fileName = Application.StartupPath + "\\dlaskdowndate";
                 RefreshCallback callback;
                 string mystring;
@@ -41,37 +41,36 @@ namespace QuavaZa
                         return;
                     }
                 }
-                funcBlock.WebC = new WebClient();
-                funcBlock.WebC.Encoding = Encoding.UTF8;
-                mystring = funcBlock.WebC.DownloadString(PubliConfig.UpdataUrl);
-                funcBlock.Dic = JsonToDictionary.ToDictionary(mystring);
-                funcBlock.UseUpdate = false;
-                callback = funcBlock.CheckForUpdates;
+                checker.WebC = new WebClient();
+                checker.WebC.Encoding = Encoding.UTF8;
+                mystring = checker.WebC.DownloadString(PubliConfig.UpdataUrl);
+                checker.Dic = JsonToDictionary.ToDictionary(mystring);
+                checker.UseUpdate = false;
+                callback = checker.CheckForUpdates;
                 // The version comparison runs on the UI thread through Invoke. It sets UseUpdate,
                 // which is read again on this thread right after Invoke returns.
                 Invoke(callback);
-                if (funcBlock.UseUpdate)
+                if (checker.UseUpdate)
                 {
                     // The stamp is written only when an update was found. A check that finds
                     // nothing does not hold off the next one.
                     File.WriteAllText(Application.StartupPath + "\\dlaskdowndate", NewC.ConvertDateTimeInt(DateTime.Now).ToString());
-                    callback = funcBlock.PromptAndDownloadUpdate;
+                    callback = checker.PromptAndDownloadUpdate;
                     Invoke(callback);
                 }
             }
             catch (Exception ex)
             {
-                Exception exception = ex;
-                MessageBox.Show(exception.Message.ToString(), Language.GetMsg("CheckUpdata"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                MessageBox.Show(ex.Message, Language.GetMsg("CheckUpdata"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DownloadFfmpeg()
         {
-            FfmpegCheckContext funcBlock = new FfmpegCheckContext();
-            funcBlock.Host = this;
-            funcBlock.Msg = "";
+            FfmpegCheckContext ffmpegCheck = new FfmpegCheckContext();
+            ffmpegCheck.Host = this;
+            ffmpegCheck.Msg = "";
             int num = 0;
             RefreshCallback callback;
             try
@@ -100,12 +99,11 @@ namespace QuavaZa
             }
             catch (Exception ex)
             {
-                Exception exception = ex;
-                funcBlock.Msg = exception.Message.ToString();
+                ffmpegCheck.Msg = ex.Message;
             }
             // On a match or an exception the status is handed to the UI thread. An exception
             // leaves its message in Msg. The error-notice path returns early and skips this step.
-            callback = funcBlock.ApplyStatusMessage;
+            callback = ffmpegCheck.ApplyStatusMessage;
             Invoke(callback);
         }
 
@@ -164,12 +162,12 @@ namespace QuavaZa
         {
             try
             {
-                UserInfoContext funcBlock = new UserInfoContext();
-                funcBlock.Host = this;
+                UserInfoContext userInfo = new UserInfoContext();
+                userInfo.Host = this;
                 CurrentUser = new User();
-                funcBlock.UInfo = CurrentUser.getUserInfo();
+                userInfo.UInfo = CurrentUser.getUserInfo();
                 isLoggedIn = CurrentUser.IsLogin;
-                RefreshCallback callback = funcBlock.UpdateUserInfo;
+                RefreshCallback callback = userInfo.UpdateUserInfo;
                 Invoke(callback);
                 // isLoaded is cleared only after the user info has been pushed to the UI.
                 isLoaded = false;
@@ -256,17 +254,16 @@ namespace QuavaZa
                         text = NewC.GET_HTTP(PubliConfig.NewsUrl + new Random().NextDouble().ToString(), "", false);
                         array = Regex.Split(text, "\r\n");
                     }
-                    string[] array2 = array;
                     // Each line is "title,message,r|g|b[,delayMs]". A malformed line throws and
                     // falls into the catch, which waits 5 seconds and moves on to the next line.
-                    foreach (string text2 in array2)
+                    foreach (string text2 in array)
                     {
                         try
                         {
-                            NewsItemContext funcBlock = new NewsItemContext();
-                            funcBlock.Host = this;
-                            funcBlock.Title = text2.Split(',')[0];
-                            funcBlock.Msg = text2.Split(',')[1];
+                            NewsItemContext newsItem = new NewsItemContext();
+                            newsItem.Host = this;
+                            newsItem.Title = text2.Split(',')[0];
+                            newsItem.Msg = text2.Split(',')[1];
                             string text3 = text2.Split(',')[2];
                             int millisecondsTimeout = 5000;
                             try
@@ -281,8 +278,8 @@ namespace QuavaZa
                             int r = Convert.ToInt32(text3.Split('|')[0]);
                             int g = Convert.ToInt32(text3.Split('|')[1]);
                             int b = Convert.ToInt32(text3.Split('|')[2]);
-                            funcBlock.C = Color.FromArgb(r, g, b);
-                            RefreshCallback callback = funcBlock.ApplyNoticeLabel;
+                            newsItem.C = Color.FromArgb(r, g, b);
+                            RefreshCallback callback = newsItem.ApplyNoticeLabel;
                             Invoke(callback);
                             Thread.Sleep(millisecondsTimeout);
                         }
@@ -326,7 +323,7 @@ namespace QuavaZa
                 }
             }
             // The item's Tag holds P. Every label inside it gets the shared click handler.
-            object obj = new object();
+            System.Windows.Forms.Control obj;
             if (!anim)
             {
                 obj = new PInfo();
@@ -335,24 +332,24 @@ namespace QuavaZa
             {
                 obj = new AnimeP();
             }
-            ((System.Windows.Forms.Control)obj).Tag = P;
-            foreach (object child in ((System.Windows.Forms.Control)obj).Controls)
+            obj.Tag = P;
+            foreach (object child in obj.Controls)
             {
                 if (child.GetType() == typeof(DSkinLabel))
                 {
-                    ((System.Windows.Forms.Control)(child as DSkinLabel)).Click += OnInfoLabelClick;
+                    (child as DSkinLabel).Click += OnInfoLabelClick;
                 }
             }
-            ((System.Windows.Forms.Control)obj).Controls.Find("title", true)[0].Text = title;
+            obj.Controls.Find("title", true)[0].Text = title;
             dSkinFlowLayoutPanel.AutoSize = true;
             if (PubliConfig.Debug)
             {
                 DebugTextBox.Text = $"width={dSkinFlowLayoutPanel.Width}" + DebugTextBox.Text;
             }
             // The 6 px added to the height gives the item room below it inside the panel.
-            dSkinFlowLayoutPanel.Height = ((System.Windows.Forms.Control)obj).Height + 6;
-            ((System.Windows.Forms.Control)obj).Enabled = true;
-            dSkinFlowLayoutPanel.Controls.Add((System.Windows.Forms.Control)obj);
+            dSkinFlowLayoutPanel.Height = obj.Height + 6;
+            obj.Enabled = true;
+            dSkinFlowLayoutPanel.Controls.Add(obj);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -375,29 +372,28 @@ namespace QuavaZa
                     break;
                 }
             }
-            object obj = new object();
-            obj = new PInfo();
-            ((System.Windows.Forms.Control)obj).Tag = P;
-            foreach (object child in ((System.Windows.Forms.Control)obj).Controls)
+            System.Windows.Forms.Control obj = new PInfo();
+            obj.Tag = P;
+            foreach (object child in obj.Controls)
             {
                 if (child.GetType() == typeof(DSkinLabel))
                 {
-                    ((System.Windows.Forms.Control)(child as DSkinLabel)).Click += OnInfoLabelClick;
+                    (child as DSkinLabel).Click += OnInfoLabelClick;
                 }
             }
-            ((System.Windows.Forms.Control)obj).Controls.Find("title", true)[0].Text = "等待中";
+            obj.Controls.Find("title", true)[0].Text = "等待中";
             // While the panel holds fewer than four items, it gets a fixed width, which is the
             // form width less one item's width. From the fourth item on, it sizes itself.
             if (dSkinFlowLayoutPanel.Controls.Count < 4)
             {
                 dSkinFlowLayoutPanel.AutoSize = false;
-                dSkinFlowLayoutPanel.Width = base.Width - ((System.Windows.Forms.Control)obj).Width;
-                dSkinFlowLayoutPanel.Height = ((System.Windows.Forms.Control)obj).Height + 6;
+                dSkinFlowLayoutPanel.Width = base.Width - obj.Width;
+                dSkinFlowLayoutPanel.Height = obj.Height + 6;
             }
             else
                 dSkinFlowLayoutPanel.AutoSize = true;
-            ((System.Windows.Forms.Control)obj).Enabled = true;
-            dSkinFlowLayoutPanel.Controls.Add((System.Windows.Forms.Control)obj);
+            obj.Enabled = true;
+            dSkinFlowLayoutPanel.Controls.Add(obj);
             dSkinFlowLayoutPanel.Invalidate();
         }
 
@@ -406,7 +402,7 @@ namespace QuavaZa
         {
             try
             {
-                OpenVideoTab((((System.Windows.Forms.Control)(sender as DSkinLabel)).Tag as BilibiliPInfo).Av);
+                OpenVideoTab(((sender as DSkinLabel).Tag as BilibiliPInfo).Av);
             }
             catch
             {
@@ -435,7 +431,7 @@ namespace QuavaZa
             // counts up by one on each tick.
             if (!(downloadCount < PubliConfig.JitterNumber))
             {
-                statusTab.Text = $"{Language.GetMsg("BiliHotMark")}";
+                statusTab.Text = Language.GetMsg("BiliHotMark");
                 downloadCount = 0;
                 Tab_Main.Invalidate();
             }
@@ -443,9 +439,9 @@ namespace QuavaZa
             {
                 downloadCount++;
                 if (statusTab.Text.StartsWith("."))
-                    statusTab.Text = $"{Language.GetMsg("BiliHotMark")}";
+                    statusTab.Text = Language.GetMsg("BiliHotMark");
                 else
-                    statusTab.Text = $"{Language.GetMsg("BiliHotMark")}";
+                    statusTab.Text = Language.GetMsg("BiliHotMark");
                 Tab_Main.Invalidate();
             }
         }
@@ -534,7 +530,7 @@ namespace QuavaZa
         {
             try
             {
-                Process.Start(((System.Windows.Forms.Control)(sender as DSkinLabel)).Tag.ToString());
+                Process.Start((sender as DSkinLabel).Tag.ToString());
             }
             catch
             {
@@ -578,7 +574,7 @@ namespace QuavaZa
             {
                 e.Cancel = true;
                 CloseMessage closeMessage = new CloseMessage();
-                ((Form)closeMessage).ShowDialog();
+                closeMessage.ShowDialog();
                 switch (closeMessage.type)
                 {
                     case -1:
@@ -704,7 +700,7 @@ namespace QuavaZa
                             }
                             else
                             {
-                                ShowBalloonTip($"{Language.GetMsg("AutoGetVideoID")}", text2);
+                                ShowBalloonTip(Language.GetMsg("AutoGetVideoID"), text2);
                             }
                         }
                     }

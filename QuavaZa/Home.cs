@@ -158,7 +158,7 @@ namespace QuavaZa
             }
             catch (Exception ex)
             {
-                ShowMessageBox(Common.Language.GetMsg(StringResolver.GetStr(4150)) + ex.Message.ToString(), StringResolver.GetStr(4184), true);
+                ShowMessageBox(Common.Language.GetMsg(StringResolver.GetStr(4150)) + ex.Message, StringResolver.GetStr(4184), true);
             }
         }
         private void ApplyLocalizedTexts()
@@ -198,7 +198,7 @@ namespace QuavaZa
         {
             try
             {
-                string dum1 = NewC.Get_MD5(StringResolver.GetStr(5640), false);
+                NewC.Get_MD5(StringResolver.GetStr(5640), false);
             }
             catch (Exception ex)
             {

@@ -215,7 +215,7 @@ namespace Common
                 }
                 catch (Exception Ex)
                 {
-                    Console.WriteLine(Ex.Message.ToString());
+                    Console.WriteLine(Ex.Message);
                 }
             }
             // When no link gives a length, the download fails instead of fetching nothing.
