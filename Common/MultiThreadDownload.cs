@@ -338,7 +338,7 @@ namespace Common
         /// <param name="o">开始和结束位置</param>
         private void Down(object o)
         {
-            int mm = 0;
+            int readThisTry = 0;
             string pp = PubliConfig.TempDir;
             // This path uses only the thread name, so it differs from the block paths built in
             // ExexRun.
@@ -351,18 +351,18 @@ namespace Common
             }
             else
             {
-                string pathh111 = PubliConfig.TempDir + "\\" + "temp";
-                if (!Directory.Exists(pathh111)) Directory.CreateDirectory(pathh111);
+                string probeDir = PubliConfig.TempDir + "\\" + "temp";
+                if (!Directory.Exists(probeDir)) Directory.CreateDirectory(probeDir);
                 FileStream percentFile;
-                string ppp = "";
+                string probeFile = "";
                 // Keeps trying random file names under temp every 100 ms until one can be created.
                 // The probe file is closed and deleted right after.
                 while (true)
                 {
                     try
                     {
-                        ppp = pathh111 + "\\" + rand.NextDouble().ToString();
-                        percentFile = new FileStream(ppp, FileMode.Create);
+                        probeFile = probeDir + "\\" + rand.NextDouble().ToString();
+                        percentFile = new FileStream(probeFile, FileMode.Create);
                     }
                     catch
                     {
@@ -383,7 +383,7 @@ namespace Common
                     percentFile.Close();
                     try
                     {
-                        File.Delete(ppp);
+                        File.Delete(probeFile);
                     }
                     catch { }
                     if (!File.Exists(tempFile))
@@ -452,16 +452,16 @@ namespace Common
                                 {
                                     m_DownloadSize += readLen;//记录已下载的大小
                                 }
-                                mm += readLen;
+                                readThisTry += readLen;
                             }
                         }
                         percentFile.Close();
                         req.Abort();
                     }
-                    FileInfo pp111 = new FileInfo(tempFile);
+                    FileInfo block = new FileInfo(tempFile);
                     // A short block falls through to the retry log without a new download in this
                     // call.
-                    if (pp111.Exists && pp111.Length - 1 == (numArrary[1] - numArrary[0]))
+                    if (block.Exists && block.Length - 1 == (numArrary[1] - numArrary[0]))
                     {
                         return;
                     }
@@ -476,10 +476,10 @@ namespace Common
                     {
                         // Bytes counted during the failed attempt are removed from progress before
                         // curl downloads the block again.
-                        m_DownloadSize -= mm;
+                        m_DownloadSize -= readThisTry;
                     }
                     percentFile.Close();
-                    log(String.Format("下载出错重试5次,当前已重试{0}次", ex.Message.ToString(), ++reryNum));
+                    log(String.Format("下载出错重试5次,当前已重试{0}次", ex.Message, ++reryNum));
                     CurlDown(o);
                     log("下载重试当前线程个数");
                 }
@@ -647,10 +647,10 @@ namespace Common
                 }
                 catch (Exception ex)
                 {
-                    log(String.Format("文件块下载出错:{0},当前已重试{1}次", ex.Message.ToString(), retryCount));
+                    log(String.Format("文件块下载出错:{0},当前已重试{1}次", ex.Message, retryCount));
                     if (retryCount++ < 100)
                     {
-                        log(String.Format("重新下载文件块:{0}", ex.Message.ToString()));
+                        log(String.Format("重新下载文件块:{0}", ex.Message));
                         continue;
                     }
                     DownFailed();
@@ -744,7 +744,7 @@ namespace Common
                 {
                     // The merge is tried up to 5 times, 2 seconds apart, before the job is marked
                     // failed.
-                    log(String.Format("文件块合并出错重试5次,当前{1}次,{0}", ex.Message.ToString(), (reryNum2 + 1)));
+                    log(String.Format("文件块合并出错重试5次,当前{1}次,{0}", ex.Message, (reryNum2 + 1)));
                     Thread.Sleep(2000);
                     reryNum2++;
                     if (reryNum2 < 5)

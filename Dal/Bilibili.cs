@@ -29,7 +29,7 @@ namespace Dal
         public static Mode.BilibiliVideo GetVideoInfo(int Av,int Page=1)
         {
             #region 第一次获取视频信息
-            bool isVip = true;
+            bool isApiData = true;
             Mode.BilibiliVideo video = new Mode.BilibiliVideo();
 
             // The sign is the MD5 of this exact query text followed by the secret, so the
@@ -45,11 +45,11 @@ namespace Dal
             }
             // The API answer counts as refused when it holds one of these codes, is empty, or
             // contains one of the listed page markers. In that case the web page is read with the
-            // login cookie instead, and isVip is set to false so ParseData treats the text as
+            // login cookie instead, and isApiData is set to false so ParseData treats the text as
             // HTML.
             if (result.Contains("\"code\":2")||result.Contains("\"code\":4")|| result.Contains("\"code\":403")||result==""||result.Contains("è®¿é—®æƒé™")||result.Contains("æ²¡æ‰¾åˆ°")|| result.Contains("notFoundPage"))
             {
-                isVip = false;
+                isApiData = false;
                 result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt,Av), PubliConfig.BilibiliCookie, PubliConfig.Debug);
                 if (PubliConfig.Debug)
                 {
@@ -71,17 +71,17 @@ namespace Dal
                 result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
             }
             // If parsing the API answer fails, a second attempt reads the HTML page. If the text
-            // was already HTML (isVip is false), the failure goes to the caller.
+            // was already HTML (isApiData is false), the failure goes to the caller.
             try
             {
-                video=Dal.Data.ParseData(result, Av,isVip);
+                video=Dal.Data.ParseData(result, Av,isApiData);
             }
             catch
             {
-                if (isVip)
+                if (isApiData)
                 {
                     //尝试第二次HTML获取
-                    isVip = false;
+                    isApiData = false;
                     result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
                     // This is the same dead-video redirect as above. It is repeated because this
                     // path fetches the page fresh.
@@ -96,7 +96,7 @@ namespace Dal
                         Av = av;
                         result = NewC.GET_HTTP(string.Format("{0}://www.bilibili.com/video/av{1}", PubliConfig.HttpProt, Av), PubliConfig.BilibiliCookie, false);
                     }
-                    video = Data.ParseData(result, Av, isVip);
+                    video = Data.ParseData(result, Av, isApiData);
                 }
                 else throw;
             }

@@ -80,7 +80,7 @@ namespace Launcher
                 {
                     error = string.Format("System.Exception:{0}", ex);
                 }
-                MessageBox.Show("界面 捕获到未处理异常:" + ex.Message.ToString(), "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("界面 捕获到未处理异常:" + ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -97,39 +97,39 @@ namespace Launcher
             {
                 error = string.Format("System.Exception:{0}", e);
             }
-            string downPath = Application.StartupPath + "/error.txt";
-            string[] downMessage = new[] { "webclient", "gdi+", "外部", "types", "private.uri", "invalidoperationexcept", "8000ffff", "80004005" };
-            if (File.Exists(downPath))
+            string errorStampPath = Application.StartupPath + "/error.txt";
+            string[] repairMarkers = new[] { "webclient", "gdi+", "外部", "types", "private.uri", "invalidoperationexcept", "8000ffff", "80004005" };
+            if (File.Exists(errorStampPath))
             {
-                if (Common.NewC.ConvertDateTimeInt(DateTime.Now) - Convert.ToInt32(File.ReadAllText(downPath)) < 600)
+                if (Common.NewC.ConvertDateTimeInt(DateTime.Now) - Convert.ToInt32(File.ReadAllText(errorStampPath)) < 600)
                 {
-                    downMessage = new string[] { };
+                    repairMarkers = new string[] { };
                 }
             }
-            foreach (string l in downMessage)
+            foreach (string l in repairMarkers)
             {
-                if (ex.Message.ToString().ToLower().Replace("\r\n", "").Contains(l))
+                if (ex.Message.ToLower().Replace("\r\n", "").Contains(l))
                 {
                     string updatepath = Application.StartupPath + "/QuavaZa_Update.exe";
-                    System.Windows.Forms.MessageBox.Show("程序运行出错！ 错误信息：" + ex.Message.ToString() + "\r\n点击确定，开始下载修复", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    System.Windows.Forms.MessageBox.Show("程序运行出错！ 错误信息：" + ex.Message + "\r\n点击确定，开始下载修复", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     if (File.Exists(updatepath))
                     {
                         System.Diagnostics.Process.Start(updatepath);
                     }
                     else
                     {
-                        string dadress = "http://download.quavaza.com/QuavaZa_Update.exe?q=" + new Random().NextDouble().ToString();
+                        string address = "http://download.quavaza.com/QuavaZa_Update.exe?q=" + new Random().NextDouble().ToString();
                         WebClient w = new WebClient();
-                        w.DownloadFile(dadress, updatepath);
+                        w.DownloadFile(address, updatepath);
                         System.Diagnostics.Process.Start(updatepath);
                     }
-                    File.WriteAllText(downPath, Common.NewC.ConvertDateTimeInt(DateTime.Now).ToString());
+                    File.WriteAllText(errorStampPath, Common.NewC.ConvertDateTimeInt(DateTime.Now).ToString());
                     Environment.Exit(0);
 
                 }
             }
 
-            System.Windows.Forms.MessageBox.Show("程序运行出错！ 错误信息：" + ex.Message.ToString(), "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            System.Windows.Forms.MessageBox.Show("程序运行出错！ 错误信息：" + ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         static void OnUnhandledException(Object sender, UnhandledExceptionEventArgs e)
         {
@@ -144,7 +144,7 @@ namespace Launcher
             {
                 error = string.Format("System.Exception:{0}", e);
             }
-            MessageBox.Show("运行出现异常，错误信息：" + ex.Message.ToString(), "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show("运行出现异常，错误信息：" + ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         static void EnsureDirectories()
