@@ -130,8 +130,7 @@ namespace Control
         }
         
         /// <summary>
-        /// Each label's top is the panel height times its zoomTop, e.g. height 200 with 0.35 gives
-        /// 70.
+        /// Each label's top is the panel height times its zoomTop.
         /// </summary>
         protected override void OnSizeChanged(EventArgs e)
         {

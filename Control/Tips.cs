@@ -66,7 +66,7 @@ namespace Control
             this.Location = new Point(workingArea.Width - this.Width, workingArea.Height - this.CaptionHeight);
 
             slideTimer.Interval = 100;
-            slideTimer.Tick += new EventHandler(timer1_Tick);
+            slideTimer.Tick += new EventHandler(slideTimer_Tick);
             slideTimer.Enabled = true;
 
             closeTimer.Interval = 5000;
@@ -85,14 +85,12 @@ namespace Control
             Init();
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void slideTimer_Tick(object sender, EventArgs e)
         {
             // Only the first tick waits 100 ms; every later tick runs 10 ms apart, so the slide
             // takes about 0.3 seconds.
             slideTimer.Interval = 10;
-            // Moves 21 steps, one per tick, but the 21st tick stops without moving, so the notice
-            // rises 20 steps in all. Example: Height 170 and CaptionHeight 30 give 140 / 20 = 7
-            // pixels a step, 140 in total.
+            // The notice rises in 20 steps, one a tick; the 21st tick stops the slide.
             if (++slideStep > 20) 
             {
                 slideTimer.Stop();

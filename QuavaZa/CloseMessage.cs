@@ -153,7 +153,7 @@ namespace QuavaZa
 			this.title.Text = Language.GetMsg("是否退出程序");
 			this.btnMin.Text = Language.GetMsg("最小化");
 			this.btnQuit.Text = Language.GetMsg("退出");
-			// Centers the title across the form width, e.g. (300 - 135) / 2 = 82.
+			// Centers the title across the form width.
 			this.title.Left = (base.Width - this.title.Width)/2;
 		}
 		

@@ -181,8 +181,7 @@ namespace QuavaZa
 		}
 		
 		/// <summary>
-		/// Centers the number label lab2 on the form width even though it sits inside panel1,
-		/// e.g. (300 - 58) / 2 = 121.
+		/// Centers the number label lab2 on the form width even though it sits inside panel1.
 		/// </summary>
 		void resetLab(){
 			this.lab2.Left = (this.Size.Width - this.lab2.Size.Width)/2;

@@ -133,8 +133,6 @@ namespace QuavaZa
                         case "86090":
                             lblQrStatus.ForeColor = Color.Red;
                             lblQrStatus.Text = Common.Language.GetMsg("QrCodeSuccess");
-                            // Centers the label using the current form width. For example, a form 436
-                            // wide and a label 200 wide give Left = 118.
                             lblQrStatus.Left = (base.Size.Width - lblQrStatus.Size.Width) / 2;
                             pnlQrOverlay.BackgroundImage = Properties.Resources.BitmapResource09();
                             // False keeps the overlay's hover handlers from replacing the status

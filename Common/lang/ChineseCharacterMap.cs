@@ -2,13 +2,7 @@ using System.Collections.Generic;
 
 namespace Common.lang
 {
-    /// <summary>
-    /// Static holder for one shared table that maps interface texts to their Simplified Chinese
-    /// texts. There are no other members and no static constructor. Because of that, the runtime
-    /// may run the field initializer at any point before the field is first read, not exactly on
-    /// first read. Code that depends on the string service being ready must not assume a later
-    /// start.
-    /// </summary>
+    /// <summary>The interface texts in Simplified Chinese (简体中文), by key.</summary>
     public static class ChineseCharacterMap
     {
         public static Dictionary<string, string> Default = new Dictionary<string, string> { 

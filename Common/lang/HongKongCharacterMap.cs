@@ -2,13 +2,7 @@ using System.Collections.Generic;
 
 namespace Common.lang
 {
-    /// <summary>
-    /// The class holds only this one static table and has no methods, so all use goes through
-    /// Default. The runtime runs the field initializer once, before the first access to Default,
-    /// and makes other threads that reach it in the meantime wait until it completes. The lookup
-    /// calls below therefore run only once per application domain, and no caller ever sees a partly
-    /// filled table.
-    /// </summary>
+    /// <summary>The interface texts in Traditional Chinese (繁體中文), by key.</summary>
     public static class HongKongCharacterMap
     {
         public static Dictionary<string, string> Default = new Dictionary<string, string>
