@@ -24,18 +24,18 @@ namespace QuavaZa
 			base.BackgroundImage = Image.FromFile(PubliConfig.BgImagePath);
 		}
 
-		private sealed class TabIndexContext {
-			public int TabIndex;
+		private sealed class VideoLoadRequest {
+			public int Av;
 			public Home Host;
 		}
 
 		private sealed class VideoLoadState {
 			public BilibiliVideo VideoInfo;
-			public Home.TabIndexContext Context;
+			public Home.VideoLoadRequest Context;
 
 			internal void FillVideoTab() {
 				try {
-					DSkinTabPage dskinTabPage = Context.Host.FindVideoTab(Context.TabIndex);
+					DSkinTabPage dskinTabPage = Context.Host.FindVideoTab(Context.Av);
 					dskinTabPage.Tag = VideoInfo;
 					dskinTabPage.Text = VideoInfo.Title.Length > 7 ? (VideoInfo.Title.Substring(0, 7) + "...") : VideoInfo.Title;
 					Context.Host.SetControlValue(dskinTabPage, "视频名", VideoInfo.Title, "Main");

@@ -585,7 +585,7 @@ namespace QuavaZa
                 // there through Invoke. The fill looks the tab up again at that point because it
                 // may have been closed in the meantime; the parts go to the batch list too.
                 VideoInfo.batchList = new List<object>(VideoInfo.DownLoadData);
-                VideoLoadState state = new VideoLoadState { VideoInfo = VideoInfo, Context = new TabIndexContext { TabIndex = Av, Host = this } };
+                VideoLoadState state = new VideoLoadState { VideoInfo = VideoInfo, Context = new VideoLoadRequest { Av = Av, Host = this } };
                 RefreshCallback mi = delegate
                 {
                     state.FillVideoTab();
