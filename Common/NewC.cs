@@ -356,8 +356,8 @@ namespace Common
                 http.AllowAutoRedirect = false;
                 using (System.Net.WebResponse webResponse = http.GetResponse())
                 {
-                    string _test = webResponse.Headers["Location"];
-                    return _test == null ? string.Empty : _test;
+                    string location = webResponse.Headers["Location"];
+                    return location == null ? string.Empty : location;
                 }
             }
             catch

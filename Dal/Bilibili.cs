@@ -135,11 +135,11 @@ namespace Dal
             {
                 // Every CDATA value inside the block is collected, so Urls holds the main URL
                 // followed by any backup URLs, in document order.
-                var baks = System.Text.RegularExpressions.Regex.Matches(m.ToString(), "<\\!\\[CDATA\\[(.+?)\\]\\]></\\w+?>");
-                string[] baksStr = new string[baks.Count];
-                for (int i = 0; i < baks.Count; i++)
+                var cdata = System.Text.RegularExpressions.Regex.Matches(m.ToString(), "<\\!\\[CDATA\\[(.+?)\\]\\]></\\w+?>");
+                string[] urls = new string[cdata.Count];
+                for (int i = 0; i < cdata.Count; i++)
                 {
-                    baksStr[i] = baks[i].Groups[1].Value.ToString().Trim();
+                    urls[i] = cdata[i].Groups[1].Value.Trim();
                 }
                 info.Durls.Add(
                 new Mode.DownInfoDurl
@@ -147,7 +147,7 @@ namespace Dal
                     Order = Convert.ToInt32(m.Groups[1].Value),
                     Length = Convert.ToInt64(m.Groups[2].Value),
                     Size = Convert.ToInt64(m.Groups[3].Value),
-                    Urls = baksStr
+                    Urls = urls
                 }
                 );
             }

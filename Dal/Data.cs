@@ -121,14 +121,14 @@ namespace Dal
             }
             try
             {
-                bool blean = false;
+                bool needsLogin = false;
                 // Any configured phrase found in the page counts as a login prompt and stops
                 // parsing with an empty part list.
-                foreach (string aa in Common.PubliConfig.NeedLoginKeys)
+                foreach (string phrase in Common.PubliConfig.NeedLoginKeys)
                 {
-                    if (HtmlCode.Contains(aa)) { blean = true; break; }
+                    if (HtmlCode.Contains(phrase)) { needsLogin = true; break; }
                 }
-                if (blean)
+                if (needsLogin)
                 {
                     res.Title = Common.PubliConfig.BilibiliCookie == "" ? "账号信息过期" : "登陆失败";
                     res.DownLoadData = new List<BilibiliPInfo>();
@@ -288,10 +288,10 @@ namespace Dal
                     string Name = "";
                     // Each list item is looked up separately by building the address of its page
                     // from the video and its data-page, so one network request may be made per part.
-                    int ptCID = getCIDFromhtmlcode(string.Format("http://www.bilibili.com/video/av{0}/?p={1}", v.Av, m.Groups[3].Value.ToString()), v.Av, out Name);
+                    int ptCID = getCIDFromhtmlcode(string.Format("http://www.bilibili.com/video/av{0}/?p={1}", v.Av, m.Groups[3].Value), v.Av, out Name);
                     // The name found online is preferred; the captured item name is used only when
                     // the lookup returned an empty name.
-                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = ptCID, PName =Name==""? Common.NewC.ToGB2312(m.Groups[7].Value.ToString()):Name, Name = v.Title, P = i++ });
+                    s.Add(new BilibiliPInfo() { Av = v.Av, Cid = ptCID, PName =Name==""? Common.NewC.ToGB2312(m.Groups[7].Value):Name, Name = v.Title, P = i++ });
                 }
             }
             return s;

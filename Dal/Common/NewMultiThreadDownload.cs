@@ -404,7 +404,7 @@ namespace Common
         /// <param name="FilePath">文件存储路径</param>
         private void DownLoadFileThread(object Section, string FilePath)
         {
-            bool bret = false;
+            bool finished = false;
 
             int errorcount = 0;
             long[] sectionSlices = Section as long[];
@@ -430,7 +430,7 @@ namespace Common
                     if (FilePath_fileInfo.Exists)
                         if (FilePath_fileInfo.Length == sectionSlices[1] - sectionSlices[0] + 1)
                         {
-                            bret = true;
+                            finished = true;
                             break;
                         }
                     #region
@@ -505,9 +505,9 @@ namespace Common
                     #endregion
 
                     //文件分块下载复核
-                    FileInfo fN = new FileInfo(FilePath);
+                    FileInfo piece = new FileInfo(FilePath);
                     //检查文件是否存在
-                    if (!fN.Exists||fN.Length-1 != sectionSlices[1] -sectionSlices[0])
+                    if (!piece.Exists||piece.Length-1 != sectionSlices[1] -sectionSlices[0])
                     {
                         // A pause ends the piece unfinished; the download goes on at the next start.
                         if (Pause) break;
@@ -526,7 +526,7 @@ namespace Common
                     }
                     else
                     {
-                        bret = true;
+                        finished = true;
                     }
                 }
                 catch (Exception)
@@ -543,7 +543,7 @@ namespace Common
                     // In C# the finally block also runs on passes that leave through continue.
                     DownLoadFileList.Add(FilePath);
 
-                    if (bret)
+                    if (finished)
                     {
                         //资源下载成功，加到总长度中
                         downloadFileSize += sectionSlices[1] - sectionSlices[0] + 1;
