@@ -61,7 +61,7 @@ namespace QuavaZa
         /// <summary>
         /// 初始化
         /// </summary>
-        private void InitializeComponentInt()
+        private void InitializeList()
         {
             dsLblTitle.Text = Common.Language.GetMsg(244);//标题列表
             dsCheckAll.Text = Common.Language.GetMsg(245);//全选
@@ -77,17 +77,17 @@ namespace QuavaZa
             {
                 if (objDic.GetType() != typeof(Mode.BilibiliPInfo))
                 {
-                    string sbb = "-1";
+                    string indexText = "-1";
                     try
                     {
-                        sbb = (objDic as Dictionary<string, object>)["Index"].ToString();
+                        indexText = (objDic as Dictionary<string, object>)["Index"].ToString();
                     }
                     catch
                     {
                     }
                     // A list keeps entries with the same index, such as two without a readable
                     // Index, which both get "-1".
-                    dicsort.Add(new KeyValuePair<string, object>(sbb, objDic));
+                    dicsort.Add(new KeyValuePair<string, object>(indexText, objDic));
                 }
                 else  //AB补丁
                 {
@@ -119,14 +119,14 @@ namespace QuavaZa
         private void AddList(string label, object o)
         {
             DuiLabel label2 = new DuiLabel();
-            DuiCheckBox CheckBox2 = new DuiCheckBox();
-            CheckBox2.Cursor = Cursors.Hand;
-            CheckBox2.CheckFlagColor = Color.DodgerBlue;
+            DuiCheckBox checkBox = new DuiCheckBox();
+            checkBox.Cursor = Cursors.Hand;
+            checkBox.CheckFlagColor = Color.DodgerBlue;
             // Rows start checked to match dsCheckAll, whose designer default is checked.
-            CheckBox2.Checked = true;
-            CheckBox2.Name = "cb";
+            checkBox.Checked = true;
+            checkBox.Name = "cb";
 
-            label2.Controls.Add(CheckBox2);
+            label2.Controls.Add(checkBox);
             label2.ForeColor = Color.Black;
             label2.AutoSize = true;
             label2.CanFocus = true;
@@ -201,7 +201,7 @@ namespace QuavaZa
             {
                 createType = saveTypeName[cmbSaveType.Text];
             });
-            int havedev = 0;
+            int restricted = 0;
             int num = 0;
             saveList = new List<object>();//保存下载位置
             //获得获取下载地址成功的剧集
@@ -241,7 +241,7 @@ namespace QuavaZa
                     // resolved.
                     if (videoinfo.Title.Contains("本作品仅供港澳台地区用户观看"))
                     {
-                        havedev++;
+                        restricted++;
                     }
                     else
                     {
@@ -343,7 +343,7 @@ namespace QuavaZa
                     int Qu = (index == 0 ? 3 : (index == 1 ? 2 : 1));
                     // Types 1 and 3 are saved as MP4, and types 0 and 2 are not.
                     bool isMp4 = (index == 3 || index == 1);
-                    Gui(pInfo, isMp4, index, Qu);
+                    QueueDownload(pInfo, isMp4, index, Qu);
                     break;
                 //AB补丁
                 case 4:
@@ -355,7 +355,7 @@ namespace QuavaZa
                     break;
             }
         }
-        private void Gui(Mode.BilibiliPInfo pInfor, bool isMp4, int Type, int qn)
+        private void QueueDownload(Mode.BilibiliPInfo pInfor, bool isMp4, int Type, int qn)
         {
             // The second argument is 1 only for type 2.
             Dal.MediaApi.analysisClick(pInfor.Cid,Type==2?1:0);
@@ -520,7 +520,7 @@ namespace QuavaZa
             }
             // The list is built only after the path and save type are set, and after Title and
             // List were assigned by the caller.
-            InitializeComponentInt();
+            InitializeList();
             dsklistSearchResult.Focus();
         }
         /// <summary>
